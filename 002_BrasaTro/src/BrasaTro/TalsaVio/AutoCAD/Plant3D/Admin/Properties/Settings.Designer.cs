@@ -1,0 +1,17 @@
+namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Admin.Properties;
+
+using System.CodeDom.Compiler;
+using System.Configuration;
+using System.Runtime.CompilerServices;
+
+[GeneratedCode("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "10.0.0.0")]
+internal sealed class Settings : ApplicationSettingsBase
+{
+    public Settings()
+    {
+    }
+
+    private static Settings defaultInstance = (Settings)SettingsBase.Synchronized(new Settings());
+
+    public static Settings Default => defaultInstance;
+}

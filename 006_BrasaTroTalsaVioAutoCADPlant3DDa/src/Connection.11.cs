@@ -1,0 +1,117 @@
+using System;
+using System.Linq;
+
+using System.Data;
+using System.Data.SQLite;
+
+namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
+{
+    public static partial class Connection
+    {
+        /// <summary>
+        /// Gets the first value from the database.
+        /// </summary>
+        /// <param name="sTableName">Table name</param>
+        /// <param name="sFieldName">Field name</param>
+        /// <param name="sFilter">SQL conditions</param>
+	    public static string GetFirstValue(string sTableName, string sFieldName, string sFilter)
+	    {
+            string sValue = "";
+
+		    try
+		    {
+			    //Abrir Conexao com a base de dados
+			    cfd653b8364bb00024b4f262ae4ef1091.Open();
+
+			    ce0af76c77d780699066d1ab5acdd1579.CommandText = "SELECT " + sFieldName + " FROM " + sTableName + sFilter;
+
+			    cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
+
+                System.Console.WriteLine(ce0af76c77d780699066d1ab5acdd1579.CommandText);
+
+                DataSet reader = new DataSet("seleceDataSet");
+
+                cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(reader);
+
+                if (reader.Tables[0].Rows.Count == 0)
+                    return null;
+
+                char[] trim = { (char)0x20 };
+
+                sValue = reader.Tables[0].Rows[0][0].ToString().TrimEnd(trim);
+		    }
+		    catch( Exception ex)
+		    {
+			     sValue = "";
+                 System.Console.WriteLine(ex.Message);
+		    }
+		    finally
+		    {
+			    //Fechar Conexao com a base de dados
+			    try
+			    {
+				    cfd653b8364bb00024b4f262ae4ef1091.Close();
+			    }
+			    catch
+			    {
+			    }
+		    }
+		
+		    return sValue;
+	    }
+        
+        /// <summary>
+        /// Gets the value from the database.
+        /// </summary>
+        /// <param name="sTableName">Table name</param>
+        /// <param name="sFieldName">Field name</param>
+        /// <param name="sFilter">SQL conditions</param>
+	    public static string GetValue(string sTableName, string sFieldName, string sFilter)
+	    {
+            string sValue = "";
+            
+		    try
+		    {
+			    //Abrir Conexao com a base de dados
+			    cfd653b8364bb00024b4f262ae4ef1091.Open();
+
+                ce0af76c77d780699066d1ab5acdd1579.CommandText = "SELECT " + sFieldName + " FROM " + sTableName + sFilter;
+
+			    cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
+
+                System.Console.WriteLine(ce0af76c77d780699066d1ab5acdd1579.CommandText);
+
+                DataSet reader = new DataSet("seleceDataSet");
+
+                cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(reader);
+
+                if (reader.Tables[0].Rows.Count == 0)
+                    return null;
+                
+                char[] trim = {(char)0x20 };
+
+                sValue =  reader.Tables[0].Rows[0][0].ToString().TrimEnd(trim);
+		    }
+		    catch( Exception ex)
+		    {
+                
+			    sValue = "";
+
+                System.Console.WriteLine(ex.Message);
+		    }
+		    finally
+		    {
+			    //Fechar Conexao com a base de dados
+			    try
+			    {
+				    cfd653b8364bb00024b4f262ae4ef1091.Close();
+			    }
+			    catch
+			    {
+			    }
+		    }
+
+		    return sValue;
+	    }
+    }
+}

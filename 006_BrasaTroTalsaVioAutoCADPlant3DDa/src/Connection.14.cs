@@ -1,0 +1,153 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Data.SQLite;
+namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
+{
+    public static partial class Connection
+    {
+        public static bool RunCreateStatement(string sSqlScript)
+        {
+            try
+            {
+                bool success = false;
+                string Results = "";
+
+                try
+                {
+
+                    cfd653b8364bb00024b4f262ae4ef1091.Open();
+
+
+
+                    try
+                    {
+                        string[] strAry = default;
+                        try
+                        {
+                            strAry = System.IO.File.ReadAllText(sSqlScript).Replace("GO", "|").Split('|');
+                        }
+                        catch
+                        {
+                            strAry = sSqlScript.Replace("GO", "|").Split('|');
+                        }
+
+                        foreach (string strg in strAry)
+                        {
+                            try
+                            {
+                                if (strg.Contains("TRIGGER") && TriggerExists("mapper_tas_for_dwg"))
+                                    continue;
+
+                                if (IsSQLite)
+                                    ce0af76c77d780699066d1ab5acdd1579.CommandText = strg.Replace("IDENTITY(1,1)", "");
+                                else
+                                    ce0af76c77d780699066d1ab5acdd1579.CommandText = strg;
+
+                                if (cfd653b8364bb00024b4f262ae4ef1091.State == ConnectionState.Closed)
+                                {
+                                    cfd653b8364bb00024b4f262ae4ef1091.Open();
+                                }
+                                ce0af76c77d780699066d1ab5acdd1579.ExecuteNonQuery();
+                            }
+                            catch (SqlException e)
+                            {
+                                Results = Results + Environment.NewLine + e.Message + Environment.NewLine + Environment.NewLine;
+                            }
+                            catch (Exception)
+                            {
+
+                            }
+                        }
+
+                        success = true;
+                    }
+                    catch (Exception e)
+                    {
+                        Console.WriteLine(e.Message);
+                    }
+                    finally
+                    {
+                        try
+                        {
+                            cfd653b8364bb00024b4f262ae4ef1091.Close();
+                        }
+                        catch { }
+                    }
+                    try
+                    {
+                        if (Results != "")
+                        {
+                            throw new Exceptions.SqlStatementFailed() { Results = Results };
+                        }
+                    }
+                    catch (Exceptions.SqlStatementFailed) { }
+                    catch { }
+                }
+                catch
+                {
+                }
+
+
+
+                return success;
+            }
+            catch (Exception ex) { Log.Critical(ex, sSqlScript); throw; }
+        }
+
+        public static bool WriteToDatabase(string sTableName, string Fields, string sValues)
+        {
+
+
+
+            try
+            {
+                bool success = false;
+
+                try
+                {
+
+
+
+
+                    cfd653b8364bb00024b4f262ae4ef1091.Open();
+
+
+                    ce0af76c77d780699066d1ab5acdd1579.CommandText = "INSERT INTO [" + sTableName.Replace("]", "]]") + "] (" + Fields + ") VALUES (" + sValues;
+                    try
+                    {
+                        ce0af76c77d780699066d1ab5acdd1579.ExecuteNonQuery();
+                        success = true;
+                    }
+                    catch (SqlException ex)
+                    {
+                        bool exists = ex.Message.ToLower().Contains("duplicate key");
+                    }
+                    catch (Exception ex)
+                    {
+
+                        Console.WriteLine(ex.Message);
+                    }
+                    finally
+                    {
+                        try
+                        {
+                            cfd653b8364bb00024b4f262ae4ef1091.Close();
+                        }
+                        catch { }
+                    }
+
+                }
+                catch
+                {
+                }
+
+
+
+                return success;
+            }
+            catch (Exception e) { Log.Critical(e, sTableName, Fields, sValues); throw; }
+        }
+    }
+
+}

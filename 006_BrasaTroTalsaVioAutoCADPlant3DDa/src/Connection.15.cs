@@ -1,0 +1,148 @@
+using System;
+using System.Windows;
+using System.Collections.Specialized;
+using System.Data.SqlClient;
+
+namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
+{
+    public static partial class Connection
+    {
+
+        #region Delete objekty
+        public static bool DropTable(string sTableName)
+        {
+            bool functionReturnValue = false;
+            try
+            {
+                try
+                {
+                    ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).Open();
+                    ((dynamic)ce0af76c77d780699066d1ab5acdd1579).CommandText = "DROP TABLE " + sTableName;
+                    try
+                    {
+                        ((dynamic)ce0af76c77d780699066d1ab5acdd1579).ExecuteNonQuery();
+                        // True is set only after ExecuteNonQuery returns without throwing. A
+                        // failed drop, or a failed Open, leaves the result false.
+                        functionReturnValue = true;
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine(ex.Message);
+                    }
+                }
+                finally
+                {
+                    // Close runs even when Open or the drop threw. Its own failure is swallowed so
+                    // it cannot replace the result.
+                    try
+                    {
+                        ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).Close();
+                    }
+                    catch
+                    {
+                    }
+                }
+            }
+            catch
+            {
+            }
+            return functionReturnValue;
+        }
+
+        public static bool DropView(string sViewName)
+        {
+            bool functionReturnValue = false;
+            try
+            {
+                try
+                {
+                    ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).Open();
+                    ((dynamic)ce0af76c77d780699066d1ab5acdd1579).CommandText = "DROP VIEW " + sViewName;
+                    try
+                    {
+                        ((dynamic)ce0af76c77d780699066d1ab5acdd1579).ExecuteNonQuery();
+                        functionReturnValue = true;
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine(ex.Message);
+                    }
+                }
+                finally
+                {
+                    try
+                    {
+                        ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).Close();
+                    }
+                    catch
+                    {
+                    }
+                }
+            }
+            catch
+            {
+            }
+            return functionReturnValue;
+        }
+
+        public static bool DropTrigger(string sTriggerName)
+        {
+            bool functionReturnValue = false;
+            try
+            {
+                try
+                {
+                    ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).Open();
+                    ((dynamic)ce0af76c77d780699066d1ab5acdd1579).CommandText = "DROP TRIGGER [dbo].[" + sTriggerName + "]";
+                    try
+                    {
+                        ((dynamic)ce0af76c77d780699066d1ab5acdd1579).ExecuteNonQuery();
+                        functionReturnValue = true;
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine(ex.Message);
+                    }
+                }
+                finally
+                {
+                    try
+                    {
+                        ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).Close();
+                    }
+                    catch
+                    {
+                    }
+                }
+            }
+            catch
+            {
+            }
+            return functionReturnValue;
+        }
+        #endregion
+
+        public static StringCollection GetViewNames(string sqlStatement)
+        {
+            StringCollection functionReturnValue = new StringCollection();
+
+            string[] s;
+            // Carriage returns become spaces before the split on '|', so only the pipe marks a
+            // segment. By the time "\r\n" is looked for, every "\r" is already gone, so only the
+            // "\n" of a line break stays in the text.
+            s = sqlStatement.Replace("\r", " ").Replace("\r\n", " ").Split('|');
+
+            foreach (string str in s)
+            {
+                // The test ignores case, but the Replace on the next line only strips an uppercase
+                // "FROM". A segment like "from V1" is kept whole, while "FROM V_FROMX" also loses
+                // the inner "FROM" and gives "V_X".
+                if (str.ToUpper().StartsWith("FROM")) {
+                    functionReturnValue.Add(str.Replace("FROM", "").Trim());
+                }
+            }
+            return functionReturnValue;
+        }
+    }
+
+}

@@ -1,0 +1,175 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using System.Data.SqlClient;
+using System.Data.SQLite;
+using BrasaTro.TalsaVio.AutoCAD.Plant3D;
+using BrasaTro.TalsaVio.AutoCAD.Plant3D.Database;
+
+namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
+{
+    static public partial class Connection
+    {
+        /// <summary>
+        /// True only if the connection could be opened, possibly after the user picked a new
+        /// project database file.
+        /// </summary>
+        public static bool IsConnectionStringValid
+        {
+            get
+            {
+                bool result = default;
+                bool retryConnection = default;
+                SQLiteException SQ_Exeption = default, sqError = default;
+                bool isError = default;
+                dynamic isProjectConnection = default;
+                string[] variables = default;
+                string projectName = default, projectFile = default;
+                string[] modelItems = default;
+                string sqliteRoot = default;
+
+                try
+                {
+                    try
+                    {
+                        try
+                        {
+                            ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).Open();
+                            result = true;
+                        }
+                        catch (SQLiteException sqLiteError)
+                        {
+                            sqError = sqLiteError;
+                            // No dialog is shown while initialization is running. The result
+                            // simply stays false.
+                            if (!IsInitializing)
+                            {
+                                // The prompt is shown only when the error mentions CmsDB and the
+                                // connection string points at CmsDB or an .sdb file. Any other
+                                // SQLite error just leaves the result false.
+                                isError = sqError.Message.Contains("CmsDB");
+                                if (isError)
+                                {
+                                    isProjectConnection = ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).ConnectionString.Contains("CmsDB");
+                                    isError = isProjectConnection || ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).ConnectionString.Contains(".sdb");
+                                }
+
+                                if (isError)
+                                {
+                                    if (MessageBox.Show("TalsaVio AutoCAD Plant3D konnte das aktuelle Projekt nicht finden. ... Das kann passieren, da TalsaVio keine beweglichen Dateien unterstützt." + Environment.NewLine +
+                                          "Bitte suchen Sie auf die Dateien", "Finden mit TalsaVio.dll", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
+                                    {
+                                        variables = ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).ConnectionString.Split(';');
+
+                                        projectName = "";
+                                        projectFile = "";
+                                        foreach (string mLIndex in variables)
+                                        {
+                                            if (mLIndex.ToLower ().StartsWith("data source"))
+                                            {
+                                                modelItems = mLIndex.Split('=');
+                                                {
+                                                    // This builds the prefix that will sit in front of
+                                                    // the chosen path. For "Data
+                                                    // Source=C:\p\CmsDB.sdb;Version=3", the prefix is
+                                                    // the whole first segment, a space, "Data Source"
+                                                    // and "File: ". The old path becomes the starting
+                                                    // point for browsing.
+                                                    projectName = variables[0] + " " + modelItems[0] + "File: ";
+                                                    projectFile = modelItems[1];
+                                                };
+
+                                                // Only the first data source entry is used.
+                                                break;
+                                            }
+                                        };
+
+                                        // Browsing is offered only in Plant3D mode. Otherwise no
+                                        // retry happens and the result stays false.
+                                        if (UsePlant3d)
+                                        {
+                                            sqliteRoot = VisBrauserRecursive(projectFile, "Projekts", "Database files (*.sdb)|*.sdb", "CmsDB.sdb", 0);
+
+                                            if (!string.IsNullOrEmpty(sqliteRoot))
+                                            {
+                                                ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).ConnectionString = projectName + sqliteRoot;
+                                            }
+                                            else
+                                            {
+                                                // The user cancelled the file browser, so no new
+                                                // path exists. This exception is caught by the outer
+                                                // handler and only printed, so the property returns
+                                                // false.
+                                                throw sqError;
+                                            }
+
+                                            retryConnection = true;
+                                        }
+                                    }
+                                    else
+                                    {
+                                        SQ_Exeption = sqError;
+                                    }
+                                }
+                            }
+                        }
+                        catch (Exception sq_Exeption)
+                        {
+                            Console.WriteLine(sq_Exeption.Message);
+                        }
+                    }
+                    finally
+                    {
+                        // Closing runs on every path before any retry, so the retry starts from a
+                        // closed connection.
+                        try
+                        {
+                            ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).Close();
+
+                            if (retryConnection)
+                            {
+                                // Re-reads this property, so the updated connection string is
+                                // opened again. The user is prompted again if the chosen file also
+                                // fails.
+                                result = IsConnectionStringValid;
+                            }
+                        }
+                        catch
+                        {
+                        }
+                    }
+                }
+                catch
+                {
+                }
+
+                if (SQ_Exeption != null)
+                {
+                    // The user declined the search, so the original error reaches the caller. It
+                    // is raised only after the connection has been closed, outside the catch
+                    // blocks that would otherwise absorb it.
+                    throw SQ_Exeption;
+                }
+
+                return result;
+            }
+
+        }
+
+        /// <summary>
+        /// Shared application-wide, so every caller sees a change made here.
+        /// </summary>
+        public static object ConnectionStringBuilder
+        {
+            get
+            {
+                return c27cdb643d6781adaa0fee70d996894d6;
+            }
+
+            set
+            {
+                c27cdb643d6781adaa0fee70d996894d6 = value;
+            }
+        }
+    }
+}

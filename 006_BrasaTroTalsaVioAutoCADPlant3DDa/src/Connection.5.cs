@@ -1,0 +1,139 @@
+using System;
+using System.Linq;
+using A = System;
+using B = System.Text;
+using C = System.ComponentModel;
+namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
+{
+    /// <summary>
+    /// Database connection.
+    /// Qualificatore di accesso: Pubblico 
+    /// </summary>
+    public static partial class Connection
+    {
+
+        /// <summary>
+        /// Write a file with the create table query of the given view
+        /// Qualificatore di accesso: Pubblico 
+        /// Parametri:
+        /// sFileName: A string value
+        /// sViewName: A string value
+        /// </summary>
+        public static bool BackupView(A.String sFileName, A.String sViewName)
+        {
+            A.Data.DataSet
+                Ds;
+            A.Char [] Caratteri;
+            A.Boolean
+                Ritorno = false;
+            A.String Sql;
+            try
+            {
+                cfd653b8364bb00024b4f262ae4ef1091.Open();
+                // The name is embedded in a string literal with each single quote doubled, so a
+                // quote inside the name stays part of the literal. A null name becomes empty. A
+                // SQLite file keeps view definitions in sqlite_master, and any other source is
+                // read from dbInfo.
+                if (IsSQLite)
+                    Sql = A.String.Concat("Select sql from sqlite_master where type = 'view' and name = '", (sViewName ?? A.String.Empty).Replace("'", "''"), "'");
+                else
+                    Sql = A.String.Concat("Select sql from dbInfo where type = 'view' and name = '", (sViewName ?? A.String.Empty).Replace("'", "''"), "'");
+                ce0af76c77d780699066d1ab5acdd1579.CommandText = Sql;
+                // The shared adapter is pointed at the shared command on every call, because other
+                // methods may have reassigned either one.
+                cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
+                Console.WriteLine(ce0af76c77d780699066d1ab5acdd1579.CommandText);
+                Ds = new A.Data.DataSet("Views");
+                cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(Ds);
+                // Fill always adds one table, even when the query returns no rows. With no
+                // matching view, the method returns before the file is created.
+                if (Ds.Tables[0].Rows.Count == 0)
+                    return Ritorno;
+                // Only trailing spaces are trimmed. Other trailing whitespace, such as newlines,
+                // is kept.
+                Caratteri = new[] { ' ' };
+                // An existing file is overwritten. Only the first row's first column is written.
+                A.IO.StreamWriter SW = new A.IO.StreamWriter(sFileName);
+                SW.WriteLine(Ds.Tables[0].Rows[0][0].ToString().TrimEnd(Caratteri));
+                SW.Close();
+            }
+            catch (A.Exception Ex)
+            {
+                Console.WriteLine(Ex.Message);
+            }
+            finally
+            {
+                // Close runs whether or not the query succeeded. Its own errors are ignored so
+                // they don't replace the outcome above.
+                try
+                {
+                    cfd653b8364bb00024b4f262ae4ef1091.Close();
+                }
+                catch 
+                {
+                    // ignored
+                }
+            }
+            return Ritorno;
+        }
+
+        /// <summary>
+        /// Verify if the the specified table exists
+        /// Qualificatore di accesso: Pubblico 
+        /// Parametri:
+        /// sTableName: A string value
+        /// </summary>
+        public static Boolean TableExists(System.String sTableName)
+        {
+            A.Boolean Ritorno = false;
+            A.Data.DataSet Ds;
+            A.String Sql;
+
+            try
+            {
+                try
+                {
+                    cfd653b8364bb00024b4f262ae4ef1091.Open();
+                    // The match is on name alone, with no type filter, so a view or index with
+                    // that name also counts as existing.
+                    if (IsSQLite)
+                        Sql = A.String.Concat("Select name from sqlite_master where Name = '", (sTableName ?? A.String.Empty).Replace("'", "''"), "'");
+                    else
+                        Sql = A.String.Concat("Select name from dbInfo where Name = '", (sTableName ?? A.String.Empty).Replace("'", "''"), "'");
+                    ce0af76c77d780699066d1ab5acdd1579.CommandText = Sql;
+                    cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
+                    Ds = new A.Data.DataSet("Tables");
+                    cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(Ds);
+                    // Any error leaves the result false.
+                    if (Ds.Tables[0].Rows.Count > 0)
+                        Ritorno = true;
+                }
+                catch (A.Data.SQLite.SQLiteException ecc)
+                {
+                    if (UsePlant3d)
+                        throw ecc;
+                }
+                catch (A.Exception ecc)
+                {
+                    A.Console.WriteLine(ecc.Message);
+                }
+                finally
+                {
+                    try
+                    {
+                        cfd653b8364bb00024b4f262ae4ef1091.Close();
+                    }
+                    catch
+                    {
+                        // ignored
+                    }
+                }
+            }
+            catch
+            {
+                // ignored
+            }
+            return Ritorno;
+        }
+    }
+}

@@ -1,0 +1,136 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Data.SQLite;
+
+namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
+{
+    public static partial class Connection
+    {
+        /// <summary>
+        /// Runs the statement on the shared connection and returns the rows as a view, or null when
+        /// no view was built; the connection is opened and closed on each call.
+        /// </summary>
+        public static DataView ExecuteQuery(string sSqlStatement)
+        {
+            try
+            {
+                DataView dv = null;
+
+                try
+                {
+                    cfd653b8364bb00024b4f262ae4ef1091.Open();
+
+                    ce0af76c77d780699066d1ab5acdd1579.CommandText = sSqlStatement;
+                    cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
+                    Console.WriteLine(ce0af76c77d780699066d1ab5acdd1579.CommandText);
+
+                    DataSet ds = new DataSet("dataset");
+
+                    if (IsSQLite)
+                    {
+                        System.Data.SQLite.SQLiteDataReader dr = ce0af76c77d780699066d1ab5acdd1579.ExecuteReader();
+                        
+                        // Create a new DataTable.
+                        DataTable dt = new DataTable("table");
+
+                        try
+                        {
+                            // Build the schema of the DataTable from the reader.
+                            for (int fld = 0; fld < dr.FieldCount; fld++)
+                            {
+                                DataColumn col = new DataColumn(dr.GetName(fld), dr.GetFieldType(fld));
+                                switch (col.DataType.ToString())
+                                {
+                                    // Guid columns are typed as string, so Guid values are stored
+                                    // in the table as text.
+                                    case "System.Guid":
+                                        col.DataType = typeof(string);
+                                        break;
+                                }
+                                dt.Columns.Add(col);
+                            }
+
+                            while (dr.Read())
+                            {
+                                DataRow newRow = dt.NewRow();
+                                for (int fld = 0; fld < dr.FieldCount; fld++)
+                                {
+                                    // Columns whose name contains "blob" in any case are read as
+                                    // byte arrays and decoded with the system default code page,
+                                    // so the cell holds text.
+                                    if (!dr.GetName(fld).ToLower().Contains("blob"))
+                                    {
+                                        newRow[fld] = dr.GetValue(dr.GetOrdinal(dr.GetName(fld)));
+                                        continue;
+                                    }
+
+                                    byte[] strBlock = (byte[])dr.GetValue(dr.GetOrdinal(dr.GetName(fld)));
+                                    string strResult = System.Text.Encoding.Default.GetString(strBlock);
+                                    newRow[fld] = strResult;
+                                }
+
+                                // Add the row to the DataTable.
+                                dt.Rows.Add(newRow);
+                            }
+
+                            // An error while reading is caught by the empty catch below, so dv
+                            // stays null rather than holding a partial table.
+                            dv = dt.DefaultView;
+
+                        }
+                        catch
+                        {
+                        }
+
+                    }
+
+                    else
+                    {
+                        cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(ds);
+                        // On the server path an empty result returns null, while the SQLite path
+                        // returns an empty view.
+                        if (ds.Tables[0].Rows.Count > 0)
+                        {
+                            dv = ds.Tables[0].AsDataView();
+                        }
+
+                    }
+
+                }
+                catch (SqlException ex)
+                {
+                    // Database errors propagate to the caller; any other error is only written to
+                    // the console and the method returns null.
+                    throw ex;
+                }
+                catch (SQLiteException ex)
+                {
+                    throw ex;
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex.Message);
+                }
+                finally
+                {
+                    // Errors from Close are ignored so they do not replace the result or the
+                    // exception already being raised.
+                    try
+                    {
+                        cfd653b8364bb00024b4f262ae4ef1091.Close();
+                    }
+                    catch
+                    {
+                    }
+                }
+
+                return dv;
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+        }
+    }
+}

@@ -1,0 +1,173 @@
+using System;
+using System.Data.SQLite;
+using System.Data.SqlClient;
+using System.Windows.Forms;
+using jalvevikSqlEditor;
+
+namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
+{
+    public static partial class Connection
+    {
+        static object connection;
+        static dynamic command;
+        static object dataAdapter;
+        
+        public static dynamic ConnectionStringBuilder { get; set; }
+
+        static object connectionStringBuilder;
+
+        private static String connectionString = "";
+        public static String CurrentSqlStatement
+        {
+            // This throws if read before any connection string has been set, because the command
+            // is created only in the setter.
+            get{return command.CommandText;}
+        }
+
+        static bool isInitializing;
+        public static bool IsInitializing
+        {
+            get { return isInitializing; }
+            set { isInitializing = value; }
+        }
+
+        static bool isSQLite;
+        public static bool IsSQLite
+        {
+            get { return isSQLite; }
+            set { isSQLite = value; }
+        }
+
+        static bool connectionChanged = false;
+        public static bool ConnectionChanged
+        {
+            get { return connectionChanged; }
+            set { connectionChanged = value; }
+        }
+
+        static bool useIntegratedSecurity;
+        public static bool UseIntegratedSecurity
+        {
+            get { return useIntegratedSecurity; }
+            set { useIntegratedSecurity = value; }
+        }
+
+        static String userName;
+        public static String UserName
+        {
+            get { return userName; }
+            set { userName = value; }
+        }
+
+        static String password;
+        public static String Password
+        {
+            get { return password; }
+            set { password = value; }
+        }
+
+        static bool usePlant3d;
+        public static bool UsePlant3d
+        {
+            get { return usePlant3d; }
+            set { usePlant3d = value; }
+        }
+        static String databaseName;
+        public static String DatabaseName
+        {
+            get { return databaseName; }
+            set { databaseName = value; }
+        }
+
+        static String serverName;
+        public static String ServerName
+        {
+            get { return serverName; }
+            set { serverName = value; }
+        }
+
+        static String databaseDriver;
+        public static String DatabaseDriver
+        {
+            get { return databaseDriver; }
+            set { databaseDriver = value; }
+        }
+
+        public static String ConnectionString
+        {
+            get { return connectionString; }
+            set
+            {
+                try
+                {
+                    // Assigning the same string again is a no-op, so the connection, command and
+                    // adapter are rebuilt only when the string changes.
+                    if (connectionString != value)
+                    {
+                        connectionString = value;
+                        // A string containing "Data Source" counts as SQLite and anything else as
+                        // SQL Server. The check is case-sensitive.
+                        IsSQLite = value.Contains("Data Source");
+
+                        if (IsSQLite)
+                        {
+                            connectionStringBuilder = new SQLiteConnectionStringBuilder();
+                            ConnectionStringBuilder.ConnectionString = connectionString;
+                            SQLiteConnection sqliteConnection = new SQLiteConnection(value);
+                            System.Data.SQLite.SQLiteCommand sqliteCommand = new SQLiteCommand();
+                            SQLiteDataAdapter sqliteDataAdapter = new SQLiteDataAdapter();
+                            sqliteCommand.Connection = sqliteConnection;
+                            connection = sqliteConnection;
+                            command = sqliteCommand;
+                            dataAdapter = sqliteDataAdapter;
+                        }
+                        else
+                        {
+                            connectionStringBuilder = new SqlConnectionStringBuilder();
+                            ConnectionStringBuilder.ConnectionString = connectionString;
+
+                            // Windows login skips the test opening. Any other login is opened once
+                            // here to see whether the stored credentials work.
+                            if (!ConnectionStringBuilder.IntegratedSecurity)
+                            {
+                                bool exception = false;
+                                try
+                                {
+                                    // The test connection is only opened to probe the login and is
+                                    // never kept as the shared connection.
+                                    SqlConnection testConnection = new SqlConnection(connectionString);
+                                    testConnection.Open();
+                                    exception = false;
+                                }
+                                catch
+                                {
+                                    exception = true;
+                                }
+
+                                if (exception)
+                                {
+                                    // Assigning through the property re-enters this setter with
+                                    // the login result. If the new string still fails, the user is
+                                    // asked again, so this repeats until an opening succeeds or
+                                    // the string stops changing.
+                                    ConnectionString = LoginToDatabase();
+                                }
+                            }
+
+                            // The property is read, not the value, because the nested assignment
+                            // above may already have replaced the connection string.
+                            SqlConnection connection2 = new SqlConnection(ConnectionString);
+                            System.Data.SqlClient.SqlCommand sqlCommand = new SqlCommand();
+                            SqlDataAdapter sqlDataAdapter = new SqlDataAdapter();
+                            sqlCommand.Connection = connection2;
+                            connection = connection2;
+                            command = sqlCommand;
+                            dataAdapter = sqlDataAdapter;
+                        }
+                    }
+                }
+                catch { }
+            }
+        }
+    }
+}

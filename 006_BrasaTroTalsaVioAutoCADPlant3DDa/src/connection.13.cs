@@ -1,0 +1,101 @@
+using System;
+using System.Data.SqlClient;
+using System.Collections.Generic;
+using System.Windows;
+using BrasaTro.TalsaVio.AutoCAD.Plant3D.Variables;
+using cmsConnectionBuilder;
+
+namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
+{
+    public static class Connection
+    {
+        private static dynamic Conn; //SqlConnection
+        private static dynamic DBTransaction;
+        public static List<string> VerifyCreateStatement(string sSqlScript)
+        {
+            var rslt = new List<string>();
+            // Import Table script to database
+            try
+            {
+                try
+                {
+                    // Create connection to DB prior to execute of script
+                    Conn.Open();
+                    try
+                    {
+                        // Split script on GO command
+                        string[] commandSet = sSqlScript.Replace("\nGO\r\n", "|").Split('|');
+                        // For all entries in the commandSet extracted
+
+                        int x = 0;
+                        string command = "";
+                        for (x = 0; x < commandSet.Length; x++)
+                        {
+
+                            command = commandSet[x];
+                            try
+                            { // Create an SqlCommand with out contained with USING to support VS2005
+                                var cmdFK = new SqlCommand("SELECT ROW_NUMBER() OVER(ORDER BY ORDINAL_POSITION)  AS unique_id, CASE COLUMN_DEFAULT  WHEN NULL THEN cast('nu''ll'  as nvarchar(15))  ELSE COLUMN_DEFAULT  END AS default_text FROM INFORMATION_SCHEMA.COLUMNS;  ", Conn);
+                                cmdFK.CommandTimeout = 6000;
+                                // This query runs before every batch, and ExecuteNonQuery discards
+                                // its rows, so cnt holds no row count.
+                                int cnt = cmdFK.ExecuteNonQuery();
+
+                                DBTransaction.CommandText = command;
+
+                                // A batch starting with this exact text is not run; the shared
+                                // command object is disposed instead.
+                                if (command.StartsWith("INSERT CASCADE FOR FOREIGN KeyS"))
+                                {
+                                    DBTransaction.Dispose();
+                                }
+                                else
+                                {
+                                    DBTransaction.ExecuteNonQuery();
+                                }
+                            }
+                            catch (SqlException sqlError)
+                            {
+                                // Only SqlException messages are collected; any other exception
+                                // ends the whole loop through the outer catch.
+                                rslt.Add(sqlError.Message);
+                            }
+                            finally
+                            { //TEST Create command
+                                // This runs after every batch, even a failed one, and an exception
+                                // thrown here is not caught by the SqlException handler.
+                                var cmdExe = new SqlCommand("SELECT 10 AS DBColumnCommon", Conn);
+                                cmdExe.CommandTimeout = 6000;
+                                cmdExe.ExecuteNonQuery();
+
+                            }
+
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine(ex.Message);
+                    }
+                }
+                finally
+                {
+                    // Close failures are ignored so that the collected messages are still
+                    // returned.
+                    try
+                    {
+                        Conn.Close();
+                    }
+                    catch
+                    {
+                    }
+                }
+            }
+            catch
+            {
+            }
+
+            //exit control
+            return rslt;
+        }
+    }
+}
