@@ -130,7 +130,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Configuration.Setup
       }
 
       /// <summary>
-      /// Deletes only the network copies; the local source files stay.
+      /// Deletes the network copies and then the network folder; the local source files stay.
       /// </summary>
       internal static void DeleteConfigFiles()
       {
@@ -152,7 +152,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Configuration.Setup
             {
                File.Delete(networkPath);
             }
-            // now delete foldr if we can
+            // now delete the network folder; Directory.Delete throws if it still holds other files
+            networkPath = string.Format(XPATH, string.Empty);
             if (Directory.Exists(networkPath))
             {
                Directory.Delete(networkPath);
