@@ -14,22 +14,16 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.ApplicationServices.Core;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Runtime;
-using Autodesk.AutoCAD.Internal.Interop;
 
 using ACWin = Autodesk.AutoCAD.Windows;
 using Autodesk.AutoCAD.Customization;
 
-using Colors = Autodesk.AutoCAD.Colors;
 using ACApp = Autodesk.AutoCAD.ApplicationServices.Application;
 using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 using Exception = System.Exception;
 
 using Brasatro.Talsavio.Licensing.AutoCAD.Plant3D.vellaLin;
-using Brasatro.Talsavio.SylaRixAutoCAD.Plant3D.ixvoNia;
-using BrasaTro.TalsaVio.AutoCAD.Plant3D.ACUI;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Database;
-using BrasaTro.TalsaVio.AutoCAD.Plant3D.cmsCustomProject;
-using BrasaTro.TalsaVio.AutoCAD.Plant3D.Log;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Events;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Exceptions;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Functions;
@@ -38,12 +32,10 @@ using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Exceptions;
 
 using BrasaTro.TalsaVio.Global.Controls.SQLEditor;
 using BrasaTro.TalsaVio.Global.Controls.SQLEditor.Interface;
-using BrasaTro.TalsaVio.Global.Controls.SQLEditor.Interface.EventHandlers;
 
-using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Ribbon;
+using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Ribbons;
 using System.Xml.Serialization;
 using System.IO.Packaging;
-using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Summary;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Events;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.UpdateManagement;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Confirm;
@@ -322,10 +314,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                 // Arbitrary input is refused, so the only strings that can come back are the
                 // listed keywords.
                 pKeyOpts.AllowNone = true;
-                // The default keyword is the enum member name of the current setting.
-                // ExplodeArrayEnum names must therefore match the keywords "Yes" and "No" exactly,
-                // or GetKeywords rejects the default and Enum.Parse below throws.
-                pKeyOpts.Keywords.Default = Enum.GetName(typeof(ExplodeArrayEnum), Settings.Default.ExplodeArrays);
+                // The default keyword is the current setting: "No" while confirmation is off,
+                // "Yes" otherwise.
+                pKeyOpts.Keywords.Default = Settings.Default.ExplodeArrays == ExplodeArrayEnum.NeverConfirm ? "No" : "Yes";
 
                 pResult = Application.DocumentManager.MdiActiveDocument.Editor.GetKeywords(pKeyOpts);
                 if (pResult.Status == PromptStatus.OK)
@@ -338,9 +329,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                         sResult = pKeyOpts.Keywords.Default;
                     }
 
-                    // The parse is case-sensitive. It succeeds only because sResult is always one
-                    // of the keywords added above or the default taken from an enum name.
-                    Settings.Default.ExplodeArrays = (ExplodeArrayEnum)Enum.Parse(typeof(ExplodeArrayEnum), sResult);
+                    // sResult is always one of the keywords added above: "Yes" confirms, "No"
+                    // turns confirmation off.
+                    Settings.Default.ExplodeArrays = sResult == "Yes" ? ExplodeArrayEnum.AlwaysConfirm : ExplodeArrayEnum.NeverConfirm;
                     // Save persists the choice to user settings, so it survives the AutoCAD
                     // session.
                     Settings.Default.Save();
@@ -382,8 +373,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                 if (UpdateNotify.UpdateAvailable)
                 {
                     Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(InitializeLicense.HostAssembly.GetName().Name + System.Environment.NewLine +
-                                                                                      "Update is available. New Verion = " + InitializeLicense.HostAssembly.GetName().Version.ToString() + System.Environment.NewLine +
-                                                                                      "Current Version = " + UpdateNotify.CurrentVersion.ToString() + "." + System.Environment.NewLine);
+                                                                                      "Update is available. New Verion = " + UpdateNotify.CurrentVersion.ToString() + System.Environment.NewLine +
+                                                                                      "Current Version = " + InitializeLicense.HostAssembly.GetName().Version.ToString() + "." + System.Environment.NewLine);
 
                     // The updates page opens in the default browser only when an update is found.
                     System.Diagnostics.Process.Start(@"http://www.updates.example/site/P3DNW_Updates.html"); 
@@ -493,7 +484,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                 // and ManageAddin below.
                 if (DocumentFunctions.IsPipingModel)
                 {
-                    if (MyPlugin.Projects.ProjectList[DocumentFunctions.ProjectName] != null)
+                    if (MyPlugin.Projects.ProjectList[DocumentFunctions.ProjectName] == null)
                     {
                         Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("Project '" + DocumentFunctions.ProjectName + "' has not been setup. Setup the project on the 'Configuration Table Tab'." + System.Environment.NewLine +
                                                                                           "Please run command again." + System.Environment.NewLine);

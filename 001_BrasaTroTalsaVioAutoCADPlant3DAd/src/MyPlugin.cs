@@ -16,15 +16,12 @@ using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Palettes;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Events;
 using BrasaTro.TalsaVio.Controls.Database.Security;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows;
-using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows._3D_View;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Events;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Properties;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration;
-using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Update_Notification;
 using System.Security;
 
-using Autodesk.AutoCAD.GraphicsSystem;
 using System.CodeDom.Compiler;
 using Exceptions = BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Exceptions;
 using Exception = System.Exception;
@@ -745,13 +742,13 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
 
         private void _ConfirmExplode_OnDoNotShowAgainUnchecked(object sender, ConfirmExplodeEventArgs e)
         {
-            Properties.Settings.Default.ExplodeArrays = Windows.Confirm.ExplodeArrayEnum.True;
+            Properties.Settings.Default.ExplodeArrays = Windows.Confirm.ExplodeArrayEnum.AlwaysConfirm;
             Properties.Settings.Default.Save();
         }
 
         private void _ConfirmExplode_OnDoNotShowAgainChecked(object sender, ConfirmExplodeEventArgs e)
         {
-            Properties.Settings.Default.ExplodeArrays = Windows.Confirm.ExplodeArrayEnum.False;
+            Properties.Settings.Default.ExplodeArrays = Windows.Confirm.ExplodeArrayEnum.NeverConfirm;
             Properties.Settings.Default.Save();
         }
 
@@ -850,8 +847,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
 
                 UI.Menus.ixvoNiaMenu.ActiveDocument = e.Document;
                 _CurrentModel = e.Document;
-                // Only BeginSave is attached on activation. SaveComplete is removed elsewhere but
-                // never added in this class.
+                // Only BeginSave is attached on activation. It attaches SaveComplete when a save
+                // begins.
                 _CurrentModel.Database.BeginSave += new DatabaseIOEventHandler(cmsaP3dNwLink_BeginSave);
 
                 try
@@ -915,7 +912,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                 {
                     // An existing palette is refreshed so it reflects the newly active project's
                     // data.
-                    _paletteSet.RefreshData();
+                    RefreshSQLEditorPalette();
                 }
 
                 // AddinEnabled is evaluated again in the else-if, so the list reloads, and may be

@@ -16,6 +16,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 var _xml = new XmlDocument();
                 _xml.Load(sFileName);
+                if (!(ConnectionStringBuilder is SqlConnectionStringBuilder)) ConnectionStringBuilder = new SqlConnectionStringBuilder();
 
                 for (var _x = 0; _x < _xml.DocumentElement.ChildNodes.Count; _x++)
                 {
@@ -39,7 +40,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     }
                     else if (_datasource["Name"].InnerText == "PersistSecurityInfo")
                     {
-                        ConnectionStringBuilder.PersistSecurityInfo = _datasource["Value"].InnerText;
+                        ConnectionStringBuilder.PersistSecurityInfo = _datasource["Value"].InnerText.ToLower() == "true";
                     }
                     else if (_datasource["Name"].InnerText == "UserID")
                     {

@@ -24,7 +24,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 {
                     try
                     {
-                        cfd653b8364bb00024b4f262ae4ef1091.Init();
+                        cfd653b8364bb00024b4f262ae4ef1091.Open();
                         ce0af76c77d780699066d1ab5acdd1579.CommandText = "SELECT COUNT(UserName) FROM SylaRixData";
                         try
                         {
@@ -69,7 +69,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 try
                 {
-                    cfd653b8364bb00024b4f262ae4ef1091.Init();
+                    cfd653b8364bb00024b4f262ae4ef1091.Open();
                     // Both Handle and DrawingID must match, so one handle is removed only within
                     // its drawing.
                     ce0af76c77d780699066d1ab5acdd1579.CommandText = "DELETE from SylaRixData WHERE Handle='"+SqlLiteral(sHandle)+"' and DrawingID ='"+SqlLiteral(sDrawingID)+"'";
@@ -89,7 +89,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 {
                     try
                     {
-                        // Close runs even when Init or the query failed, and its own errors are
+                        // Close runs even when Open or the query failed, and its own errors are
                         // ignored so the result is still returned.
                         cfd653b8364bb00024b4f262ae4ef1091.Close();
                     }
@@ -111,7 +111,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 try
                 {
-                    cfd653b8364bb00024b4f262ae4ef1091.Init();
+                    cfd653b8364bb00024b4f262ae4ef1091.Open();
                     // Removes every row that belongs to the model in a single statement.
                     ce0af76c77d780699066d1ab5acdd1579.CommandText = "DELETE from SylaRixData WHERE ModelID_40D97C3E6675='"+SqlLiteral(sModelID)+"'";
                     try

@@ -19,7 +19,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     cfd653b8364bb00024b4f262ae4ef1091.Open();
                     // The SQL text is sent unchanged, so any change to the statement must still
                     // bind @ModelNumber, which is set just below.
-                    ce0af76c77d780699066d1ab5acdd1579.CommandText = @"SELECT * FROm [ModelItemData] WHERE ModelNumber=@ModelNumber ORDER BY DESCENDING;";
+                    ce0af76c77d780699066d1ab5acdd1579.CommandText = @"SELECT * FROm [ModelItemData] WHERE ModelNumber=@ModelNumber ORDER BY 1 DESC;";
                     // The command object is shared, so parameters from an earlier use are cleared
                     // before this one is added.
                     ce0af76c77d780699066d1ab5acdd1579.Parameters.Clear();

@@ -69,13 +69,10 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                                             {
                                                 modelItems = mLIndex.Split('=');
                                                 {
-                                                    // This builds the prefix that will sit in front of
-                                                    // the chosen path. For "Data
-                                                    // Source=C:\p\CmsDB.sdb;Version=3", the prefix is
-                                                    // the whole first segment, a space, "Data Source"
-                                                    // and "File: ". The old path becomes the starting
+                                                    // The prefix "Data Source=" sits in front of the
+                                                    // chosen path. The old path becomes the starting
                                                     // point for browsing.
-                                                    projectName = variables[0] + " " + modelItems[0] + "File: ";
+                                                    projectName = modelItems[0] + "=";
                                                     projectFile = modelItems[1];
                                                 };
 
@@ -88,7 +85,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                                         // retry happens and the result stays false.
                                         if (UsePlant3d)
                                         {
-                                            sqliteRoot = VisBrauserRecursive(projectFile, "Projekts", "Database files (*.sdb)|*.sdb", "CmsDB.sdb", 0);
+                                            sqliteRoot = openFileDialogUI(projectFile, "Projekts", "CmsDB.sdb", "Database files (*.sdb)|*.sdb", 0);
 
                                             if (!string.IsNullOrEmpty(sqliteRoot))
                                             {
@@ -159,7 +156,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
         /// <summary>
         /// Shared application-wide, so every caller sees a change made here.
         /// </summary>
-        public static object ConnectionStringBuilder
+        public static dynamic ConnectionStringBuilder
         {
             get
             {

@@ -46,9 +46,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             removeChars = new char[] { ' ' };
             for (i = 0; i < dsView.Tables[0].Rows.Count; i++)
             {
-               // Only the first column is kept, and only trailing spaces are cut, so names padded
-               // by the server come back bare while tabs or leading spaces stay.
-               list.Add(dsView.Tables[0].Rows[i][0].ToString().TrimEnd(removeChars));
+               // The name column is kept (PRAGMA table_list puts the schema first), and only trailing
+               // spaces are cut, so names padded by the server come back bare while tabs or leading spaces stay.
+               list.Add(dsView.Tables[0].Rows[i][IsSQLite ? 1 : 0].ToString().TrimEnd(removeChars));
             }
          }
          catch (Exception ex)

@@ -24,14 +24,14 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 cfd653b8364bb00024b4f262ae4ef1091.Open();
                 // A file-based database and a server database need different queries.
                 if (IsSQLite)
-                    ce0af76c77d780699066d1ab5acdd1579.CommandText = "";
+                    ce0af76c77d780699066d1ab5acdd1579.CommandText = "SELECT name FROM sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite_%' ORDER BY name";
                 else
-                    ce0af76c77d780699066d1ab5acdd1579.CommandText = "";
+                    ce0af76c77d780699066d1ab5acdd1579.CommandText = "SELECT TABLE_NAME FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_TYPE = 'BASE TABLE' ORDER BY TABLE_NAME";
                 // The adapter runs the shared command, so the CommandText set just above decides
                 // what Fill reads.
                 cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
                 Console.WriteLine(ce0af76c77d780699066d1ab5acdd1579.CommandText);
-                ds = new DataSet("");
+                ds = new DataSet("tables");
                 cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(ds);
                 trimChar = new char[1] { ' ' };
                 for (i = 0 ; i < ds.Tables[0].Rows.Count ; i++)
@@ -72,12 +72,12 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 cfd653b8364bb00024b4f262ae4ef1091.Open();
                 if (IsSQLite)
-                    ce0af76c77d780699066d1ab5acdd1579.CommandText = "";
+                    ce0af76c77d780699066d1ab5acdd1579.CommandText = "SELECT name FROM sqlite_master WHERE type = 'view' ORDER BY name";
                 else
-                    ce0af76c77d780699066d1ab5acdd1579.CommandText = "";
+                    ce0af76c77d780699066d1ab5acdd1579.CommandText = "SELECT TABLE_NAME FROM INFORMATION_SCHEMA.VIEWS ORDER BY TABLE_NAME";
                 cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
                 Console.WriteLine(ce0af76c77d780699066d1ab5acdd1579.CommandText);
-                ds = new DataSet("");
+                ds = new DataSet("views");
                 cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(ds);
                 trimChar = new char[1] { ' ' };
                 for (i = 0 ; i < ds.Tables[0].Rows.Count ; i++)

@@ -56,6 +56,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 A.IO.StreamWriter SW = new A.IO.StreamWriter(sFileName);
                 SW.WriteLine(Ds.Tables[0].Rows[0][0].ToString().TrimEnd(Caratteri));
                 SW.Close();
+                Ritorno = true;
             }
             catch (A.Exception Ex)
             {

@@ -82,6 +82,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                         catch
                         {
                         }
+                        finally
+                        {
+                            // The shared command takes no new text while a reader stays open.
+                            dr.Close();
+                        }
 
                     }
 

@@ -35,33 +35,33 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 
                 if (Connection.IsSQLite)
                 {
-                    Connection.ActiveConnection.Open();
+                    Connection.cfd653b8364bb00024b4f262ae4ef1091.Open();
 
-                    Connection.COMMAND.CommandText = sSqlStatement + @" ATTACH DATABASE '" + (sFileName ?? "").Replace("'", "''") + @"' AS pipedb;";
-                    Connection.DataAdapter.SelectCommand = Connection.COMMAND;
+                    Connection.ce0af76c77d780699066d1ab5acdd1579.CommandText = sSqlStatement + @" ATTACH DATABASE '" + (sFileName ?? "").Replace("'", "''") + @"' AS pipedb;";
+                    Connection.cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = Connection.ce0af76c77d780699066d1ab5acdd1579;
 
-                    Console.WriteLine(Connection.COMMAND.CommandText);
-                    Connection.COMMAND.ExecuteScalar();
+                    Console.WriteLine(Connection.ce0af76c77d780699066d1ab5acdd1579.CommandText);
+                    Connection.ce0af76c77d780699066d1ab5acdd1579.ExecuteScalar();
 
                     functionReturnValue = true;
                 }
                 else
                 {
-                    Connection.ActiveConnection.Open();
+                    Connection.cfd653b8364bb00024b4f262ae4ef1091.Open();
 
-                    if (Connection.ConnectionInfo.IntegratedSecurity)
+                    if (Connection.ConnectionStringBuilder.IntegratedSecurity)
                     {
-                        Connection.COMMAND.CommandText = "" + Connection.ConnectionInfo.Server + "" + Connection.ConnectionInfo.Database + "" + sSqlStatement + "" + sFileName;
+                        Connection.ce0af76c77d780699066d1ab5acdd1579.CommandText = "" + Connection.ConnectionStringBuilder.DataSource + "" + Connection.ConnectionStringBuilder.InitialCatalog + "" + sSqlStatement + "" + sFileName;
                     }
                     else
                     {
-                        Connection.COMMAND.CommandText = "" + Connection.ConnectionInfo.Server + "" + Connection.ConnectionInfo.Database + "" + Connection.ConnectionInfo.UserId + "" + Connection.ConnectionInfo.Password + "" + sSqlStatement + "" + sFileName;
+                        Connection.ce0af76c77d780699066d1ab5acdd1579.CommandText = "" + Connection.ConnectionStringBuilder.DataSource + "" + Connection.ConnectionStringBuilder.InitialCatalog + "" + Connection.ConnectionStringBuilder.UserID + "" + Connection.ConnectionStringBuilder.Password + "" + sSqlStatement + "" + sFileName;
                     }
 
-                    Connection.DataAdapter.SelectCommand = Connection.COMMAND;
+                    Connection.cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = Connection.ce0af76c77d780699066d1ab5acdd1579;
 
                     Console.WriteLine(sSqlStatement);
-                    Connection.COMMAND.ExecuteScalar();
+                    Connection.ce0af76c77d780699066d1ab5acdd1579.ExecuteScalar();
 
                     functionReturnValue = true;
                 }
@@ -82,7 +82,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 try
                 {
-                    Connection.ActiveConnection.Close();
+                    Connection.cfd653b8364bb00024b4f262ae4ef1091.Close();
                 }
                 catch
                 {

@@ -2,26 +2,23 @@ using System;
 using System.Data.SQLite;
 using System.Data.SqlClient;
 using System.Windows.Forms;
-using jalvevikSqlEditor;
 
 namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 {
     public static partial class Connection
     {
-        static object connection;
-        static dynamic command;
-        static object dataAdapter;
+        static dynamic cfd653b8364bb00024b4f262ae4ef1091;
+        static dynamic ce0af76c77d780699066d1ab5acdd1579;
+        static dynamic cc4d5c79a3adf1946fb1472d89bb7c6a6;
         
-        public static dynamic ConnectionStringBuilder { get; set; }
-
-        static object connectionStringBuilder;
+        static dynamic c27cdb643d6781adaa0fee70d996894d6;
 
         private static String connectionString = "";
         public static String CurrentSqlStatement
         {
             // This throws if read before any connection string has been set, because the command
             // is created only in the setter.
-            get{return command.CommandText;}
+            get{return ce0af76c77d780699066d1ab5acdd1579.CommandText;}
         }
 
         static bool isInitializing;
@@ -105,25 +102,25 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     if (connectionString != value)
                     {
                         connectionString = value;
-                        // A string containing "Data Source" counts as SQLite and anything else as
-                        // SQL Server. The check is case-sensitive.
-                        IsSQLite = value.Contains("Data Source");
+                        // A Data Source without any SQL Server keyword counts as SQLite; keys ignore case.
+                        var keys = new System.Data.Common.DbConnectionStringBuilder { ConnectionString = value };
+                        IsSQLite = keys.ContainsKey("Data Source") && !Array.Exists(new[] { "Initial Catalog", "Database", "Server", "Integrated Security", "Trusted_Connection", "User ID" }, keys.ContainsKey);
 
                         if (IsSQLite)
                         {
-                            connectionStringBuilder = new SQLiteConnectionStringBuilder();
+                            ConnectionStringBuilder = new SQLiteConnectionStringBuilder();
                             ConnectionStringBuilder.ConnectionString = connectionString;
                             SQLiteConnection sqliteConnection = new SQLiteConnection(value);
                             System.Data.SQLite.SQLiteCommand sqliteCommand = new SQLiteCommand();
                             SQLiteDataAdapter sqliteDataAdapter = new SQLiteDataAdapter();
                             sqliteCommand.Connection = sqliteConnection;
-                            connection = sqliteConnection;
-                            command = sqliteCommand;
-                            dataAdapter = sqliteDataAdapter;
+                            cfd653b8364bb00024b4f262ae4ef1091 = sqliteConnection;
+                            ce0af76c77d780699066d1ab5acdd1579 = sqliteCommand;
+                            cc4d5c79a3adf1946fb1472d89bb7c6a6 = sqliteDataAdapter;
                         }
                         else
                         {
-                            connectionStringBuilder = new SqlConnectionStringBuilder();
+                            ConnectionStringBuilder = new SqlConnectionStringBuilder();
                             ConnectionStringBuilder.ConnectionString = connectionString;
 
                             // Windows login skips the test opening. Any other login is opened once
@@ -160,9 +157,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                             System.Data.SqlClient.SqlCommand sqlCommand = new SqlCommand();
                             SqlDataAdapter sqlDataAdapter = new SqlDataAdapter();
                             sqlCommand.Connection = connection2;
-                            connection = connection2;
-                            command = sqlCommand;
-                            dataAdapter = sqlDataAdapter;
+                            cfd653b8364bb00024b4f262ae4ef1091 = connection2;
+                            ce0af76c77d780699066d1ab5acdd1579 = sqlCommand;
+                            cc4d5c79a3adf1946fb1472d89bb7c6a6 = sqlDataAdapter;
                         }
                     }
                 }

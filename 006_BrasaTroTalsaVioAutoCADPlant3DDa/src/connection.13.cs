@@ -2,15 +2,11 @@ using System;
 using System.Data.SqlClient;
 using System.Collections.Generic;
 using System.Windows;
-using BrasaTro.TalsaVio.AutoCAD.Plant3D.Variables;
-using cmsConnectionBuilder;
 
 namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 {
-    public static class Connection
+    public static partial class Connection
     {
-        private static dynamic Conn; //SqlConnection
-        private static dynamic DBTransaction;
         public static List<string> VerifyCreateStatement(string sSqlScript)
         {
             var rslt = new List<string>();
@@ -20,7 +16,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 try
                 {
                     // Create connection to DB prior to execute of script
-                    Conn.Open();
+                    cfd653b8364bb00024b4f262ae4ef1091.Open();
                     try
                     {
                         // Split script on GO command
@@ -35,23 +31,23 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                             command = commandSet[x];
                             try
                             { // Create an SqlCommand with out contained with USING to support VS2005
-                                var cmdFK = new SqlCommand("SELECT ROW_NUMBER() OVER(ORDER BY ORDINAL_POSITION)  AS unique_id, CASE COLUMN_DEFAULT  WHEN NULL THEN cast('nu''ll'  as nvarchar(15))  ELSE COLUMN_DEFAULT  END AS default_text FROM INFORMATION_SCHEMA.COLUMNS;  ", Conn);
+                                var cmdFK = new SqlCommand("SELECT ROW_NUMBER() OVER(ORDER BY ORDINAL_POSITION)  AS unique_id, CASE COLUMN_DEFAULT  WHEN NULL THEN cast('nu''ll'  as nvarchar(15))  ELSE COLUMN_DEFAULT  END AS default_text FROM INFORMATION_SCHEMA.COLUMNS;  ", cfd653b8364bb00024b4f262ae4ef1091);
                                 cmdFK.CommandTimeout = 6000;
                                 // This query runs before every batch, and ExecuteNonQuery discards
                                 // its rows, so cnt holds no row count.
                                 int cnt = cmdFK.ExecuteNonQuery();
 
-                                DBTransaction.CommandText = command;
+                                ce0af76c77d780699066d1ab5acdd1579.CommandText = command;
 
                                 // A batch starting with this exact text is not run; the shared
                                 // command object is disposed instead.
                                 if (command.StartsWith("INSERT CASCADE FOR FOREIGN KeyS"))
                                 {
-                                    DBTransaction.Dispose();
+                                    ce0af76c77d780699066d1ab5acdd1579.Dispose();
                                 }
                                 else
                                 {
-                                    DBTransaction.ExecuteNonQuery();
+                                    ce0af76c77d780699066d1ab5acdd1579.ExecuteNonQuery();
                                 }
                             }
                             catch (SqlException sqlError)
@@ -64,7 +60,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                             { //TEST Create command
                                 // This runs after every batch, even a failed one, and an exception
                                 // thrown here is not caught by the SqlException handler.
-                                var cmdExe = new SqlCommand("SELECT 10 AS DBColumnCommon", Conn);
+                                var cmdExe = new SqlCommand("SELECT 10 AS DBColumnCommon", cfd653b8364bb00024b4f262ae4ef1091);
                                 cmdExe.CommandTimeout = 6000;
                                 cmdExe.ExecuteNonQuery();
 
@@ -83,7 +79,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     // returned.
                     try
                     {
-                        Conn.Close();
+                        cfd653b8364bb00024b4f262ae4ef1091.Close();
                     }
                     catch
                     {

@@ -5,6 +5,7 @@ using Xunit;
 
 namespace BrasaTro.Tests.Licensing
 {
+    [Collection("LicenseLibrary")]
     public class LicenseLibraryTests
     {
         [Fact]

@@ -5,11 +5,8 @@ using Autodesk.ProcessPower.DataObjects;
 using Autodesk.ProcessPower.DataLinks;
 using Autodesk.ProcessPower.PnP3dDataLinkManager;
 using Autodesk.ProcessPower.PnP3dPartsRepository;
-using Autodesk.AutoCAD.Internal;
 
 using Autodesk.AutoCAD.EditorInput;
-using Autodesk.AutoCAD.Geometry;
-using Autodesk.AutoCAD.GraphicsInterface;
 
 namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
 {

@@ -15,7 +15,6 @@ using BrasaTro.TalsaVio.AutoCAD.Plant3D.Database;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Confirm;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Events;
-using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Applications;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.ProcessPower.P3dProjectParts;
@@ -26,11 +25,8 @@ using AcApp = Autodesk.AutoCAD.ApplicationServices.Application;
 using AcDb = Autodesk.AutoCAD.DatabaseServices;
 using PnPApp = Autodesk.ProcessPower.PlantInstance.PlantApplication;
 using AcCore = Autodesk.AutoCAD.ApplicationServices.Core;
-using AcInt = Autodesk.AutoCAD.Internal;
 using AcEd = Autodesk.AutoCAD.EditorInput;
 using AcApLt = Autodesk.AutoCAD.ApplicationServices;
-using AcGe = Autodesk.AutoCAD.Geometry;
-using AcGi = Autodesk.AutoCAD.GraphicsInterface;
 using System.Data.SQLite;
 
 namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
@@ -46,16 +42,16 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
         internal ComponentRegistry()
         {
             // Reading the stored setting can throw, for example when the stored value cannot be
-            // converted. The fallback CollectChildren is saved so later reads succeed.
+            // converted. The fallback FirstTimeConfirm is saved so later reads succeed.
             try
             {
                 _ExplodeArrayEnum = Addins.Properties.Settings.Default.ExplodeArrays;
             }
             catch
             {
-                Addins.Properties.Settings.Default.ExplodeArrays = ExplodeArrayEnum.CollectChildren;
+                Addins.Properties.Settings.Default.ExplodeArrays = ExplodeArrayEnum.FirstTimeConfirm;
                 Addins.Properties.Settings.Default.Save();
-                _ExplodeArrayEnum = ExplodeArrayEnum.CollectChildren;
+                _ExplodeArrayEnum = ExplodeArrayEnum.FirstTimeConfirm;
             }
 
         }
@@ -70,9 +66,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
             }
             catch
             {
-                Addins.Properties.Settings.Default.ExplodeArrays = ExplodeArrayEnum.CollectChildren;
+                Addins.Properties.Settings.Default.ExplodeArrays = ExplodeArrayEnum.FirstTimeConfirm;
                 Addins.Properties.Settings.Default.Save();
-                _ExplodeArrayEnum = ExplodeArrayEnum.CollectChildren;
+                _ExplodeArrayEnum = ExplodeArrayEnum.FirstTimeConfirm;
             }
             ArrayObjects = new AcDb.ObjectIdCollection();
             ModelObjects = new AcDb.ObjectIdCollection();    
@@ -591,7 +587,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
                 {
                     // A model row is deleted when looking up its PnPID by its own GUID returns
                     // null or empty.
-                    if (string.IsNullOrEmpty(Database.Connection.GetValue("ofpaModels", "PnPID", "PnPGUID = '" + EscapeSqlValue(modelGuid) + "'")) == true)
+                    if (string.IsNullOrEmpty(Database.Connection.GetValue("ofpaModels", "PnPID", " WHERE PnPGUID = '" + EscapeSqlValue(modelGuid) + "'")) == true)
                     {
                         bool bModelDeleted = Database.Connection.DeleteModelFromProject(modelGuid);
                         iModelsCleaned++;
@@ -623,7 +619,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
             try
             {
                 bSkipConfirmWindow = true;
-                _ExplodeArrayEnum |= _ExplodeArrayEnum | ~ExplodeArrayEnum.AlwaysExplode;
+                _ExplodeArrayEnum &= ~ExplodeArrayEnum.Explode;
             }
             catch
             {
@@ -636,7 +632,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
             try
             {
                 bSkipConfirmWindow = false;
-                _ExplodeArrayEnum |= _ExplodeArrayEnum | ExplodeArrayEnum.AlwaysExplode;
+                _ExplodeArrayEnum |= ExplodeArrayEnum.Explode;
             }
             catch
             {
@@ -648,7 +644,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
         {
             try
             {
-                _ExplodeArrayEnum |= _ExplodeArrayEnum | ~ExplodeArrayEnum.CollectChildren;
+                _ExplodeArrayEnum &= ~ExplodeArrayEnum.FirstTimeConfirm;
             }
             catch
             {
@@ -660,7 +656,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
         {
             try
             {
-                _ExplodeArrayEnum |= _ExplodeArrayEnum | ExplodeArrayEnum.CollectChildren;
+                _ExplodeArrayEnum |= ExplodeArrayEnum.FirstTimeConfirm;
             }
             catch
             {
@@ -745,6 +741,19 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
             }
         }
 
+        /// <summary>
+        /// Explodes the drawing's associative arrays unless the setting says never to. Returns
+        /// false when there is nothing to explode.
+        /// </summary>
+        internal bool ExplodeAssocArrayObjects()
+        {
+            if (_ExplodeArrayEnum == ExplodeArrayEnum.NeverConfirm || !ModelHasAssocArrays)
+            {
+                return false;
+            }
+            ExplodeArray();
+            return true;
+        }
 
         private void ExplodeArray()
         {
@@ -936,12 +945,12 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
 
                 if (Connection.IsSQLite == true)
                 {
-                    sFields = Resources.cl_RegistryValueString;
+                    sFields = Resources.cl_RegistryFieldString;
                     sValue = Resources.cl_RegistryValueString;
                 }
                 else
                 {
-                    sFields = Resources.RegistryValueString;
+                    sFields = Resources.RegistryFieldString;
                     sValue = Resources.RegistryValueString;
                 }
 
@@ -1013,6 +1022,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
                 {
                     DrawingEditor.WriteMessage(string.Format(sAckReconised, iComponents.ToString()));
                 }
+                bWriteToDatabase = true;
             }
             catch (Autodesk.AutoCAD.Runtime.Exception plantException)
             {
@@ -1042,10 +1052,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
             {
                 if (Database.Connection.IsSQLite == true)
                 {
-                    // Unlike the non-SQLite branch, this one appends no closing quote after the
-                    // escaped value. The filter prefix comes from resources.
+                    // The filter prefix comes from resources and opens the quote closed here.
                     return Database.Connection.GetValue(Resources.RegistryTable,
-                        Resources.RegistryPartGuid, Resources.RegistryPartQueryFilter + EscapeSqlValue(sPnPGuid)) != null;
+                        Resources.RegistryPartGuid, Resources.RegistryPartQueryFilter + EscapeSqlValue(sPnPGuid) + "'") != null;
                 }
                 else
                 {

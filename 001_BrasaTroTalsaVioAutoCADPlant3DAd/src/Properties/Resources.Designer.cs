@@ -185,5 +185,221 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Properties {
 				return ((System.Drawing.Icon)obj);
 			}
 		}
+
+		internal static string AppFileName {
+			get {
+				return ResourceManager.GetString("AppFileName", resourceCulture);
+			}
+		}
+
+		internal static string C_SWUPDATEPATH {
+			get {
+				return ResourceManager.GetString("C_SWUPDATEPATH", resourceCulture);
+			}
+		}
+
+		internal static string StartingConfigWizard {
+			get {
+				return ResourceManager.GetString("StartingConfigWizard", resourceCulture);
+			}
+		}
+
+		internal static string ContactInfo {
+			get {
+				return ResourceManager.GetString("ContactInfo", resourceCulture);
+			}
+		}
+
+		internal static string ExitingConfigWizard {
+			get {
+				return ResourceManager.GetString("ExitingConfigWizard", resourceCulture);
+			}
+		}
+
+		internal static string ExitingWithEvalLicense {
+			get {
+				return ResourceManager.GetString("ExitingWithEvalLicense", resourceCulture);
+			}
+		}
+
+		internal static string _Started_using_an_Evaluation_license {
+			get {
+				return ResourceManager.GetString("_Started_using_an_Evaluation_license", resourceCulture);
+			}
+		}
+
+		internal static string ErrorMessageCouldNotGetProjectItem {
+			get {
+				return ResourceManager.GetString("ErrorMessageCouldNotGetProjectItem", resourceCulture);
+			}
+		}
+
+		internal static string LicensingInfoRestrictedFeature {
+			get {
+				return ResourceManager.GetString("LicensingInfoRestrictedFeature", resourceCulture);
+			}
+		}
+
+		internal static string NotInPlant3DEnvironment {
+			get {
+				return ResourceManager.GetString("NotInPlant3DEnvironment", resourceCulture);
+			}
+		}
+
+		internal static string ConfigurationNotFinished {
+			get {
+				return ResourceManager.GetString("ConfigurationNotFinished", resourceCulture);
+			}
+		}
+
+		internal static string SynchronizeDatabase {
+			get {
+				return ResourceManager.GetString("SynchronizeDatabase", resourceCulture);
+			}
+		}
+
+		internal static string Changing_nested_component_display {
+			get {
+				return ResourceManager.GetString("Changing_nested_component_display", resourceCulture);
+			}
+		}
+
+		internal static string AskConfirmReusePowerPoint {
+			get {
+				return ResourceManager.GetString("AskConfirmReusePowerPoint", resourceCulture);
+			}
+		}
+
+		internal static string ArxException {
+			get {
+				return ResourceManager.GetString("ArxException", resourceCulture);
+			}
+		}
+
+		internal static string ArxExceptionError {
+			get {
+				return ResourceManager.GetString("ArxExceptionError", resourceCulture);
+			}
+		}
+
+		internal static string RegistryTable {
+			get {
+				return ResourceManager.GetString("RegistryTable", resourceCulture);
+			}
+		}
+
+		internal static string RegistryPartGuid {
+			get {
+				return ResourceManager.GetString("RegistryPartGuid", resourceCulture);
+			}
+		}
+
+		internal static string RegistryID {
+			get {
+				return ResourceManager.GetString("RegistryID", resourceCulture);
+			}
+		}
+
+		internal static string RegistryControlDataClass {
+			get {
+				return ResourceManager.GetString("RegistryControlDataClass", resourceCulture);
+			}
+		}
+
+		internal static string RegistryPartQueryFilter {
+			get {
+				return ResourceManager.GetString("RegistryPartQueryFilter", resourceCulture);
+			}
+		}
+
+		internal static string RegistryFieldString {
+			get {
+				return ResourceManager.GetString("RegistryFieldString", resourceCulture);
+			}
+		}
+
+		internal static string RegistryValueString {
+			get {
+				return ResourceManager.GetString("RegistryValueString", resourceCulture);
+			}
+		}
+
+		internal static string cl_RegistryFieldString {
+			get {
+				return ResourceManager.GetString("cl_RegistryFieldString", resourceCulture);
+			}
+		}
+
+		internal static string cl_RegistryValueString {
+			get {
+				return ResourceManager.GetString("cl_RegistryValueString", resourceCulture);
+			}
+		}
+
+		internal static string RegistryValueOpenString {
+			get {
+				return ResourceManager.GetString("RegistryValueOpenString", resourceCulture);
+			}
+		}
+
+		internal static string RegistryValueCloseString {
+			get {
+				return ResourceManager.GetString("RegistryValueCloseString", resourceCulture);
+			}
+		}
+
+		internal static string RegistryErrorAddingComponent {
+			get {
+				return ResourceManager.GetString("RegistryErrorAddingComponent", resourceCulture);
+			}
+		}
+
+		internal static string RegistryErrorRegisteringComponent {
+			get {
+				return ResourceManager.GetString("RegistryErrorRegisteringComponent", resourceCulture);
+			}
+		}
+
+		internal static string RegistryPleaseTryAgain {
+			get {
+				return ResourceManager.GetString("RegistryPleaseTryAgain", resourceCulture);
+			}
+		}
+
+		internal static string TableEntriesCleaned {
+			get {
+				return ResourceManager.GetString("TableEntriesCleaned", resourceCulture);
+			}
+		}
+
+		internal static string TableEntryCleaned {
+			get {
+				return ResourceManager.GetString("TableEntryCleaned", resourceCulture);
+			}
+		}
+
+		internal static string TableEntriesModelsDeleted {
+			get {
+				return ResourceManager.GetString("TableEntriesModelsDeleted", resourceCulture);
+			}
+		}
+
+		internal static string TableEntryModelDeleted {
+			get {
+				return ResourceManager.GetString("TableEntryModelDeleted", resourceCulture);
+			}
+		}
+
+		internal static string TableEntriesRegistered {
+			get {
+				return ResourceManager.GetString("TableEntriesRegistered", resourceCulture);
+			}
+		}
+
+		internal static string TableEntryRegistered {
+			get {
+				return ResourceManager.GetString("TableEntryRegistered", resourceCulture);
+			}
+		}
 	}
 }

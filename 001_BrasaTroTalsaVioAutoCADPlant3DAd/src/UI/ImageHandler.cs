@@ -25,7 +25,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI
             {
                 // The colour made transparent follows the current AutoCAD theme, so the image
                 // blends into a light or a dark ribbon background.
-                if (Ribbons.ixvoNiaAddinRibbon.AutoCADTheme == AutoCADTheme.Light)
+                if (Ribbons.ixvoNiaAddinRibbon.AutoCADTheme == Theme.Light)
                 {
                     // MakeTransparent changes the caller's bitmap in place, and only pixels of
                     // exactly this grey become transparent.
@@ -39,6 +39,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI
                 // PNG keeps the alpha channel, so the transparency set above survives into the
                 // BitmapImage.
                 _ImageToload.Save(memoryStream, ImageFormat.Png);
+                memoryStream.Position = 0;
                 BitmapImage bitmapImage2 = new BitmapImage();
                 bitmapImage2.BeginInit();
                 bitmapImage2.StreamSource = memoryStream;

@@ -7,7 +7,6 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI
         using Autodesk.AutoCAD.DatabaseServices;
         using Autodesk.AutoCAD.EditorInput;
         using Autodesk.AutoCAD.Runtime;
-        using cmsgDatabase.Settings;
         using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Events;
         using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Properties;
     #endregion

@@ -40,7 +40,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.Core
       Add("System.Data.SqlServerCe.3.0", typeof(SqlCompactEditor));
       Add("System.Data.SqlServerCe.3.1", typeof(SqlCompactEditor));
       Add("System.Data.SqlServerCe.3.5", typeof(SqlCompactEditor));
-      Add("System.Data.UI.Editors.SQLite", typeof(UI.Editors.SQLite.SQLiteEditor));
+      Add("System.Data.SQLite", typeof(UI.Editors.SQLite.SQLiteEditor));
       Add("MySql.Data.MySqlClient", typeof(UI.Editors.MySQL.MySQLEditor));
       Add("MySqlProv", typeof(UI.Editors.MySQL.MySQLEditor));
       Add("System.Data.Postgres", typeof(UI.Editors.Postgre.PostgreEditor));

@@ -20,6 +20,14 @@ namespace BrasaTro.TalsaVio.Controls.Database.Security
       }
     }
 
+    /// <summary>
+    /// The password a connection string carries, as the SecureString the settings keep.
+    /// </summary>
+    public static SecureString DecryptString(string password)
+    {
+      return ConvertToSecureString(password);
+    }
+
     public static string ConvertToUnsecureString(this SecureString securePassword)
     {
       if (securePassword == null)

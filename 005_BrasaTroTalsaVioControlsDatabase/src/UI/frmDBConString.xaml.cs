@@ -58,19 +58,17 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI
             try
             {
                 InitializeComponent();
-                // The string is parsed before the driver is assigned, so
-                // SetConnectionStringBuilder branches on whatever driver Database already holds.
-                // For "sql server", the setter below creates a builder only when none exists, so
-                // the one parsed here is kept.
-                if (!String.IsNullOrEmpty(sConnectionString))
-                {
-                    SetConnectionStringBuilder(sConnectionString);
-                }
                 try
                 {
                     DatabaseDriver = sDriverName;
                     DatabaseFilter = sDatabaseFilter;
-                    if (!DatabaseDriver.Contains("sqllite"))
+                    // The string is parsed after the driver is assigned, so
+                    // SetConnectionStringBuilder branches on this driver.
+                    if (!String.IsNullOrEmpty(sConnectionString))
+                    {
+                        SetConnectionStringBuilder(sConnectionString);
+                    }
+                    if (!DatabaseDriver.ToLower().Contains("sqlite"))
                     {
                         UseIntegratedSecurity = true;
 

@@ -28,7 +28,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Commands
 			{
 				switch (btn.Id)
 				{
-					case "IXVONIACMD":
+					case "ixvoNia_ADDIN_OPENCLOSE":
 						try
 						{
 							// Any exception from the project lookup or the table check disables
@@ -86,7 +86,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Commands
 				string id = ((RibbonButton)parameter).Id;
 				switch (id)
 				{
-					case "IXVONIACMD":
+					case "ixvoNia_ADDIN_OPENCLOSE":
 						RibbonToggleButton tbtn = (RibbonToggleButton)parameter;
 						// IsChecked is read as the state before the click, so a checked button
 						// turns the add-in off.
@@ -105,7 +105,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Commands
 						if (id == StringTable.DecodeString(9770))
 						{
 							// The trailing space ends the command the way Enter would.
-							Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.SendStringToExecute("CMS_MKADDINVIS ", true, false, false);
+							Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.SendStringToExecute("CMSA_P3DNW_PROJECTS ", true, false, false);
 						}
 						break;
 				}

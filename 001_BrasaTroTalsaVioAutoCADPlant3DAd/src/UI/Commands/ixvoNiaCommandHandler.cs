@@ -27,7 +27,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Commands
 			{
 				switch (btn.Id)
 				{
-					case "IXVONIACMDSQLEDITOR":
+					case "ixvoNiaSQLEditor":
 						canExecute = DocumentFunctions.IsPipingModel;
 
 						RibbonToggleButton tbtn = (RibbonToggleButton)parameter;
@@ -73,10 +73,10 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Commands
 				string id = ((RibbonButton)parameter).Id;
 				switch (id)
 				{
-					case "IXVONIACMDSQLEDITOR":
+					case "ixvoNiaSQLEditor":
 						// Only the palette command is sent here. The toggle's checked state is set
 						// the next time CanExecute runs.
-						Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.SendStringToExecute("CMS_SQLEditorPalette ", true, false, false);
+						Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.SendStringToExecute("CMSA_P3DNW_SQLEDIT ", true, false, false);
 						break;
 					default:
 						if (id == StringTable.DecodeString(10092))

@@ -1,6 +1,5 @@
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Events;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI;
-using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.QueryEditor;
 
 
 namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Events

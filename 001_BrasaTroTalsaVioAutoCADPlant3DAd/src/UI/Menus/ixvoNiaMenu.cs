@@ -153,6 +153,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
                 {
                     mainCUI = Application.GetSystemVariable("MENUNAME").ToString() + ".cuix";
                     mainCS = new CustomizationSection(mainCUI, false);
+                    newPCFC = mainCS.PartialCuiFiles;
                     MenuFileDirectory = Path.GetDirectoryName(Application.GetSystemVariable("MENUNAME").ToString());
                     MenuFile = "ixvoNia_CMSMenu.cuix";
                 }
@@ -183,9 +184,10 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
         internal static void LoadMenu()
         {
             ActiveDocument = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
-            Database db = ActiveDocument.Database;
+            Autodesk.AutoCAD.DatabaseServices.Database db = ActiveDocument.Database;
             mainCUI = Autodesk.AutoCAD.ApplicationServices.Core.Application.GetSystemVariable("MENUNAME").ToString() + ".cuix";
             mainCS = new CustomizationSection(mainCUI, false);
+            newPCFC = mainCS.PartialCuiFiles;
             MenuFileDirectory = Path.GetDirectoryName(Autodesk.AutoCAD.ApplicationServices.Core.Application.GetSystemVariable("MENUNAME").ToString());
             MenuFile = "ixvoNia_CMSMenu.cuix";
             if (File.Exists(MenuFileDirectory + @"\" + MenuFile))

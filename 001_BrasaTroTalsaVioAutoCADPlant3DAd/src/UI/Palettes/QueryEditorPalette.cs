@@ -5,18 +5,14 @@ using System.Configuration.Install;
 using System.Security.Cryptography;
 using System.Runtime.InteropServices;
 using Autodesk.AutoCAD.Runtime;
-using Autodesk.AutoCAD.PlatformServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.ApplicationServices;
 using BrasaTro.TalsaVio.Global.Controls.SQLEditor;
-using BrasaTro.TalsaVio.Global.Controls.SQLEditor.Enums;
 using BrasaTro.TalsaVio.Global.Controls.SQLEditor.Events;
 using BrasaTro.TalsaVio.Global.Controls.SQLEditor.Interface;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Database;
 using Autodesk.AutoCAD.Windows;
-using Autodesk.AutoCAD.Windows.Data;
-using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.EditorInput;
 using System.Windows;
 using System.Windows.Forms.Integration;
@@ -26,7 +22,6 @@ using System.ComponentModel;
 using System.Data.SqlClient;
 using System.Data.SQLite;
 using System.Linq;
-using LicenseValidation.LicenseValidation;
 using System.Collections.Concurrent;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Events;
 
@@ -216,13 +211,13 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Palettes
                     "\nNumber: " + ex.Number +
                     "\n";
                 if (ex.InnerException != null) { _SQLEditor.ActiveEditorControl.ResultsMessage += ex.InnerException.Message; }
-                _SQLEditor.ActiveEditorControl.SetResultsTab(SelectedResultsTab.Message);
+                _SQLEditor.ActiveEditorControl.SetResultsTab(SelectedResultsTab.ResultsMessage);
             }
             catch (SQLiteException ex)
             {
                 _SQLEditor.ActiveEditorControl.ResultsMessage = "\n" + ex.Message + "\n";
                 if (ex.InnerException != null) { _SQLEditor.ActiveEditorControl.ResultsMessage += ex.InnerException.Message; }
-                _SQLEditor.ActiveEditorControl.SetResultsTab(SelectedResultsTab.Message);
+                _SQLEditor.ActiveEditorControl.SetResultsTab(SelectedResultsTab.ResultsMessage);
             }
         }
 

@@ -5,15 +5,10 @@ using Autodesk.AutoCAD.Windows;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Runtime;
 
-using ToolTip = Autodesk.AutoCAD.ToolTip;
 
-using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Forms;
-using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Tools;
-using cmsNotWorkingUI = BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Forms.cmsNotWorking;
 
 using cmsA = BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins;
 
-using cmsDbA = BrasaTro.TalsaVio.AutoCAD.Plant3D.Projects.Database;
 
 namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Toolbars
 {
@@ -345,9 +340,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Toolbars
             try
             {
                // An index of -1 appends the button at the end, so the order of these blocks is the
-               // order of the buttons on each toolbar.
+               // order of the buttons on each toolbar. Each button names the macro it runs.
                SQLEditorButton = new ToolbarButton(
-               "mnuSQLEditor"
+               gartaLiaSW.PlantSwitchNames.SQLEditor
                 , ixvoNiaStrings.cmsSQLEditor_nam
                , cmsP3DToolbar
                , -1
@@ -361,7 +356,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Toolbars
             try
             {
                 SyncDatabaseButton = new ToolbarButton(
-                "mnuSyncDatabase"
+                gartaLiaSW.PlantSwitchNames.SyncDatabase
                 , ixvoNiaStrings.cmsSyncDatabase_nam
                 , cmsP3DToolbar
                 , -1
@@ -374,7 +369,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Toolbars
             try
             {
                 SetupProjectButton = new ToolbarButton(
-                 "mnuSetupProject"
+                 gartaLiaSW.PlantSwitchNames.SetupProject
                 , ixvoNiaStrings.cmsSetupProject_nam
                 , cmsP3DToolbar
                 , -1
@@ -387,7 +382,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Toolbars
             try
             {
                 ManageButton = new ToolbarButton(
-               "mnuManage"
+               gartaLiaSW.PlantSwitchNames.Manage
                      , ixvoNiaStrings.cmsManageCmsDef_nam
                      , cmsP3DAddinToolbar
                      , -1
@@ -399,7 +394,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Toolbars
             try
             {
                 ManageProjectsButton = new ToolbarButton(
-               "mnuManageProjects"
+               gartaLiaSW.PlantSwitchNames.ManageProjects
                      , ixvoNiaStrings.cmsManageProjectsCmsDef_nam
                      , cmsP3DAddinToolbar
                      , -1
@@ -411,7 +406,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Toolbars
             try
             {
                 CheckForUpdatesButton = new ToolbarButton(
-                "mnuCheckForUpdates"
+                gartaLiaSW.PlantSwitchNames.CheckForUpdates
                       , ixvoNiaStrings.cmsCheckForUpdatesCmsDef_nam
                       , cmsP3DAddinToolbar
                       , -1
@@ -425,7 +420,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Toolbars
             try
             {
                 RegisterButton = new ToolbarButton(
-                  "mnuRegister"
+                  gartaLiaSW.PlantSwitchNames.Registration
                       , ixvoNiaStrings.cmsRegisterCmsDef_nam
                       , cmsP3DAddinToolbar
                       , -1
@@ -437,7 +432,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Toolbars
             try
             {
                 HelpButton = new ToolbarButton(
-               "mnuHelp"
+               gartaLiaSW.PlantSwitchNames.Help
                      , ixvoNiaStrings.cmsHelpCmsDef_nam
                      , cmsP3DAddinToolbar
                      , -1
@@ -448,7 +443,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Toolbars
             try
             {
                 AboutButton = new ToolbarButton(
-                  "mnuAbout"
+                  gartaLiaSW.PlantSwitchNames.About
                       , ixvoNiaStrings.cmsAbout_nam
                       , cmsP3DAddinToolbar
                       , -1

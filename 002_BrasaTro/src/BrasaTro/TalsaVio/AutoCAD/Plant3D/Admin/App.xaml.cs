@@ -84,7 +84,7 @@ public partial class App
                         } else if(InitializeLicense.IsFloatingLicense) {
                             manage.LicenseMessage = InitializeLicense.Status.ToDisplayString() + Environment.NewLine + InitializeLicense.FloatingLicenseMessage;
                             manage.IsLicenseValid = true;
-                        }
+                        } else manage.IsLicenseValid = true;
                     }
                     manage.ShowInTaskbar = true;
                     manage.WindowStyle = WindowStyle.SingleBorderWindow;

@@ -203,9 +203,8 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
                 control.CanCommentChangedRun += new QueryEditorCommandEventHandler(_QueryEditorControl_CanCommentChangedRun);
                 control.OnExecuteQueryRun += new QueryEditorCommandEventHandler(_QueryEditorControl_OnExecuteQueryRun);
                 control.CanExecuteQueryRun += new QueryEditorCommandEventHandler(_QueryEditorControl_CanExecuteQueryRun);
-                // Sets the restored text here, but when no list item is selected the editor text
-                // is cleared again below, so the contents only survive while the object list has a
-                // selection.
+                // Sets the restored text here; with no list item selected it is set again below in
+                // place of clearing the editor, so restored contents survive.
                 control.sqlEditor.Document.Text = sEditorContents;
 
                 LayoutDocument tbData = new LayoutDocument();
@@ -223,7 +222,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
 
                 if (lvQueryList.SelectedItem == null)
                 {
-                    control.Editor.Text = String.Empty;
+                    control.Editor.Text = sEditorContents;
 
                     control.ViewDataSource = new DataView();
                 }
@@ -1066,6 +1065,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
         #region cmdSave command handler
         private void cmdSave_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
+            e.CanExecute = ActiveEditorControl != null && ActiveEditorControl.IsDirty;
         }
 
         private void cmdSave_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -1077,6 +1077,10 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
         #region cmdSaveAs command handler
         private void cmdSaveAs_Executed(object sender, ExecutedRoutedEventArgs e)
         {
+            FileBrowser.SaveSQLFile(this.ActiveEditor.Text);
+
+            tbcResults.Children[tbcResults.SelectedContentIndex].Title = System.IO.Path.GetFileName(FileBrowser.SaveSQLFileName);
+            tbcResults.Children[tbcResults.SelectedContentIndex].ToolTip = FileBrowser.SaveSQLFileName;
         }
         #endregion cmdSaveAs command handler
         #region cmdFind command handler
@@ -1131,9 +1135,9 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
                 oWorkspace.Add(wrkObj);
             }
 
-            // Only assigns the setting here; it reaches disk on the next Settings Save call
-            // elsewhere in this class.
+            // Saved here so the tabs are reopened on the next load.
             Properties.Settings.Default.Workspace = oWorkspace;
+            Properties.Settings.Default.Save();
             if (this.OnClosed != null)
             { 
                 this.OnClosed(this,new SQLEditorEventArgs());

@@ -202,11 +202,10 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
         {
             get
             {
-                // Passes the caret offset as the column argument, so the offset checked in
-                // GetLineCommentState depends on that value being a usable column on the caret's
-                // line.
+                // Checks the caret's position: its 1-based column on the caret's line.
+                DocumentLine caretLine = sqlEditor.Document.GetLineByOffset(sqlEditor.SelectionStart);
                 return GetLineCommentState
-                    (sqlEditor.Document.GetLineByOffset(sqlEditor.SelectionStart).LineNumber, sqlEditor.SelectionStart);
+                    (caretLine.LineNumber, sqlEditor.SelectionStart - caretLine.Offset + 1);
             }
         }
 
@@ -367,7 +366,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
                 // line.
                 DocumentLine endLine = doc.GetLineByOffset(sqlEditor.SelectionStart + sqlEditor.SelectionLength);
 
-                if (GetLineCommentState(line, sqlEditor.SelectionStart))
+                if (GetLineCommentState(line, sqlEditor.SelectionStart - startLine.Offset + 1))
                 {
                     // RunUpdate groups the edits so one undo reverts the whole toggle.
                     using (doc.RunUpdate())

@@ -51,6 +51,11 @@ namespace Brasatro.Talsavio.Licensing.Licensevalidation.Windows
             PropertyChanged(this, new PropertyChangedEventArgs(e.PropertyName));
         }
 
+        private void firstButton_Click(object sender, RoutedEventArgs e)
+        {
+            OnRegistrationClicked?.Invoke(this, System.EventArgs.Empty);
+        }
+
         public InternalLicenseValidation InternalLicenseValidation
         {
             get { return _InternalLicenseValidation; }

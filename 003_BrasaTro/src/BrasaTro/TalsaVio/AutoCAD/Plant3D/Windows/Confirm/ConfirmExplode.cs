@@ -79,9 +79,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Confirm
 			// With no subscriber, the check change is dropped and the args are left untouched.
 			if (this.OnNoConfirmChecked != null)
 			{
-				// The cast throws unless the control raised a ConfirmExplodeEventArgs. The flag is
-				// then written onto that same args object before it is passed on.
-				Events.ConfirmExplodeEventArgs args = (Events.ConfirmExplodeEventArgs)e;
+				// The drareNor panel raises plain drareNorEventArgs, so its values are copied into a
+				// ConfirmExplodeEventArgs; the flag is then written onto it before it is passed on.
+				Events.ConfirmExplodeEventArgs args = e as Events.ConfirmExplodeEventArgs ?? new Events.ConfirmExplodeEventArgs(e);
 				args.Confirm = true;
 				this.OnNoConfirmChecked(this, args);
 			}
@@ -91,7 +91,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Confirm
 		{
 			if (this.OnNoConfirmUnchecked != null)
 			{
-				Events.ConfirmExplodeEventArgs args = (Events.ConfirmExplodeEventArgs)e;
+				Events.ConfirmExplodeEventArgs args = e as Events.ConfirmExplodeEventArgs ?? new Events.ConfirmExplodeEventArgs(e);
 				args.Confirm = false;
 				this.OnNoConfirmUnchecked(this, args);
 			}
@@ -101,7 +101,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Confirm
 		{
 			if (this.OnDoNotShowAgainUnchecked != null)
 			{
-				Events.ConfirmExplodeEventArgs args = (Events.ConfirmExplodeEventArgs)e;
+				Events.ConfirmExplodeEventArgs args = e as Events.ConfirmExplodeEventArgs ?? new Events.ConfirmExplodeEventArgs(e);
 				args.DoNotShowAgain = false;
 				this.OnDoNotShowAgainUnchecked(this, args);
 			}
@@ -111,7 +111,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Confirm
 		{
 			if (this.OnDoNotShowAgainChecked != null)
 			{
-				Events.ConfirmExplodeEventArgs args = (Events.ConfirmExplodeEventArgs)e;
+				Events.ConfirmExplodeEventArgs args = e as Events.ConfirmExplodeEventArgs ?? new Events.ConfirmExplodeEventArgs(e);
 				args.DoNotShowAgain = true;
 				this.OnDoNotShowAgainChecked(this, args);
 			}

@@ -22,7 +22,6 @@ using Microsoft.Win32;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup;
 using System.Windows.Forms;
 using Brasatro.Talsavio.Licensing.AutoCAD.Plant3D.vellaLin;
-using BrasaTro.TalsaVio.AutoCAD.Plant3D.Dialogues;
 
 namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
 {

@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using Controls = System.Windows.Controls;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Database;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup;
@@ -30,6 +29,8 @@ using TextBox = System.Windows.Controls.TextBox;
 
 namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
 {
+    using Controls = System.Windows.Controls;
+    using Database = BrasaTro.TalsaVio.AutoCAD.Plant3D.Database;
     /// <summary>
     ///     Interaction logic for SetupWizard.xaml
     /// </summary>
@@ -320,7 +321,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             sfd.AddExtension = true;
             sfd.DefaultExt = sDefaultExt;
             sfd.FileName = sFile;
-            sfd.Filter = sFilter;
+            sfd.Filter = sFilter + " files (*." + sFilter + ")|*." + sFilter;
             sfd.FilterIndex = iFilterIndex;
             if (!string.IsNullOrEmpty(sFileName))
                 sfd.InitialDirectory = new FileInfo(sFileName).DirectoryName;
@@ -344,7 +345,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             ofd.AddExtension = true;
             ofd.DefaultExt = sDefaultExt;
             ofd.FileName = sFile;
-            ofd.Filter = sFilter + "|" + "All files | *.*";
+            ofd.Filter = sFilter + " files (*." + sFilter + ")|*." + sFilter + "|" + "All files | *.*";
             ofd.FilterIndex = iFilterIndex;
             try{if (!string.IsNullOrEmpty(sFileName))
                 ofd.InitialDirectory = new FileInfo(sFileName).DirectoryName;}
@@ -368,11 +369,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             StreamWriter sw = new StreamWriter(sFileName);
             switch(_wpCurrent.Name)
             {
-                case "wpCreateCustomView":
+                case "wpCustomView":
                     sw.Write(sLogData);
                     break;
 
-                case "wpCreateNavisworksView":
+                case "wpNavisworksView":
                     sw.Write(sLogData);
                     break;
             }
@@ -660,7 +661,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
         {
             List<string> ErrorList;
             string sResults = "Your code was executed without any errors.";
-            if (sWizardPageName == "wpCreateCustomView")
+            if (sWizardPageName == "wpCustomView")
             {
                 CustomViewHasError = false;
                 ErrorList = Database.Connection.VerifyCreateStatement(sSqlStatement);
@@ -679,7 +680,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                 }
                 rtbCreateCustomViewNotes.Text = UserInformation.InformationStrings.IntermediateQueryMessage + CustomViewErrors;
             }
-            else if (sWizardPageName == "wpCreateNavisworksView")
+            else if (sWizardPageName == "wpNavisworksView")
             {
                 NavisworksViewHasError = false;
                 ErrorList = Database.Connection.VerifyCreateStatement(sSqlStatement);
@@ -1004,14 +1005,14 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                 // drop, so either may already be missing.
                 if (bRemoveTablesOnCancel)
                 {
-                    if(BrasaTro.TalsaVio.AutoCAD.Plant3D.Database.Connection.TableExists("CMS_PROJECT"))
-                        BrasaTro.TalsaVio.AutoCAD.Plant3D.Database.Connection.DropTable("CMS_PROJECT");
+                    if(BrasaTro.TalsaVio.AutoCAD.Plant3D.Database.Connection.TableExists("CMSRegistry"))
+                        BrasaTro.TalsaVio.AutoCAD.Plant3D.Database.Connection.DropTable("CMSRegistry");
                     if (BrasaTro.TalsaVio.AutoCAD.Plant3D.Database.Connection.TriggerExists("CMS_PROJECT_UPDATE"))
                         BrasaTro.TalsaVio.AutoCAD.Plant3D.Database.Connection.DropTrigger("CMS_PROJECT_UPDATE");
                 }
                 if (bRemoveViewsOnCancel)
                 {
-                    if (string.IsNullOrEmpty(rtbCreateCustomView.Text))
+                    if (!string.IsNullOrEmpty(rtbCreateCustomView.Text))
                     {
                         foreach (string sViewName in BrasaTro.TalsaVio.AutoCAD.Plant3D.Database.Connection.GetViewNames(rtbCreateCustomView.Text))
                         {
@@ -1020,7 +1021,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                                     ResultsMessage = sViewName + " dropped.";
                         }
                     }
-                    if (string.IsNullOrEmpty(rtbCreateNavisworksView.Text))
+                    if (!string.IsNullOrEmpty(rtbCreateNavisworksView.Text))
                     {
                         foreach (string sViewName in BrasaTro.TalsaVio.AutoCAD.Plant3D.Database.Connection.GetViewNames(rtbCreateNavisworksView.Text))
                         {
@@ -1089,9 +1090,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
 
             if (this.UsePlant3D)
             {
-                // An existing CMS_PROJECT table means the project was set up before. Yes
+                // An existing CMSRegistry table means the project was set up before. Yes
                 // reconfigures; No, the default, jumps to the finish page.
-                if (Database.Connection.TableExists("CMS_PROJECT"))
+                if (Database.Connection.TableExists("CMSRegistry"))
                 {
                     if (System.Windows.MessageBox.Show("The table [CMS_PROJECT] was found for \"" + ProjectName +"\"." 
                             + Environment.NewLine + "Do you want to reconfigure it? This will delete and re-create all the PIPING views.", "Reconfiguration or Completed?", 
@@ -1191,8 +1192,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                 else
                     this.Configuration.ProjectList[ProjectName].IsEnabled = (bool)ckEnableProject.IsChecked;
                                 
-                //  Create Registry Table for CMS_PROJECT
-                if (!Database.Connection.TableExists("CMS_PROJECT"))
+                //  Create Registry Table CMSRegistry
+                if (!Database.Connection.TableExists("CMSRegistry"))
                 {
                     // The table is created only when absent. bRemoveTablesOnCancel records the
                     // create result, so cancel drops only a table this run made.
@@ -1232,7 +1233,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
         {
             if (NavDirection == NavigationDirection.Next)
             {
-                if (!Database.Connection.TableExists("CMS_PROJECT"))
+                if (!Database.Connection.TableExists("CMSRegistry"))
                 {
                     try 
                     { 
@@ -1258,11 +1259,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
         private void wpCreateView_Enter(object sender, RoutedEventArgs e)
         {
             WizardPage wizardPage = (WizardPage)sender;
-            if (wizardPage.Name == "wpCreateCustomView")
+            if (wizardPage.Name == "wpCustomView")
             {
                 CurrentStep = SetupStep.CreateCustomView;
             }
-            else if (wizardPage.Name == "wpCreateNavisworksView")
+            else if (wizardPage.Name == "wpNavisworksView")
             {
                 CurrentStep = SetupStep.CreateNavisworksView;
                 // This is the last script page, so Finish must not close the window here.
@@ -1277,11 +1278,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
         {
             string sFileName = "";
 
-            if (_wpCurrent.Name == "wpCreateCustomView")
+            if (_wpCurrent.Name == "wpCustomView")
             {
                 if ((bool)ckEditCustomView.IsChecked)
                 {
-                    VerifySyntax("wpCreateCustomView", rtbCreateCustomView.Text);
+                    VerifySyntax("wpCustomView", rtbCreateCustomView.Text);
                     // A syntax error cancels leaving and puts the wizard back on this page, so
                     // nothing is created until the edited script verifies.
                     if (CustomViewHasError)
@@ -1313,7 +1314,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             {
                 if ((bool)ckEditNavisworksView.IsChecked)
                 {
-                    VerifySyntax("wpCreateNavisworksView", rtbCreateNavisworksView.Text);
+                    VerifySyntax("wpNavisworksView", rtbCreateNavisworksView.Text);
                     if (NavisworksViewHasError)
                     {
                         e.Handled = true;
@@ -1493,7 +1494,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
 
         private void ckEnableEditView_Checked(object sender, RoutedEventArgs e)
         {
-            if (_wpCurrent.Name == "wpCreateCustomView")
+            if (_wpCurrent.Name == "wpCustomView")
             {
                 _CreateCustomViewScript = Properties.Resources.CreateCustomView;
                 PropertyChanged(this, new PropertyChangedEventArgs("CreateCustomViewScript"));
@@ -1507,7 +1508,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
 
         private void ckEnableEditView_Unchecked(object sender, RoutedEventArgs e)
         {
-            if (_wpCurrent.Name == "wpCreateCustomView")
+            if (_wpCurrent.Name == "wpCustomView")
             {
                 _CreateCustomViewScript = rtbCreateCustomView.Text;
                 _bEditAreaViewEnabled = false;
@@ -1525,7 +1526,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
         bool _bEditAreaViewEnabled;
         private void btLoadSQLFile_Click(object sender, RoutedEventArgs e)
         {
-            if (_wpCurrent.Name == "wpCreateCustomView")
+            if (_wpCurrent.Name == "wpCustomView")
             {
                 // The chosen path is stored in the settings but not saved here; the next
                 // Settings.Save in this window persists it. A cancelled dialog returns "", which
@@ -1552,7 +1553,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
         /// </summary>
         private void btDefaultSQLFile_Click(object sender, RoutedEventArgs e)
         {
-            if (_wpCurrent.Name == "wpCreateCustomView")
+            if (_wpCurrent.Name == "wpCustomView")
             {
                 BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Properties.Settings.Default.CreateIntermediateViewScript = "";
                 rtbCreateCustomView.GetBindingExpression(RichTextBox.TextProperty).UpdateTarget();
@@ -1620,7 +1621,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
 
                 // For a project already set up, ResultsMessage is replaced rather than appended,
                 // which drops the earlier lines.
-                if (BrasaTro.TalsaVio.AutoCAD.Plant3D.Database.Connection.TableExists("CMS_PROJECT"))
+                if (BrasaTro.TalsaVio.AutoCAD.Plant3D.Database.Connection.TableExists("CMSRegistry"))
                     ResultsMessage = BrasaTro.TalsaVio.AutoCAD.Plant3D.UserInformation.InformationStrings.ProjectConfigured;
             }
         }
@@ -1742,7 +1743,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             // A configured project with an existing data tools file skips that page and disables
             // the view choices, which sends wpProjectOptions straight to the results. A configured
             // project with no data tools path goes through the data tools page.
-            if (BrasaTro.TalsaVio.AutoCAD.Plant3D.Database.Connection.TableExists("CMS_PROJECT"))
+            if (BrasaTro.TalsaVio.AutoCAD.Plant3D.Database.Connection.TableExists("CMSRegistry"))
                 if (!string.IsNullOrEmpty(tbNwDataToolsLocation.Text))
                     if (System.IO.File.Exists(tbNwDataToolsLocation.Text))
                     {
@@ -1752,7 +1753,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                         ckCreateNavisworksView.IsEnabled = false;
                         return;
                     }
-            if (BrasaTro.TalsaVio.AutoCAD.Plant3D.Database.Connection.TableExists("CMS_PROJECT"))
+            if (BrasaTro.TalsaVio.AutoCAD.Plant3D.Database.Connection.TableExists("CMSRegistry"))
                 if (string.IsNullOrEmpty(tbNwDataToolsLocation.Text))
                 {
                     wpSelectProject.NextPage = wpNavisworksDataTools;

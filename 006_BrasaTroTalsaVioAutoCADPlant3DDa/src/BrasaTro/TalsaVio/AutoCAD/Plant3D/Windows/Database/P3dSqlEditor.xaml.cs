@@ -46,7 +46,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Database
 
         private void cmsSqlEditor_OnDatabaseDefinitionRequested(object sender, SQLEditorEventArgs e)
         {
-            if (e.ViewType == ObjectViewType.View)
+            if (e.ViewType == ObjectViewType.Views)
             {
                 // Views get their stored CREATE statement as the definition. Tables only get a
                 // SELECT, because no DDL is fetched for them.
@@ -72,7 +72,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Database
                 Connection.ConnectionString = e.ConnectionString;
             }
 
-            if (e.ViewType == ObjectViewType.View)
+            if (e.ViewType == ObjectViewType.Views)
             {
                 // FilterObjects narrows the list to add-in views and applies only when views are
                 // listed. Tables are never filtered.
@@ -98,22 +98,21 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Database
             try
             {
                 this.cmsSqlEditor.QueryResultsView = Connection.ExecuteQuery(e.SQLStatement);
-                this.cmsSqlEditor.ActiveEditorControl.SetResultsTab(SelectedResultsTab.ResultsTab);
+                this.cmsSqlEditor.ActiveEditorControl.SetResultsTab(SelectedResultsTab.Results);
             }
             catch (SqlException ex)
             {
-                // SqlClient errors give the line within the batch and the server error number. The
-                // opening bracket before the number is never closed.
-                this.cmsSqlEditor.ActiveEditorControl.ResultsMessage = "Error: (" + ex.LineNumber + ") " + ex.Message + " (" + ex.Number + Environment.NewLine;
+                // SqlClient errors give the line within the batch and the server error number.
+                this.cmsSqlEditor.ActiveEditorControl.ResultsMessage = "Error: (" + ex.LineNumber + ") " + ex.Message + " (" + ex.Number + ")" + Environment.NewLine;
                 if (ex.InnerException != null) this.cmsSqlEditor.ActiveEditorControl.ResultsMessage += ex.InnerException.Message;
-                this.cmsSqlEditor.ActiveEditorControl.SetResultsTab(SelectedResultsTab.MessagesTab);
+                this.cmsSqlEditor.ActiveEditorControl.SetResultsTab(SelectedResultsTab.ResultsMessage);
             }
             catch (System.Data.SQLite.SQLiteException ex)
             {
                 // SQLiteException carries no line number, so only the message is shown.
                 this.cmsSqlEditor.ActiveEditorControl.ResultsMessage = "Error: (" + ex.Message + ") ";
                 if (ex.InnerException != null) this.cmsSqlEditor.ActiveEditorControl.ResultsMessage += ex.InnerException.Message;
-                this.cmsSqlEditor.ActiveEditorControl.SetResultsTab(SelectedResultsTab.MessagesTab);
+                this.cmsSqlEditor.ActiveEditorControl.SetResultsTab(SelectedResultsTab.ResultsMessage);
             }
         }
 

@@ -15,7 +15,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor.Commands
 
         /// <summary>
         /// Commenting is enabled only when the editor has text, the caret's line is not empty, and
-        /// the focused control is named "editor".
+        /// the focused control is the editor, named "sqlEditor".
         /// </summary>
         public bool CanExecute(object parameter)
         {
@@ -36,7 +36,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor.Commands
                             // The line is found from the selection start, so an empty caret line
                             // disables the command even when other lines hold text.
                             if (qc.Editor.Document.GetLineByOffset(qc.Editor.SelectionStart).Length > 0)
-                                return qc.ActiveControl.Name == "editor";
+                                return qc.ActiveControl.Name == "sqlEditor";
                             else
                                 return false;
                         }

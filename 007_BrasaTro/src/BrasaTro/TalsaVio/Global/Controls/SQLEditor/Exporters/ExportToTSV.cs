@@ -38,7 +38,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor.Exporters
                 sDataLine += sHeaderLine;
 
                 //new row rowLine=show all data comes in Datagrid_Report
-                for (int i = 0; i < _dgReport.Items.Count - 1; i++)
+                for (int i = 0; i < _dgReport.Items.Count; i++)
                 {
                     string rowLine = "";
 

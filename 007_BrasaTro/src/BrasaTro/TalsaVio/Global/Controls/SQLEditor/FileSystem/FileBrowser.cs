@@ -101,8 +101,8 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor.FileSystem
             SaveFileDialog dlg = new SaveFileDialog();
             dlg.AddExtension = true;
             dlg.OverwritePrompt = true;
-            dlg.DefaultExt = ".xls";
-            dlg.Filter = "Excel Files|*.xls|Tüm dosyalar (*.*)|*.*";
+            dlg.DefaultExt = ".tsv";
+            dlg.Filter = "TSV Files|*.tsv|CSV Files|*.csv";
             dlg.FilterIndex = 0;
             dlg.Title = "Sonuçları Dosyaya Kaydet";
 

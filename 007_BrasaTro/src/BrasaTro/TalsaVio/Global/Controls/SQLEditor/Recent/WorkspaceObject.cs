@@ -6,6 +6,10 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor.Recent
     /// </summary>
     public class WorkspaceObject
     {
+        public WorkspaceObject()
+        {
+        }
+
         public WorkspaceObject(string sConnectionString, string sName)
         {
             this.ConnectionString = sConnectionString;

@@ -7,10 +7,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Forms;
 
-using BrasaTro.TalsaVio.Licensing;
-using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Xceed_File.Xceed.Wpf.DataGrid;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows;
-using cmsgConfirm = BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Xceed_File;
 using System.ComponentModel;
 
 

@@ -7,6 +7,7 @@ using System.Xml.Serialization;
 
 namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration
 {	
+	using Database = BrasaTro.TalsaVio.AutoCAD.Plant3D.Database;
 	[Serializable()]
 	public class ProjectListObject : INotifyPropertyChanged 
 	{		

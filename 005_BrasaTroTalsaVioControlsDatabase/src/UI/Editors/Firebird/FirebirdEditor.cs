@@ -1,0 +1,7 @@
+namespace BrasaTro.TalsaVio.Controls.Database.UI.Editors.Firebird
+{
+    internal class FirebirdEditor : UDLEditorBase
+    {
+        public FirebirdEditor() : base(new FirebirdStringBuilder(), "Data Source", "Database", "User", "Password") { }
+    }
+}
