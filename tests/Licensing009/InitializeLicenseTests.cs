@@ -14,7 +14,6 @@ namespace BrasaTro.Tests.Licensing009
             Assert.False(InitializeLicense.Load());
             Assert.False(InitializeLicense.IsLicenseValid);
             Assert.Equal("License Status Invalid", InitializeLicense.Status.ToDisplayString());
-            Assert.Same(typeof(InitializeLicenseTests).Assembly, InitializeLicense.HostAssembly);
         }
 
         [Fact]

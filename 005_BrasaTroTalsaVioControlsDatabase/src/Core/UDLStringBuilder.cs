@@ -62,9 +62,11 @@ namespace BrasaTro.TalsaVio.Controls.Database.Core
         DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
         foreach (PropertyDescriptor p in TypeDescriptor.GetProperties(this))
         {
+          if (p.Name == "ConnectionString")
+            continue;
           object value = p.GetValue(this);
           DefaultValueAttribute def = (DefaultValueAttribute)p.Attributes[typeof(DefaultValueAttribute)];
-          if (p.Name == "ConnectionString" || value == null || "".Equals(value) || (def != null && Equals(def.Value, value)))
+          if (value == null || "".Equals(value) || (def != null && Equals(def.Value, value)))
             continue;
           builder[p.DisplayName] = Convert.ToString(value, CultureInfo.InvariantCulture);
         }
