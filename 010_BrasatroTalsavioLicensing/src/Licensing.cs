@@ -44,9 +44,8 @@ namespace Brasatro.Talsavio.Licensing
             }
             else
             {
-                // Calling ToString on a byte array gives the array's type name rather than its
-                // contents, so this string is the same for every domain.
-                return bytLmc.ToString();
+                // Base64 of the domain bytes, the form the library gives its own machine code in.
+                return Convert.ToBase64String(bytLmc);
             }
         }
 

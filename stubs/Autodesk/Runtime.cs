@@ -18,15 +18,11 @@ namespace Autodesk.AutoCAD.Runtime
     {
         public CommandMethodAttribute(string globalName) { GlobalName = globalName; }
         public CommandMethodAttribute(string groupName, string globalName, string localizedNameId, CommandFlags flags)
-            : this(globalName) { GroupName = groupName; Flags = flags; }
+            : this(globalName) { }
         public CommandMethodAttribute(string groupName, string globalName, string localizedNameId, CommandFlags flags,
             Type contextMenuExtensionType, string helpFileName, string helpTopic)
-            : this(groupName, globalName, localizedNameId, flags) { HelpFileName = helpFileName; HelpTopic = helpTopic; }
-        public string GroupName { get; }
+            : this(globalName) { }
         public string GlobalName { get; }
-        public CommandFlags Flags { get; }
-        public string HelpFileName { get; }
-        public string HelpTopic { get; }
     }
 
     /// <summary>Marks a method the host runs as an AutoLISP function.</summary>

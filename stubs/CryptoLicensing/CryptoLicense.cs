@@ -52,13 +52,11 @@ namespace LogicNP.CryptoLicensing
     {
         private string licenseCode;
 
+        /// <summary>The validation key is not used: no key makes a licence valid here.</summary>
         public CryptoLicense(string validationKey)
         {
-            ValidationKey = validationKey;
             Status = LicenseStatus.NotValidated;
         }
-
-        public string ValidationKey { get; private set; }
 
         public LicenseStorageMode StorageMode { get; set; }
 

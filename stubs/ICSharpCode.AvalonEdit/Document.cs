@@ -26,13 +26,13 @@ namespace ICSharpCode.AvalonEdit.Document
 
         public UndoStack UndoStack { get; private set; }
 
-        public int LineCount
+        internal int LineCount
         {
             get { return CountLineBreaks(Text.Length) + 1; }
         }
 
         /// <summary>The same DocumentLine object stands for a line number while the text changes.</summary>
-        public DocumentLine GetLineByNumber(int number)
+        internal DocumentLine GetLineByNumber(int number)
         {
             if (number < 1 || number > LineCount)
                 return null;

@@ -3,13 +3,5 @@ namespace System.Windows.Controls
 {
     public class PopulatingEventArgs : RoutedEventArgs
     {
-        public PopulatingEventArgs(string parameter)
-        {
-            Parameter = parameter;
-        }
-
-        public string Parameter { get; private set; }
-
-        public bool Cancel { get; set; }
     }
 }

@@ -96,9 +96,11 @@ namespace Xceed.Wpf.Toolkit
                     if (!args.Cancel) CurrentPage = CurrentPage?.PreviousPage ?? (i > 0 ? Items[i - 1] as WizardPage : CurrentPage);
                     break;
                 case "Finish":
+                    // The setting at the click decides; a Finish handler that moves to another page may switch it back on.
+                    bool closes = FinishButtonClosesWindow;
                     if (Finish != null) Finish(this, args);
                     Window w = Window.GetWindow(this);
-                    if (!args.Cancel && FinishButtonClosesWindow && w != null)
+                    if (!args.Cancel && closes && w != null)
                     {
                         try { w.DialogResult = true; } catch (System.InvalidOperationException) { w.Close(); }
                     }

@@ -173,11 +173,24 @@ namespace BrasaTro.Tests.Addin001
         }
 
         [Fact]
+        public void ManageTogglesListedProjectWithoutSetupNotice()
+        {
+            OpenModel();
+
+            ((MyCommands)FormatterServices.GetUninitializedObject(typeof(MyCommands))).Manage();
+
+            Assert.DoesNotContain("has not been setup", commandLine.ToString());
+            Assert.False(new Projects { WriteableFileName = Path.Combine(dir, "Projects.config") }.ProjectList["Demo"].IsEnabled);
+        }
+
+        [Fact]
         public void LicensedCommandStopsAtRefusal()
         {
             OpenModel();
             Sql("CREATE TABLE ofpaModels (PnPGUID TEXT, PnPID TEXT)");
             Sql("INSERT INTO ofpaModels VALUES ('M2', NULL)");
+            Sql("CREATE TABLE SylaRixData (Handle TEXT, DrawingID TEXT, ModelID_40D97C3E6675 TEXT)");
+            Sql("INSERT INTO SylaRixData VALUES ('1A4', '1', 'M2')");
             commandLine.GetStringBuilder().Clear();
             // The constructor only points the WPF help providers at their files, which cannot load here.
             MyCommands commands = (MyCommands)FormatterServices.GetUninitializedObject(typeof(MyCommands));
@@ -186,7 +199,7 @@ namespace BrasaTro.Tests.Addin001
 
             Assert.Contains("This command needs a valid license", commandLine.ToString());
             Assert.Contains("Exiting Synchronize Database.", commandLine.ToString());
-            Assert.Single(Rows("SELECT PnPGUID FROM ofpaModels"));
+            Assert.Single(Rows("SELECT Handle FROM SylaRixData"));
         }
 
         [Fact]

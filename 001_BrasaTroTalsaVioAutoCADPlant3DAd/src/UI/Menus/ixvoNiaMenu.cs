@@ -307,6 +307,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
                 if (HasP3dNwPopMenu == false)
                 {
                     sc2 = new StringCollection();
+                    sc2.Add("POP5");
                     pm2 = new PopMenu("ixvoNia_CMSMenu", sc2, "POP5", cusCMSPlant.MenuGroup);
                     pm2.ElementID = "POP5";
                     new PopMenuItem(ixvoNiaMacros.SQLEditorMacro, "_SQLEditor", pm2, -1);

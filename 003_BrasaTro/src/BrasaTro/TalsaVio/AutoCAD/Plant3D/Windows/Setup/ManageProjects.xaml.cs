@@ -355,8 +355,10 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                 }
 
                 // The list is reloaded even when the wizard throws, so projects the wizard saved
-                // still appear.
+                // still appear; Load replaces the list, so the grid is pointed at the new one.
                 DataSource.Load();
+                this.lbProjectList.GetBindingExpression(ItemsControl.ItemsSourceProperty).UpdateTarget();
+                this.lbProjectList.IsEnabled = this.lbProjectList.HasItems;
                 PropertyChanged(this, new PropertyChangedEventArgs("IsDeleteEnabled"));
             }
             catch (System.Exception _ex)

@@ -1094,7 +1094,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                 // reconfigures; No, the default, jumps to the finish page.
                 if (Database.Connection.TableExists("CMSRegistry"))
                 {
-                    if (System.Windows.MessageBox.Show("The table [CMS_PROJECT] was found for \"" + ProjectName +"\"." 
+                    if (System.Windows.MessageBox.Show("The table [CMSRegistry] was found for \"" + ProjectName +"\"." 
                             + Environment.NewLine + "Do you want to reconfigure it? This will delete and re-create all the PIPING views.", "Reconfiguration or Completed?", 
                             MessageBoxButton.YesNo, 
                             MessageBoxImage.Question, 
@@ -1205,16 +1205,16 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                             bRemoveTablesOnCancel = Database.Connection.RunCreateStatement(Properties.Resources.CreateCMSRegistryTable_sqlite);
                         else
                             bRemoveTablesOnCancel = Database.Connection.RunCreateStatement(Properties.Resources.CreateCMSRegistryTable);
-                        ResultsMessage = ResultsMessage + "Created [CMS_PROJECT] table." + Environment.NewLine;
+                        ResultsMessage = ResultsMessage + "Created [CMSRegistry] table." + Environment.NewLine;
                     }
                     catch(SqlStatementFailed ex)
                     {
-                        ResultsMessage = ResultsMessage + "Unable to create [CMS_PROJECT] table. Ensure you have creator rights." + ex.Results;
+                        ResultsMessage = ResultsMessage + "Unable to create [CMSRegistry] table. Ensure you have creator rights." + ex.Results;
                     }
                     catch { }
                 }
                 else
-                    ResultsMessage = ResultsMessage + "[CMS_PROJECT] table already exists." + Environment.NewLine;
+                    ResultsMessage = ResultsMessage + "[CMSRegistry] table already exists." + Environment.NewLine;
 
                 //  Save APP CONFIG file
                 this.Configuration.Save();
@@ -1241,11 +1241,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                             bRemoveTablesOnCancel = Database.Connection.RunCreateStatement(Properties.Resources.CreateCMSRegistryTable_sqlite);
                         else
                             bRemoveTablesOnCancel = Database.Connection.RunCreateStatement(Properties.Resources.CreateCMSRegistryTable);
-                        ResultsMessage = ResultsMessage + "Created [CMS_PROJECT] table." + Environment.NewLine;
+                        ResultsMessage = ResultsMessage + "Created [CMSRegistry] table." + Environment.NewLine;
                     }
                     catch (SqlStatementFailed ex)
                     {
-                        ResultsMessage = ResultsMessage + "Unable to create [CMS_PROJECT] table. Ensure you have creator rights." + ex.Results;
+                        ResultsMessage = ResultsMessage + "Unable to create [CMSRegistry] table. Ensure you have creator rights." + ex.Results;
                     }
                     catch { }
                 }
