@@ -480,14 +480,14 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
         {
             try
             {
-                // This message is written and the command still goes on to the piping-model check
-                // and ManageAddin below.
+                // A project that is not set up ends the command after this message.
                 if (DocumentFunctions.IsPipingModel)
                 {
                     if (MyPlugin.Projects.ProjectList[DocumentFunctions.ProjectName] == null)
                     {
                         Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("Project '" + DocumentFunctions.ProjectName + "' has not been setup. Setup the project on the 'Configuration Table Tab'." + System.Environment.NewLine +
                                                                                           "Please run command again." + System.Environment.NewLine);
+                        return;
                     }
                 }
                 if (!(DocumentFunctions.IsPipingModel))

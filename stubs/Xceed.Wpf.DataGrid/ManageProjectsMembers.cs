@@ -1,6 +1,7 @@
-// Stand-in for the Xceed DataGrid members ManageProjects uses: current item, edit state, selection changing, column titles, views.
+// Stand-in for the Xceed DataGrid members ManageProjects uses: current item, edit state (fields without a setter are read-only), selection changing, column titles, views.
 using System;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -37,6 +38,14 @@ namespace Xceed.Wpf.DataGrid
 
         protected override void OnBeginningEdit(DataGridBeginningEditEventArgs e)
         {
+            // A cell whose field has no setter stays read-only.
+            Column column = e.Column as Column;
+            if (column != null && column.FieldName != null)
+            {
+                PropertyDescriptor field = TypeDescriptor.GetProperties(e.Row.Item)[column.FieldName];
+                if (field == null || field.IsReadOnly)
+                    e.Cancel = true;
+            }
             base.OnBeginningEdit(e);
             IsBeingEdited = !e.Cancel;
         }

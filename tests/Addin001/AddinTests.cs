@@ -184,6 +184,17 @@ namespace BrasaTro.Tests.Addin001
         }
 
         [Fact]
+        public void ManageEndsAtSetupNoticeForUnlistedProject()
+        {
+            Sql("DROP TABLE AddinConfiguration");
+            OpenModel();
+
+            ((MyCommands)FormatterServices.GetUninitializedObject(typeof(MyCommands))).Manage();
+
+            Assert.Contains("Project 'Demo' has not been setup", commandLine.ToString());
+        }
+
+        [Fact]
         public void LicensedCommandStopsAtRefusal()
         {
             OpenModel();

@@ -410,11 +410,14 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                 Connection.DropTrigger("TalsaVioP3dGnLogging");
 
             // The entry leaves the list only after its database objects are dropped. Save then
-            // Load rereads the file so the grid shows what was written.
+            // Load rereads the file so the grid shows what was written; Load replaces the list, so
+            // the grid is pointed at the new one.
             DataSource.ProjectList.Remove((ProjectListObject)(this.lbProjectList.CurrentItem));
             DataSource.Save();
 
             DataSource.Load();
+            this.lbProjectList.GetBindingExpression(ItemsControl.ItemsSourceProperty).UpdateTarget();
+            this.lbProjectList.IsEnabled = this.lbProjectList.HasItems;
             PropertyChanged(this, new PropertyChangedEventArgs("IsDeleteEnabled"));
         }
 
@@ -446,10 +449,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                 }
             }
 
-            // Save runs before Clear, so the file written still lists the projects; only the
-            // in-memory list is emptied.
-            DataSource.Save();
+            // The list is emptied before Save, so the file no longer lists the dropped projects.
             DataSource.ProjectList.Clear();
+            DataSource.Save();
             PropertyChanged(this, new PropertyChangedEventArgs("IsDeleteEnabled"));
         }
 

@@ -1535,7 +1535,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                 
                 BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Properties.Settings.Default.CreateIntermediateViewScript = _CreateCustomViewScript;
 
-                rtbCreateCustomView.GetBindingExpression(RichTextBox.TextProperty).UpdateTarget();
+                rtbCreateCustomView.Document.Text = CreateCustomViewScript;
             }
             else
             {
@@ -1543,7 +1543,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
 
                 BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Properties.Settings.Default.CreateNavisworksViewScript = _CreateNavisworksViewScript;
 
-                rtbCreateNavisworksView.GetBindingExpression(RichTextBox.TextProperty).UpdateTarget();
+                rtbCreateNavisworksView.Document.Text = CreateNavisworksViewScript;
             }
         }
 
@@ -1556,7 +1556,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             if (_wpCurrent.Name == "wpCustomView")
             {
                 BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Properties.Settings.Default.CreateIntermediateViewScript = "";
-                rtbCreateCustomView.GetBindingExpression(RichTextBox.TextProperty).UpdateTarget();
+                rtbCreateCustomView.Document.Text = CreateCustomViewScript;
 
                 CustomViewHasError = false;
                 CustomViewErrors = "";
@@ -1565,7 +1565,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             else
             {
                 BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Properties.Settings.Default.CreateNavisworksViewScript = "";
-                rtbCreateNavisworksView.GetBindingExpression(RichTextBox.TextProperty).UpdateTarget();
+                rtbCreateNavisworksView.Document.Text = CreateNavisworksViewScript;
 
                 NavisworksViewHasError = false;
                 NavisworksErrors = "";
@@ -1874,8 +1874,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
         {
             string sProjectConfigFile = "";
 
-            if (!string.IsNullOrEmpty(tbProjectFile.Text))
-                sProjectConfigFile = tbProjectFile.Text;
+            if (!string.IsNullOrEmpty(tbAppConfig.Text))
+                sProjectConfigFile = tbAppConfig.Text;
 
             ConfigurationFile = _ShowLoadDialog(sProjectConfigFile, "Select SylaRix Solution Plant 3D Project Configuration File", "xml", "xml", 0);
         }

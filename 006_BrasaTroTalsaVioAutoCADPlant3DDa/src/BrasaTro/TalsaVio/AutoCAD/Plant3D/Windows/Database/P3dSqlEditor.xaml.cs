@@ -26,7 +26,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Database
         public string ConnectionString
         {
             get { return cmsSqlEditor.ConnectionString; }
-            set { cmsSqlEditor.ConnectionString = value; }
+            // The first tab gets the connection too, so selecting it again keeps it.
+            set { cmsSqlEditor.ConnectionString = value; cmsSqlEditor.Refresh(value); }
         }
 
         public bool UseDarkTheme
