@@ -46,9 +46,9 @@ namespace BrasaTro.TalsaVio.Controls
 			if (_ConfirmVisibility) { NoConfirmationVisibility = Visibility.Visible; }
 			else { NoConfirmationVisibility = Visibility.Collapsed; }
 
-			// The values are set before InitializeComponent so that the XAML bindings read them
-			// when they are first evaluated. These properties raise no change notification, so
-			// values assigned after this call may not reach the panel.
+			// The values are set before InitializeComponent. The properties keep their values in
+			// the dependency properties that the XAML bindings read, so later changes reach the
+			// panel as well.
 			this.InitializeComponent();
 		}
 
@@ -66,7 +66,7 @@ namespace BrasaTro.TalsaVio.Controls
 		/// <summary>
 		/// The visibility of the DoNotShowAgain CheckBox
 		/// </summary>
-		public Visibility DoNotShowAgainVisibility { get; set; }
+		public Visibility DoNotShowAgainVisibility { get { return (Visibility)this.GetValue(DoNotShowAgainVisibilityProperty); } set { this.SetValue(DoNotShowAgainVisibilityProperty, value); } }
 
 		/// <summary>
 		/// The dependency visibility of the No Confirmation CheckBox
@@ -81,7 +81,7 @@ namespace BrasaTro.TalsaVio.Controls
 		/// <summary>
 		/// The visibility of the No Confirmation CheckBox
 		/// </summary>
-		public Visibility NoConfirmationVisibility { get; set; }
+		public Visibility NoConfirmationVisibility { get { return (Visibility)this.GetValue(ConfirmVisibilityProperty); } set { this.SetValue(ConfirmVisibilityProperty, value); } }
 
 		/// <summary>
 		/// The dependency value indicating if the question will not be asked again
@@ -95,7 +95,7 @@ namespace BrasaTro.TalsaVio.Controls
 		/// <summary>
 		/// a value indicating if the user will be asked the same question in the future
 		/// </summary>
-		public bool DoNotShowAgain { get; set; }
+		public bool DoNotShowAgain { get { return (bool)this.GetValue(DoNotShowAgainProperty); } set { this.SetValue(DoNotShowAgainProperty, value); } }
 
 		/// <summary>
 		/// The dependency checkbox confirmation
@@ -109,7 +109,7 @@ namespace BrasaTro.TalsaVio.Controls
 		/// <summary>
 		/// a value indicating if the user has confirmed - User can uncheck this
 		/// </summary>
-		public bool NoConfirmation { get; set; }
+		public bool NoConfirmation { get { return (bool)this.GetValue(NoConfirmationProperty); } set { this.SetValue(NoConfirmationProperty, value); } }
 
 		/// <summary>
 		/// The dependency message to the user
@@ -123,7 +123,7 @@ namespace BrasaTro.TalsaVio.Controls
 		/// <summary>
 		/// The message to the user
 		/// </summary>
-		public string Text { get; set; }
+		public string Text { get { return (string)this.GetValue(TextProperty); } set { this.SetValue(TextProperty, value); } }
 
 		/// <summary>
 		/// The dependency tool tip for the DoNotShowAgain checkbox
@@ -137,7 +137,7 @@ namespace BrasaTro.TalsaVio.Controls
 		/// <summary>
 		/// The tool tip for the DoNotShowAgain checkbox
 		/// </summary>
-		public string DoNotShowAgainToolTip { get; set; }
+		public string DoNotShowAgainToolTip { get { return (string)this.GetValue(DoNotShowAgainToolTipTextProperty); } set { this.SetValue(DoNotShowAgainToolTipTextProperty, value); } }
 
 		/// <summary>
 		/// The dependency label for the DoNotShowAgain checkbox
@@ -151,7 +151,7 @@ namespace BrasaTro.TalsaVio.Controls
 		/// <summary>
 		/// Label for the DoNotShowAgain checkbox
 		/// </summary>
-		public string DoNotShowAgainText { get; set; }
+		public string DoNotShowAgainText { get { return (string)this.GetValue(DoNotShowAgainTextProperty); } set { this.SetValue(DoNotShowAgainTextProperty, value); } }
 
 		/// <summary>
 		/// The dependency tool tip for the NoConfirmaton checkbox
@@ -165,7 +165,7 @@ namespace BrasaTro.TalsaVio.Controls
 		/// <summary>
 		/// Tool tip for the NoConfirmation checkbox
 		/// </summary>
-		public string NoConfirmationToolTip { get; set; }
+		public string NoConfirmationToolTip { get { return (string)this.GetValue(NoConfirmationToolTipTextProperty); } set { this.SetValue(NoConfirmationToolTipTextProperty, value); } }
 
 		/// <summary>
 		/// The dependency label for the NoConfirmation checkbox
@@ -179,7 +179,7 @@ namespace BrasaTro.TalsaVio.Controls
 		/// <summary>
 		/// Label for the NoConfirmation checkbox
 		/// </summary>
-		public string NoConfirmationLabel { get; set; }
+		public string NoConfirmationLabel { get { return (string)this.GetValue(NoConfirmationLabelProperty); } set { this.SetValue(NoConfirmationLabelProperty, value); } }
 		#endregion
 
 		#region Events

@@ -23,7 +23,6 @@ static class Program
             Directory.CreateDirectory(Path.GetDirectoryName(local));
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name), local, true);
          }
-         Directory.CreateDirectory(Environment.GetEnvironmentVariable("BrasaTro_COMMON_NETWORK") + @"\BrasaTro\PlantDesign.ECM\Plant3D\2002\");
       }
       ConfigurationSetupInstaller installer = new ConfigurationSetupInstaller();
       // InstallUtil parses "/Network=Yes" into Parameters["network"]; Mono's InstallContext mis-parses it, so it is set here.

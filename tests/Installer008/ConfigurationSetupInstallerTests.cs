@@ -1,9 +1,11 @@
 using System;
 using System.Collections;
+using System.Configuration;
 using System.Configuration.Install;
 using System.IO;
 using System.Xml;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Configuration.Setup;
+using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows;
 using Microsoft.Win32;
 using Xunit;
 
@@ -39,7 +41,8 @@ namespace BrasaTro.Tests.Installer008
         {
             ConfigurationSetupInstaller installer = new ConfigurationSetupInstaller();
             installer.Context = new InstallContext(null, new string[0]);
-            installer.Context.Parameters["Network"] = networkParameter;
+            if (networkParameter != null)
+                installer.Context.Parameters["Network"] = networkParameter;
             IDictionary state = new Hashtable();
             installer.Install(state);
             if (commit)
@@ -52,6 +55,7 @@ namespace BrasaTro.Tests.Installer008
         [Fact]
         public void Commit_with_network_copies_cache_files_and_writes_settings()
         {
+            Directory.Delete(network, true);
             Run("Yes", true);
             Assert.Equal("<configuration />", File.ReadAllText(network + "CMSPlant3DConfigCache.config"));
             Assert.True(File.Exists(network + "DBConfigCache.config"));
@@ -68,6 +72,11 @@ namespace BrasaTro.Tests.Installer008
             Run("No", true);
             Assert.True(File.Exists(network + "DBConfigCache.config"));
             Assert.Equal("unchanged", Registry.GetValue(RegKey, "Plant3D", null));
+            // No Network parameter at all is local too.
+            File.Delete(network + "DBConfigCache.config");
+            Run(null, true);
+            Assert.True(File.Exists(network + "DBConfigCache.config"));
+            Assert.Equal("unchanged", Registry.GetValue(RegKey, "Plant3D", null));
         }
 
         [Fact]
@@ -79,6 +88,15 @@ namespace BrasaTro.Tests.Installer008
             Assert.False(File.Exists(network + "CMSPlant3DConfigCache.config"));
             Assert.False(Directory.Exists(network));
             Assert.True(File.Exists(local + "DBConfigCache.config"));
+        }
+
+        [Fact]
+        public void Settings_provider_has_no_earlier_version_to_read_or_upgrade()
+        {
+            GlobalSettingsProvider provider = new GlobalSettingsProvider();
+            SettingsProperty property = new SettingsProperty("DBConfigLocalString");
+            Assert.Same(property, provider.GetPreviousVersion(null, property).Property);
+            provider.Upgrade(null, new SettingsPropertyCollection());
         }
     }
 }

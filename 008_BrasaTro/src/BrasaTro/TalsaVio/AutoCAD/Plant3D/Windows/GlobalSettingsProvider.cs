@@ -80,7 +80,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows
             // The Name passed in is ignored. Both the base initialisation and the file name use
             // the assembly-derived ApplicationName.
             currentApplicationName = this.ApplicationName;
-            if (Directory.Exists(ConfigDirectory) == false)
+            if (ConfigDirectory != "" && Directory.Exists(ConfigDirectory) == false)
             {
                 DirectoryInfo dir = Directory.CreateDirectory(ConfigDirectory);
             }
@@ -291,27 +291,24 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows
         {
             lock (syncRoot)
             {
-                return (this == null) ? new SettingsPropertyValue(property) : ((IApplicationSettingsProvider)this).GetPreviousVersion(context, property);
+                // All settings live in one file, whatever the version, so there is no earlier value.
+                return new SettingsPropertyValue(property);
             }
         }
         public void Reset(SettingsContext context)
         {
             lock (syncRoot)
             {
-                if (this != null)
-                {
-                    ((IApplicationSettingsProvider)this).Reset(context);
-                }
+                // Dropping the file and the loaded document makes the next read return the defaults.
+                this.settingsDocument = null;
+                File.Delete(ConfigDirectory + string.Format(EmbeddedResources.StringTable.GetString(982), this.ApplicationName));
             }
         }
         public void Upgrade(SettingsContext context, SettingsPropertyCollection properties)
         {
             lock (syncRoot)
             {
-                if (this != null)
-                {
-                    ((IApplicationSettingsProvider)this).Upgrade(context, properties);
-                }
+                // One file serves every version, so there is nothing to upgrade.
             }
         }
     }

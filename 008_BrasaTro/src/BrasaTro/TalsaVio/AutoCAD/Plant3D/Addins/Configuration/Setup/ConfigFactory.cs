@@ -99,6 +99,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Configuration.Setup
                {
                   DirectoryInfo di = Directory.CreateDirectory(localPath);
                }
+               // and the network folder the copies go to
+               if (!Directory.Exists(String.Format(XPATH, string.Empty)))
+               {
+                  Directory.CreateDirectory(String.Format(XPATH, string.Empty));
+               }
                // Files go from the local folder to the network folder, and only when absent, so
                // existing network copies are kept.
                if (!File.Exists(_exe))

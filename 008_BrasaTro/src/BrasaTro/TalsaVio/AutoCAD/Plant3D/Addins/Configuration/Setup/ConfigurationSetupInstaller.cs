@@ -58,9 +58,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Configuration.Setup
          catch (Exception)
          {
          }
-         // Only the exact value "Yes" selects the networked setup; any other value is treated as
-         // local.
-         bool bIsLinked = base.Context.Parameters["Network"].ToString() == "Yes";
+         // Only the exact value "Yes" selects the networked setup; any other value, or none, is
+         // treated as local.
+         bool bIsLinked = base.Context.Parameters["Network"] == "Yes";
          ConfigFactory.SetLocation(bIsLinked);
          base.Commit(savedState);
       }
