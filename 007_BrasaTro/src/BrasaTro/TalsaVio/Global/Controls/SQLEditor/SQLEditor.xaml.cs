@@ -174,8 +174,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
         {
             lvQueryList.SelectionChanged -= new SelectionChangedEventHandler(lvQueryList_SelectionChanged);
             lvQueryList.SelectedItem = null;
-            // The new tab gets the next free "UntitledN" title, where N is one more than the count
-            // of open tabs whose title starts with "untitled".
+            // The new tab gets the first free "UntitledN" title.
             AddNewTab("Untitled" + GetNextUntitledID().ToString());
             lvQueryList.SelectionChanged += new SelectionChangedEventHandler(lvQueryList_SelectionChanged);
         }
@@ -324,9 +323,8 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
         }
 
         /// <summary>
-        /// Counts tabs rather than finding a gap: with "Untitled1" and "Untitled3" open this
-        /// returns 3, which matches an existing title, so AddNewTab(String) activates that tab
-        /// instead of making a new one.
+        /// Returns the lowest N for which no open tab is titled "UntitledN": with "Untitled1" and
+        /// "Untitled3" open this returns 2.
         /// </summary>
         private int GetNextUntitledID()
         {
@@ -334,9 +332,9 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
 
             for (int i = 0; i < tbcResults.Children.Count; i++)
             {
-                LayoutContent item = tbcResults.Children[i];
-
-                if (item.Title.ToLower().StartsWith("untitled"))
+                // Each pass moves past a taken title; a free one stays, so after one pass per
+                // tab the number is free.
+                if (GetSelectedTab("Untitled" + iReturn.ToString()) >= 0)
                 {
                     iReturn++; 
                 }
@@ -633,8 +631,8 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
             set 
             {
                 _ToolbarVisibility = value;
-                // Raised without a null check, so setting this before anything subscribes throws.
-                PropertyChanged(this,new PropertyChangedEventArgs("ToolbarVisibility"));
+                if (PropertyChanged != null)
+                    PropertyChanged(this,new PropertyChangedEventArgs("ToolbarVisibility"));
             }
         }
 
@@ -920,12 +918,13 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
         #region Save & Close handlers
 
         /// <summary>
-        /// Shared by every tab, yet it always inspects the selected tab, so a tab closed while
-        /// another is selected is judged by the selected one's title, file name and dirty flag.
+        /// Shared by every tab; it inspects the tab being closed (the sender), selected or not:
+        /// its title, file name and dirty flag.
         /// </summary>
         private void ldInit_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            LayoutContent item = tbcResults.Children[tbcResults.SelectedContentIndex];
+            LayoutContent item = (LayoutContent)sender;
+            norlaVan itemControl = (norlaVan)item.Content;
 
             // A tab counts as new when its title starts with "untitled" in any letter case, such
             // as "Untitled3".
@@ -933,24 +932,24 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
 
             // A tab with no file name that is not new, such as one opened from the object list,
             // closes without any prompt.
-            if (String.IsNullOrEmpty(ActiveEditor.Document.FileName) && !bNewFile)
+            if (String.IsNullOrEmpty(itemControl.Editor.Document.FileName) && !bNewFile)
                 return;
 
-            if (ActiveEditorControl.IsDirty)
+            if (itemControl.IsDirty)
             {
                 String strMessage = "This file is untitled, would you like to save before closing?";
 
                 if (!bNewFile)
-                    strMessage = "Would you like to save '" + ActiveEditor.Document.FileName + "' before closing?";
+                    strMessage = "Would you like to save '" + itemControl.Editor.Document.FileName + "' before closing?";
 
                 // Answering No, or saving, both let the close go ahead; the close is never
                 // cancelled here.
                 if (System.Windows.MessageBox.Show(strMessage, "SQL Editor", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes) == MessageBoxResult.Yes)
                 {
-                    if (String.IsNullOrEmpty(this.ActiveEditor.Document.FileName))
-                        FileBrowser.SaveSQLFile(this.ActiveEditor.Text);
+                    if (String.IsNullOrEmpty(itemControl.Editor.Document.FileName))
+                        FileBrowser.SaveSQLFile(itemControl.Editor.Text);
                     else
-                        FileBrowser.SaveSQLFile(this.ActiveEditor.Text, this.ActiveEditor.Document.FileName);
+                        FileBrowser.SaveSQLFile(itemControl.Editor.Text, itemControl.Editor.Document.FileName);
                 }
             }
         }
@@ -969,7 +968,8 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
             }
 
             Properties.Settings.Default.Save();
-            PropertyChanged(this, new PropertyChangedEventArgs("DataObjectList"));
+            if (PropertyChanged != null)
+                PropertyChanged(this, new PropertyChangedEventArgs("DataObjectList"));
         }
 
         #endregion ConnectToDatabase command handler
@@ -1226,9 +1226,8 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
 
                 if (PropertyChanged != null)
                     PropertyChanged(this, new PropertyChangedEventArgs("MessageTabHeader"));
-                // Raised without a null check, unlike the two notices above, so it throws when
-                // nothing subscribes.
-                PropertyChanged(this, new PropertyChangedEventArgs("RowIndex"));
+                if (PropertyChanged != null)
+                    PropertyChanged(this, new PropertyChangedEventArgs("RowIndex"));
             }
         }
 

@@ -192,10 +192,10 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
             if (tcData.SelectedIndex == 0)
                 controlGrid = dgcView;
 
-            // The extension match is case sensitive, and any other extension writes nothing.
-            if (System.IO.Path.GetExtension(sFileName) == ".tsv")
+            // The extension match ignores case ("x.TSV" is a TSV file); any other extension writes nothing.
+            if (System.IO.Path.GetExtension(sFileName).ToLower() == ".tsv")
                 ExportToTSV.ExportDataGridTSV(controlGrid, sFileName);
-            else if (System.IO.Path.GetExtension(sFileName) == ".csv")
+            else if (System.IO.Path.GetExtension(sFileName).ToLower() == ".csv")
                 ExportToCSV.ExportDataGridCSV(controlGrid, sFileName);
         }
         public bool IsLineCommented
@@ -372,7 +372,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
                     using (doc.RunUpdate())
                     {
                         if (startLine == endLine)
-                            doc.Replace(startLine.Offset, 2, string.Empty);
+                            RemoveLineComment(doc, startLine);
                         else
                         {
                             DocumentLine current;
@@ -381,10 +381,10 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
                             // line is handled after the loop, which stops at it.
                             for (current = startLine; current != endLine; current = current.NextLine)
                             {
-                                doc.Replace(current.Offset, 2, string.Empty);
+                                RemoveLineComment(doc, current);
                             }
 
-                            doc.Replace(endLine.Offset, 2, string.Empty);
+                            RemoveLineComment(doc, endLine);
                         }
                     }
                 }
@@ -413,6 +413,18 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
             {
             }
             return result;
+        }
+
+        /// <summary>
+        /// Removes the two dashes that begin the line after its indentation; a line that does not
+        /// begin with them is left as it is.
+        /// </summary>
+        private static void RemoveLineComment(TextDocument doc, DocumentLine line)
+        {
+            string sLine = doc.Text.Substring(line.Offset, line.Length);
+
+            if (sLine.TrimStart().StartsWith("--", StringComparison.Ordinal))
+                doc.Replace(line.Offset + sLine.IndexOf("--", StringComparison.Ordinal), 2, string.Empty);
         }
 
         private bool GetLineCommentState(int line, int column)

@@ -89,8 +89,8 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor.Exporters
         }
 
         /// <summary>
-        /// Writes the grid into a new Excel workbook through Interop; every error is swallowed, so
-        /// a failed export gives no signal to the caller.
+        /// Writes the grid into a new Excel workbook through Interop; an error, such as Excel
+        /// missing or a failed save, is thrown on to the caller.
         /// </summary>
         public static void ExportDataGrid(System.Windows.Controls.DataGrid _dgReport, string sFileName)
         {
@@ -149,6 +149,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor.Exporters
             }
             catch
             {
+                throw;
             }
         }
     }
