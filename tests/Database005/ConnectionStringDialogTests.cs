@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
@@ -49,6 +50,54 @@ namespace BrasaTro.Tests.Database005
                 cnn.Open();
             }
             File.Delete(file);
+        }
+
+        [Fact]
+        public void FirebirdPortAtItsDefaultIsLeftOutAndResetGivesTheDefault()
+        {
+            ConnectionStringDialog.RegisterProvider(null, "FirebirdSql.Data.FirebirdClient", "Firebird Data Provider");
+            var dialog = new ConnectionStringDialog { Provider = "FirebirdSql.Data.FirebirdClient", ValidateConnections = false };
+            using (var form = new frmConnectionString(dialog))
+            {
+                form.Show();
+                Find(form, c => c is TextBox && c.Name == "Data Source").Text = "dbhost";
+                ((Button)Find(form, c => c.Name == "cmdAdvanced")).PerformClick();
+                object builder = ((PropertyGrid)Find(form, c => c is PropertyGrid)).SelectedObject;
+                PropertyDescriptor port = TypeDescriptor.GetProperties(builder)["Port"];
+                Assert.False(port.ShouldSerializeValue(builder));
+                port.SetValue(builder, 3051);
+                port.ResetValue(builder);
+                Assert.Equal(3050, port.GetValue(builder));
+                ((Button)Find(form, c => c.Name == "cmdBack")).PerformClick();
+                ((Button)Find(form, c => c.Name == "cmdOK")).PerformClick();
+            }
+            Assert.StartsWith("Data Source=dbhost", dialog.ConnectionString);
+            Assert.DoesNotContain("Port=", dialog.ConnectionString);
+        }
+
+        [Fact]
+        public void OleDbAsTheOnlyProviderOpensWithTheDefaultOleDbProvider()
+        {
+            ConnectionStringDialog.Filters.Add("System.Data.OleDb");
+            ConnectionStringDialog.FilterMode = FilterMode.IncludeFilter;
+            try
+            {
+                var dialog = new ConnectionStringDialog { ValidateConnections = false };
+                using (var form = new frmConnectionString(dialog))
+                {
+                    form.Show();
+                    Find(form, c => c is TextBox && c.Name == "Data Source").Text = "data.mdb";
+                    ((Button)Find(form, c => c.Name == "cmdOK")).PerformClick();
+                    Assert.Equal(DialogResult.OK, form.DialogResult);
+                }
+                Assert.Equal("System.Data.OleDb", dialog.Provider);
+                Assert.Equal("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=data.mdb", dialog.ConnectionString);
+            }
+            finally
+            {
+                ConnectionStringDialog.Filters.Remove("System.Data.OleDb");
+                ConnectionStringDialog.FilterMode = FilterMode.ExcludeFilter;
+            }
         }
 
         [Fact]

@@ -112,6 +112,10 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI
             {
                 _activeProvider = ConnectionStringDialog.Providers.AvailableProviders[0];
                 this.txDataProvider.Text = this._activeProvider.Description;
+                if (IsOleDb(this._activeProvider))
+                {
+                    this._activeOleProvider = defaultOleDbProvider;
+                }
                 LoadEditor();
             }
             else

@@ -9,7 +9,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI.Editors.Firebird
   {
     /// <summary>
     /// Each value set here matches its [DefaultValue] attribute below; change both together. The
-    /// hex defaults are 0x0bda = 3050, 0x2000 = 8192 and 0x0f = 15.
+    /// hex defaults are 0x0bea = 3050, 0x2000 = 8192 and 0x0f = 15.
     /// </summary>
     public FirebirdStringBuilder()
     {
@@ -38,7 +38,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI.Editors.Firebird
     [DisplayName("Data Source")]
     public string DataSource { get; set; }
 
-    [DefaultValue(0x0bda)]
+    [DefaultValue(0x0bea)]
     public int Port { get; set; }
 
     [DefaultValue("NONE")]
