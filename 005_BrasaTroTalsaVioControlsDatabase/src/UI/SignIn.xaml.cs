@@ -69,7 +69,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI
             catch (SqlException ex)
             {
                 // Errors are sorted by message text, so this depends on the server's wording; any
-                // other SqlException leaves the dialog open with no message.
+                // other SqlException is shown in the error label like a failed login.
                 if (ex.Message.StartsWith("Login"))
                 {
                     mbSucceeded = false;
@@ -78,6 +78,10 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI
                 else if (ex.Message.Contains("server was not found"))
                 {
                     MessageBox.Show("Cannot connect to Server.  Please check your network connection or Server." + Environment.NewLine + "Please contact your IT Team", "Database Connection", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                }
+                else
+                {
+                    lbError.Content = ex.Message;
                 }
             }
             finally

@@ -111,7 +111,10 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI
             if (String.IsNullOrEmpty(ConnectionString))
             {
                 SetConnectionStringBuilder();
-                _sqlServerbuilder.IntegratedSecurity = true;
+                if (_sqlServerbuilder != null)
+                {
+                    _sqlServerbuilder.IntegratedSecurity = true;
+                }
             }
             else
             {
@@ -481,8 +484,9 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI
                             gbxAttachDatabase.IsEnabled = true;
                             acbServerName.ItemsSource = Properties.Settings.Default.ServerListSQLLite;
                             // Assigning DatabaseFile also writes the value to the builder and
-                            // saves it to user settings.
-                            DatabaseFile = _sqliteBuilder.DataSource;
+                            // saves it to user settings. A builder with no data source takes the
+                            // remembered file instead.
+                            DatabaseFile = String.IsNullOrEmpty(_sqliteBuilder.DataSource) ? DatabaseFile : _sqliteBuilder.DataSource;
                             PropertyChanged(this, new PropertyChangedEventArgs("EnableFileSelection"));
                             PropertyChanged(this, new PropertyChangedEventArgs("DatabaseFile"));
                             // SQLite has no database list to refresh, so the setter leaves before

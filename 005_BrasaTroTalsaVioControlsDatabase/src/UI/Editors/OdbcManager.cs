@@ -10,22 +10,22 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI.Editors
     internal static class OdbcManager
     {
         [DllImport("odbc32.dll", CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Ansi, ExactSpelling = true, SetLastError = true)]
-        public static extern short SQLAllocEnv(ref int env);
+        public static extern short SQLAllocEnv(ref IntPtr env);
 
         [DllImport("odbc32.dll", CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Ansi, ExactSpelling = true, SetLastError = true)]
-        public static extern short SQLAllocConnect(int env, ref int lHdbc);
+        public static extern short SQLAllocConnect(IntPtr env, ref IntPtr lHdbc);
 
         [DllImport("ODBC32.DLL", CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Ansi, ExactSpelling = true, SetLastError = true)]
-        public static extern short SQLDriverConnect(int hDBC, int hWnd, string constr, short constrlen, StringBuilder buf, short buflen, ref short outlen, short prompt);
+        public static extern short SQLDriverConnect(IntPtr hDBC, IntPtr hWnd, string constr, short constrlen, StringBuilder buf, short buflen, ref short outlen, short prompt);
 
         [DllImport("odbc32.dll", CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Ansi, ExactSpelling = true, SetLastError = true)]
-        public static extern short SQLFreeConnect(int lHdbc);
+        public static extern short SQLFreeConnect(IntPtr lHdbc);
 
         [DllImport("odbc32.dll", CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Ansi, ExactSpelling = true, SetLastError = true)]
-        public static extern short SQLFreeEnv(int env);
+        public static extern short SQLFreeEnv(IntPtr env);
 
         [DllImport("odbc32.dll", CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Ansi, ExactSpelling = true, SetLastError = true)]
-        public static extern short SQLDisconnect(int lHdbc);
+        public static extern short SQLDisconnect(IntPtr lHdbc);
 
         public static string GetODBCConnectionString(Form ownerForm)
         {
@@ -35,7 +35,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI.Editors
             String str1 = "";
 
             short outlen = 0;
-            int env = 0, hdbc = 0;
+            IntPtr env = IntPtr.Zero, hdbc = IntPtr.Zero;
             if (SQLAllocEnv(ref env) == 0)
             {
                 if (SQLAllocConnect(env, ref hdbc) == 0)
@@ -44,7 +44,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI.Editors
                     // Prompt value 2 is the standard ODBC "always prompt" mode, so the dialog is
                     // shown over the owner window. A return of 0 (success) means a live connection
                     // was opened only to build the text, so it is closed here.
-                    if (SQLDriverConnect(hdbc, (ownerForm.Handle).ToInt32(), str1, (short)str1.Length, str, 1024, ref outlen, 2) == 0)
+                    if (SQLDriverConnect(hdbc, ownerForm.Handle, str1, (short)str1.Length, str, 1024, ref outlen, 2) == 0)
                         SQLDisconnect(hdbc);
                     // Handles are freed in reverse order of allocation, connection before
                     // environment.
