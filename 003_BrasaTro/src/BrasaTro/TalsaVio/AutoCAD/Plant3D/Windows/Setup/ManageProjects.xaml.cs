@@ -104,6 +104,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             }
             catch (Exception ex)
             {
+                System.Windows.Forms.MessageBox.Show((ex.InnerException ?? ex).Message);
             }
         }
 
@@ -127,6 +128,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             }
             catch (Exception ex)
             {
+                System.Windows.Forms.MessageBox.Show((ex.InnerException ?? ex).Message);
             }
         }
 
@@ -382,7 +384,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             Connection.ConnectionString = _ProjectList.ConnectionString;
 
             // Connection is used through static members, so setting ConnectionString above
-            // retargets every later Connection call in the add-in to the project being deleted.
+            // retargets every Connection call in the add-in to the project being deleted until the
+            // original string is put back below.
             foreach (string _CustomView in Connection.ShowAddinViews())
             {
                 if (Connection.ViewExists(_CustomView))
@@ -408,6 +411,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
 
             if (Connection.TriggerExists("TalsaVioP3dGnLogging"))
                 Connection.DropTrigger("TalsaVioP3dGnLogging");
+
+            // The shared connection goes back to the database it used before the delete.
+            Connection.ConnectionString = _OriginalConnection;
 
             // The entry leaves the list only after its database objects are dropped. Save then
             // Load rereads the file so the grid shows what was written; Load replaces the list, so

@@ -57,12 +57,14 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             {
                 if ((SetupStep)Enum.GetValues(typeof(SetupStep)).GetValue(a) == SetupStep.SelectProject)
                 {
-                    // When not evaluating, nothing is added for this value, so every later slot
-                    // sits one index lower than its enum value.
+                    // When not evaluating, the slot holds None, so every later slot keeps its
+                    // enum value as index.
                     if (bIsEvaluation) {
                         this.List.Add(SetupStep.SelectProject);
                         CurrentStepIndex = 3;
                     }
+                    else
+                        this.List.Add(SetupStep.None);
                 }
 
                 else if ((SetupStep)Enum.GetValues(typeof(SetupStep)).GetValue(a) == SetupStep.Results)
@@ -196,8 +198,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                 }
                 catch
                 {
-                    // CurrentStepIndex is not restored here, so a later call starts from the
-                    // out-of-range position.
+                    // Past the last slot the index goes back to where it was, so a later call
+                    // starts from the last step again.
+                    CurrentStepIndex = intPreviousCurrentStepIndex;
                     stp = (SetupStep)this.List[intPreviousCurrentStepIndex];
                 }
 
@@ -216,7 +219,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                 try
                 {
                     // Walks backwards past None slots; below index 0 the catch returns the old
-                    // step but leaves CurrentStepIndex negative.
+                    // step and puts CurrentStepIndex back.
                     do
                     {
                         --CurrentStepIndex;
@@ -225,6 +228,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                 }
                 catch
                 {
+                    CurrentStepIndex = intPreviousCurrentStepIndex;
                     stp = (SetupStep)this.List[intPreviousCurrentStepIndex];
                 }
 

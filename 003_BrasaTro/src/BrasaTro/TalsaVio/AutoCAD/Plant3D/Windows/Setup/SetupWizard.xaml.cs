@@ -248,6 +248,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                     ResultsMessage =  ResultsMessage + Environment.NewLine + "Navisworks Datatool file created at: " 
                             + tbNwDataToolsLocation.Text + Environment.NewLine;
                     rtbResultsMessage.GetBindingExpression(RichTextBox.TextProperty).UpdateTarget();
+                    // The file just written gets its placeholders filled in below.
+                    bCancel = true;
                 }
                 else 
                 {
@@ -274,7 +276,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
 
             if (bCancel)
             {
-                string sTableName = Connection.GetViewNames(rtbCreateNavisworksView.Text)[0];
+                // A script with no view name found leaves the <VIEW_NAME> placeholder in place.
+                System.Collections.Specialized.StringCollection oViewNames = Connection.GetViewNames(rtbCreateNavisworksView.Text);
+                string sTableName = oViewNames.Count > 0 ? oViewNames[0] : "<VIEW_NAME>";
                 sTableName = sTableName.Replace("CREATE VIEW [dbo].", "").Trim(new []{'[',']'});
                 StreamReader streD = new StreamReader(tbNwDataToolsLocation.Text);
                 string sbatch = streD.ReadToEnd().Replace("<PROJECT_NAME>", ProjectName).Replace("<VIEW_NAME>", sTableName);
@@ -1277,6 +1281,10 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
         private void wpCreateView_Leave(object sender, RoutedEventArgs e)
         {
             string sFileName = "";
+
+            // Going back creates nothing and saves no script.
+            if (NavDirection == NavigationDirection.Previous)
+                return;
 
             if (_wpCurrent.Name == "wpCustomView")
             {

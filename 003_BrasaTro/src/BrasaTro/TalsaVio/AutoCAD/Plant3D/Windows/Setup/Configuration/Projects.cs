@@ -27,6 +27,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration
         private string _sTempFile = "";
         private ProjectList _ProjectList = new ProjectList();
         private DefaultSqlFiles _DefaultSqlFiles = new DefaultSqlFiles();
+        private bool _bListsHooked = false;
         #endregion
         #region Class Constructors
         // Class Constructor . . . . 
@@ -65,8 +66,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration
             // catch absorbs it.
             this.FileName = sFileName;
             // The handlers are attached to the current list instances. Replacing ProjectList or
-            // DefaultSqlFiles through their setters, as Load does, leaves the new instances
-            // without these handlers.
+            // DefaultSqlFiles through their setters, as Load does, moves them to the new instances.
+            this._bListsHooked = true;
             this.ProjectList.CollectionChanged += new NotifyCollectionChangedEventHandler(ProjectsList_CollectionChanged);
             this.ProjectList.PropertyChanged += new PropertyChangedEventHandler(ProjectList_PropertyChanged);
             this.DefaultSqlFiles.CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(DefaultSqlFiles_CollectionChanged);
@@ -95,17 +96,16 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration
                 // saves to.
                 if (!bImport)
                 {
-                    // If the chosen file does not exist yet, the current list is written to the
-                    // file FileName resolves to at this point, before the new name is stored in
-                    // _FileName.
+                    // Stash name so we don't have to retrieve it again . . . . 
+                    this._FileName = oFileDialog.FileName;
+
+                    // If the chosen file does not exist yet, the current list is written to it,
+                    // since the new name is already stored in _FileName.
                     if (!System.IO.File.Exists(oFileDialog.FileName))
                     {
                         // Copy Configuration to new file . . . . 
                         this.Save();  // Assure that passes vaild Project File to the save process  . . . . 
                     }
-
-                    // Stash name so we don't have to retrieve it again . . . . 
-                    this._FileName = oFileDialog.FileName;
 
                     // Save Information back to the user configuration file
                     this.SaveConfigurationFile("TalsaVioKey", "ConfigurationFile", oFileDialog.FileName);
@@ -187,8 +187,10 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration
                     // Select Project Configuration File . . . . 
                     this.SaveConfigurationFile("TalsaVioKey", "ConfigurationFile", this.SelectConfigFile(false));
 
-                    // Assign the filename . . . . 
-                    _FileName = this.ReadConfigurationFile("TalsaVioKey", "ConfigurationFile");
+                    // Assign the filename . . . . SelectConfigFile has already stored the chosen name,
+                    // which a mapped file lacking the setting must not overwrite with "".
+                    if (String.IsNullOrEmpty(_FileName))
+                        _FileName = this.ReadConfigurationFile("TalsaVioKey", "ConfigurationFile");
                 }                                   
 
                 return this._FileName;
@@ -272,11 +274,10 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration
                 Microsoft.Win32.RegistryKey oKeyValue = null;
                 try
                 {
-                    oKeyValue = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\BrasaTro\TalsaVio\", Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree);
-                    // GetValue returns null when the value is absent, and the resulting exception
-                    // is caught, so the first value is never created here; the setting has to
-                    // exist already. The value is written and flushed only when it differs.
-                    if (value != oKeyValue.GetValue("ConfigurationFile").ToString())
+                    oKeyValue = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\BrasaTro\TalsaVio\", Microsoft.Win32.RegistryKeyPermissionCheck.ReadWriteSubTree);
+                    // The key is created when missing, and an absent value reads as null, so the
+                    // first value is stored too. The value is written and flushed only when it differs.
+                    if (value != (oKeyValue.GetValue("ConfigurationFile") as string))
                     {
                         oKeyValue.SetValue("ConfigurationFile", value, Microsoft.Win32.RegistryValueKind.String);
                         oKeyValue.Flush();
@@ -308,12 +309,32 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration
         public ProjectList ProjectList
         {
             get { return _ProjectList; }
-            set { _ProjectList = value; }
+            set
+            {
+                if (_bListsHooked)
+                {
+                    _ProjectList.CollectionChanged -= new NotifyCollectionChangedEventHandler(ProjectsList_CollectionChanged);
+                    _ProjectList.PropertyChanged -= new PropertyChangedEventHandler(ProjectList_PropertyChanged);
+                    value.CollectionChanged += new NotifyCollectionChangedEventHandler(ProjectsList_CollectionChanged);
+                    value.PropertyChanged += new PropertyChangedEventHandler(ProjectList_PropertyChanged);
+                }
+                _ProjectList = value;
+            }
         }
         public DefaultSqlFiles DefaultSqlFiles
         {
             get { return _DefaultSqlFiles; }
-            set { _DefaultSqlFiles = value; }
+            set
+            {
+                if (_bListsHooked)
+                {
+                    _DefaultSqlFiles.CollectionChanged -= new NotifyCollectionChangedEventHandler(DefaultSqlFiles_CollectionChanged);
+                    _DefaultSqlFiles.PropertyChanged -= new PropertyChangedEventHandler(DefaultSqlFiles_PropertyChanged);
+                    value.CollectionChanged += new NotifyCollectionChangedEventHandler(DefaultSqlFiles_CollectionChanged);
+                    value.PropertyChanged += new PropertyChangedEventHandler(DefaultSqlFiles_PropertyChanged);
+                }
+                _DefaultSqlFiles = value;
+            }
         }
         #endregion
 
@@ -486,8 +507,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration
 
                 Projects o = (Projects)AutoCAD.Plant3D.Windows.Setup.Configuration.Serialization.XMLSerializer.Open(this.FileName, AutoCAD.Plant3D.Windows.Setup.Configuration.Serialization.XMLFormat.Document, this, fa);
 
-                // The lists are replaced wholesale, so any handlers attached to the old instances
-                // are not carried over to the new ones.
+                // The lists are replaced wholesale; the setters move any handlers the two-argument
+                // constructor attached to the new instances.
                 this.ProjectList = o.ProjectList;
                 this.DefaultSqlFiles = o.DefaultSqlFiles;
             }
@@ -507,8 +528,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration
                     fa = System.IO.FileAccess.Read;
                 }
 
-                // If the file does not exist, oProjects stays null and the ProjectList read below
-                // throws a NullReferenceException.
+                // If the file does not exist, oProjects stays null and the current lists are kept;
+                // the next save writes them to the new file.
                 if (System.IO.File.Exists(sFileName))
                 {
                     oProjects = (Projects)AutoCAD.Plant3D.Windows.Setup.Configuration.Serialization.XMLSerializer.Open(sFileName, AutoCAD.Plant3D.Windows.Setup.Configuration.Serialization.XMLFormat.Document, this, fa);
@@ -517,8 +538,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration
                 // FileName is assigned before the lists are replaced, and its PropertyChanged
                 // event goes to listeners while the old lists are still in place.
                 this.FileName = sFileName;
-                this.ProjectList = oProjects.ProjectList;
-                this.DefaultSqlFiles = oProjects.DefaultSqlFiles;
+                if (System.IO.File.Exists(sFileName))
+                {
+                    this.ProjectList = oProjects.ProjectList;
+                    this.DefaultSqlFiles = oProjects.DefaultSqlFiles;
+                }
             }
             else
             {
@@ -527,7 +551,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration
                 {
                     oProjects = (Projects)AutoCAD.Plant3D.Windows.Setup.Configuration.Serialization.XMLSerializer.Open(sFileName, AutoCAD.Plant3D.Windows.Setup.Configuration.Serialization.XMLFormat.Document, this, fa);
                 }
-
+                else
+                    return;  // A file that does not exist has nothing to import.
 
                 // The merge is keyed on project name: a project already present by name keeps its
                 // current entry, and only new names are added. Each Add can trigger a save through

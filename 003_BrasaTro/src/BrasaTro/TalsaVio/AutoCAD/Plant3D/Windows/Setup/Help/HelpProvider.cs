@@ -133,8 +133,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Help
             if (helpTopic.EndsWith(".", StringComparison.Ordinal))
             { helpTopic = helpTopic.Substring(0, helpTopic.Length-1);}
 
-            // Characters that cannot appear in a topic name are each mapped to "^". ".chm" is
-            // appended only when the topic text nowhere contains ".chm"; the check runs on the
+            // Characters that cannot appear in a topic name are each mapped to "^". ".htm" is
+            // appended only when the topic text nowhere contains ".htm"; the check runs on the
             // text before these replacements.
             helpTopic = helpTopic.Replace("#", "^").
                 Replace("<","^").
@@ -143,7 +143,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Help
                 Replace("[","^").
                 Replace("]","^").
                 Replace("?","^").
-                Replace("*","^") + (helpTopic.IndexOf(".chm") ==-1? ".chm":"");
+                Replace("*","^") + (helpTopic.IndexOf(".htm") ==-1? ".htm":"");
 
             System.Windows.Forms.Help.ShowHelp(null, HelpFile, System.Windows.Forms.HelpNavigator.Topic, helpTopic);
         }

@@ -32,7 +32,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration.Serializ
 						xmlDoc.Serialize(streamFileXML, objectToSerialize);
 					}
 					catch
-					{ }
+					{ throw; }
 					finally
 					{
 						if (streamFileXML != null)
@@ -40,9 +40,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration.Serializ
 					}
 				}
 				catch (System.Exception)
-				{ }
+				{ throw; }
 				catch
-				{ }
+				{ throw; }
 			}
 			else
 			{
@@ -63,9 +63,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration.Serializ
 					}
 				}
 				catch (System.Exception)
-				{ }
+				{ throw; }
 				catch
-				{ }
+				{ throw; }
 			}
 		}
 		
@@ -127,7 +127,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration.Serializ
 				}
 				catch (System.Exception ex)
 				{
-					_objectToSerialize = new object();
+					_objectToSerialize = null;
 					System.Console.WriteLine(ex.Message);
 				}
 				
