@@ -25,11 +25,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                         string[] strAry = default;
                         try
                         {
-                            strAry = System.IO.File.ReadAllText(sSqlScript).Replace("GO", "|").Split('|');
+                            strAry = System.Text.RegularExpressions.Regex.Split(System.IO.File.ReadAllText(sSqlScript), @"^[ \t]*GO[ \t]*\r?$", System.Text.RegularExpressions.RegexOptions.Multiline);
                         }
                         catch
                         {
-                            strAry = sSqlScript.Replace("GO", "|").Split('|');
+                            strAry = System.Text.RegularExpressions.Regex.Split(sSqlScript, @"^[ \t]*GO[ \t]*\r?$", System.Text.RegularExpressions.RegexOptions.Multiline);
                         }
 
                         foreach (string strg in strAry)

@@ -134,11 +134,10 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 
             foreach (string str in s)
             {
-                // The test ignores case, but the Replace on the next line only strips an uppercase
-                // "FROM". A segment like "from V1" is kept whole, while "FROM V_FROMX" also loses
-                // the inner "FROM" and gives "V_X".
+                // The test ignores case, and only the leading keyword is cut, so "from V1" gives
+                // "V1" and "FROM V_FROMX" gives "V_FROMX".
                 if (str.ToUpper().StartsWith("FROM")) {
-                    functionReturnValue.Add(str.Replace("FROM", "").Trim());
+                    functionReturnValue.Add(str.Substring(4).Trim());
                 }
             }
             return functionReturnValue;

@@ -74,10 +74,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             bool? dialogResult = default;
             try
             {
-                // Only a string containing ";Trusted_Connection=True;" with both semicolons counts
-                // as MSSQL. Anything else, including the setting at the very end with no trailing
-                // semicolon, is treated as SQLite.
-                if (ConnectionString.Contains(@";Trusted_Connection=True;"))
+                // Only a string holding the setting "Trusted_Connection=True" counts as MSSQL,
+                // wherever it stands. Anything else is treated as SQLite.
+                if ((";" + ConnectionString + ";").Contains(@";Trusted_Connection=True;"))
                 {
                     DatabaseDriver = @"MSSQL";
                 }
@@ -117,7 +116,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 // Unlike the one-argument overload, this one never sets MSSQL, so DatabaseDriver
                 // keeps its previous value when the string is trusted.
-                if (!ConnectionString.Contains(@";Trusted_Connection=True;"))
+                if (!(";" + ConnectionString + ";").Contains(@";Trusted_Connection=True;"))
                     DatabaseDriver = @"SQLite";
                 frmDBConString = new frmDBConString(DatabaseDriver, ConnectionString, sdbFilter);
                 dialogResult = frmDBConString.ShowDialog();

@@ -70,8 +70,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                                                 modelItems = mLIndex.Split('=');
                                                 {
                                                     // The prefix "Data Source=" sits in front of the
-                                                    // chosen path. The old path becomes the starting
-                                                    // point for browsing.
+                                                    // chosen path, which replaces the old one and keeps
+                                                    // the other settings. The old path becomes the
+                                                    // starting point for browsing.
                                                     projectName = modelItems[0] + "=";
                                                     projectFile = modelItems[1];
                                                 };
@@ -89,7 +90,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 
                                             if (!string.IsNullOrEmpty(sqliteRoot))
                                             {
-                                                ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).ConnectionString = projectName + sqliteRoot;
+                                                ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).ConnectionString = ((string)((dynamic)cfd653b8364bb00024b4f262ae4ef1091).ConnectionString).Replace(projectName + projectFile, projectName + sqliteRoot);
                                             }
                                             else
                                             {

@@ -32,7 +32,7 @@ public static partial class Connection
                     "SELECT * FROM sqlite_master WHERE type = 'view' AND name = '" + sName + "'";
             else
                 ce0af76c77d780699066d1ab5acdd1579.CommandText =
-                    "IF EXISTS(SELECT * FROM INFORMATION_SCHEMA.VIEWS WHERE TABLE_NAME = '" + sName + "')";
+                    "SELECT * FROM INFORMATION_SCHEMA.VIEWS WHERE TABLE_NAME = '" + sName + "'";
             cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
             dataSet = new DataSet("views");
             cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(dataSet);

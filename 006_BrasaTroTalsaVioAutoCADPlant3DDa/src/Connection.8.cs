@@ -48,6 +48,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                                         col.DataType = typeof(string);
                                         break;
                                 }
+                                // "blob" columns hold the text decoded below, so they are typed as string.
+                                if (dr.GetName(fld).ToLower().Contains("blob"))
+                                    col.DataType = typeof(string);
                                 dt.Columns.Add(col);
                             }
 
@@ -58,8 +61,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                                 {
                                     // Columns whose name contains "blob" in any case are read as
                                     // byte arrays and decoded with the system default code page,
-                                    // so the cell holds text.
-                                    if (!dr.GetName(fld).ToLower().Contains("blob"))
+                                    // so the cell holds text. A null stays null.
+                                    if (!dr.GetName(fld).ToLower().Contains("blob") || dr.IsDBNull(fld))
                                     {
                                         newRow[fld] = dr.GetValue(dr.GetOrdinal(dr.GetName(fld)));
                                         continue;
@@ -74,13 +77,14 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                                 dt.Rows.Add(newRow);
                             }
 
-                            // An error while reading is caught by the empty catch below, so dv
-                            // stays null rather than holding a partial table.
                             dv = dt.DefaultView;
 
                         }
                         catch
                         {
+                            // An error while reading goes on to the handlers below, so a database
+                            // error reaches the caller rather than passing for an empty result.
+                            throw;
                         }
                         finally
                         {

@@ -16,7 +16,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
         private static String connectionString = "";
         public static String CurrentSqlStatement
         {
-            // This throws if read before any connection string has been set, because the command
+            // This throws if read before a connection string has been built, because the command
             // is created only in the setter.
             get{return ce0af76c77d780699066d1ab5acdd1579.CommandText;}
         }
@@ -163,7 +163,13 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                         }
                     }
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    // A string that cannot be built leaves no connection, so later calls fail
+                    // rather than run against the previous database.
+                    Console.WriteLine(ex.Message);
+                    cfd653b8364bb00024b4f262ae4ef1091 = ce0af76c77d780699066d1ab5acdd1579 = cc4d5c79a3adf1946fb1472d89bb7c6a6 = null;
+                }
             }
         }
     }

@@ -86,8 +86,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                // An opening or set-up failure is returned as an error, so the script is not
+                // taken as verified.
+                rslt.Add(ex.Message);
             }
 
             //exit control

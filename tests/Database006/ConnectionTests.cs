@@ -66,6 +66,42 @@ namespace BrasaTro.Tests.Database006
         }
 
         [Fact]
+        public void CreateScript_SplitsOnGoLinesOnly_ViewNamesKeepInnerKeyword()
+        {
+            Assert.True(Connection.RunCreateStatement(
+                "CREATE TABLE Parts (CATEGORY TEXT, Note TEXT DEFAULT 'a|b')\r\nGO\r\nCREATE TABLE Goods (Id TEXT)"));
+            Assert.Equal(new[] { "Goods", "Parts" }, Connection.ShowAllTables());
+            Assert.Equal(new[] { "V1", "V_FROMX" },
+                System.Linq.Enumerable.Cast<string>(Connection.GetViewNames("SELECT * |from V1|FROM V_FROMX")));
+        }
+
+        [Fact]
+        public void ExecuteQuery_NullBlobReads_ReadErrorThrows()
+        {
+            Assert.True(Connection.RunCreateStatement("CREATE TABLE Files (Name TEXT, DataBlob BLOB)"));
+            Assert.True(Connection.WriteToDatabase("Files", "Name, DataBlob", "'a', NULL)"));
+            Assert.True(Connection.WriteToDatabase("Files", "Name, DataBlob", "'b', X'4142')"));
+            var view = Connection.ExecuteQuery("SELECT * FROM Files ORDER BY Name");
+            Assert.NotNull(view);
+            Assert.Equal(2, view.Count);
+            Assert.Equal(System.DBNull.Value, view[0]["DataBlob"]);
+            Assert.Equal("AB", view[1]["DataBlob"]);
+            Assert.Throws<SQLiteException>(() => Connection.ExecuteQuery(
+                "SELECT abs(x) FROM (SELECT 1 AS x UNION ALL SELECT -9223372036854775807 - 1)"));
+        }
+
+        [Fact]
+        public void FailedOpenOrBadString_IsReportedNotTakenForSuccess()
+        {
+            Assert.True(Connection.RunCreateStatement("CREATE TABLE Parts (Id TEXT)"));
+            Connection.ConnectionString = "no connection string";
+            Assert.Empty(Connection.ShowAllTables());
+
+            Connection.ConnectionString = "Data Source=" + Path.Combine(dir, "missing", "CmsDB.sdb") + ";Version=3;FailIfMissing=True";
+            Assert.NotEmpty(Connection.VerifyCreateStatement("CREATE VIEW v AS SELECT 1"));
+        }
+
+        [Fact]
         public void SqlServerString_WithDataSource_IsNotSQLite()
         {
             Connection.ConnectionString = "Data Source=dbhost;Initial Catalog=Plant1;Integrated Security=True";

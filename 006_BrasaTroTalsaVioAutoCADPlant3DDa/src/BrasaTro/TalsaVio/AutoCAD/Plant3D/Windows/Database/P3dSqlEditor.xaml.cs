@@ -55,12 +55,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Database
             }
             else
             {
-                this.cmsSqlEditor.TableDefinition = "SELECT * FROM " + e.DatabaseObjectName;
+                this.cmsSqlEditor.TableDefinition = "SELECT * FROM [" + e.DatabaseObjectName.Replace("]", "]]") + "]";
             }
 
-            // The object name is concatenated unquoted. A name with spaces or reserved words fails
-            // here, and an exception from this line is not caught.
-            this.cmsSqlEditor.DatabaseObjectView = Connection.ExecuteQuery("SELECT * FROM " + e.DatabaseObjectName);
+            // The object name is bracketed, so a name with spaces or reserved words still reads.
+            this.cmsSqlEditor.DatabaseObjectView = Connection.ExecuteQuery("SELECT * FROM [" + e.DatabaseObjectName.Replace("]", "]]") + "]");
         }
 
         private void cmsSqlEditor_OnDatabaseObjectListRequested(object sender, SQLEditorEventArgs e)
