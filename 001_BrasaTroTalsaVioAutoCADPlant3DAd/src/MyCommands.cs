@@ -151,12 +151,12 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                     MyPlugin.bConfigCanceled = true;
                     Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(Resources.ConfigurationNotFinished + System.Environment.NewLine);
                 }
-                catch (Exception ex) { }
+                catch (Exception ex) { Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\n{0}", ex.Message); }
 
 
             }
-            catch (Autodesk.AutoCAD.Runtime.Exception) { }
-            catch (Exception ex) { }
+            catch (Autodesk.AutoCAD.Runtime.Exception acEx) { Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\n{0}", acEx.Message); }
+            catch (Exception ex) { Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\n{0}", ex.Message); }
         }
 
         [CommandMethod("CMSA_PLANT", "CMSA_P3DNW_SYNCDB", "CMSA_P3DNW_SYNCDB", CommandFlags.Modal, null, "cmsAcP3dNw.chm", "SYNCHRONIZE_PROJECT")]
@@ -674,7 +674,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                     return;
                 }
                 MyPlugin.DisplayLicenseNotification();
-                string sCurCon;
+                string sCurCon = null;
                 try
                 {
                     // This flag is true only from here until the window has closed and the
@@ -697,9 +697,17 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                 }
                 catch (Autodesk.AutoCAD.Runtime.Exception ex)
                 {
+                    // The error is shown, and the flag and the connection are put back as on a
+                    // normal close.
+                    Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\n{0}", ex.Message);
+                    if (sCurCon != null) { Database.Connection.ConnectionString = sCurCon; }
+                    bIsManagingProjects = false;
                 }
                 catch (Exception ex)
                 {
+                    Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("\n{0}", ex.Message);
+                    if (sCurCon != null) { Database.Connection.ConnectionString = sCurCon; }
+                    bIsManagingProjects = false;
                 }
             }
             catch (Exception ex)

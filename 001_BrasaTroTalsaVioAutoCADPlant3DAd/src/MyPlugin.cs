@@ -193,8 +193,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
         {
             get
             {
-                // This throws if the key or the CurVer value is absent. FirstRun relies on its own
-                // catch blocks to absorb that.
+                // This throws if the key or the CurVer value is absent. FirstRun and its setter
+                // read it inside their own try blocks to absorb that.
                 string sSoft = Microsoft.Win32.Registry.CurrentUser.OpenSubKey
                     (@"SOFTWARE\Autodesk\AutoCAD\" + CurrentVersion,false).
                     GetValue("CurVer").ToString();
@@ -216,7 +216,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
             {
                 int iVersion = 0;
                 
-                string sVersion = "21.2";
+                string sVersion = "R";
                 iVersion = Autodesk.AutoCAD.ApplicationServices.Core.Application.Version.Major;
                 sVersion = sVersion + iVersion.ToString() + "." +
                     Autodesk.AutoCAD.ApplicationServices.Core.Application.Version.Minor;
@@ -240,14 +240,15 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                 bool bFirst = true;
                 Microsoft.Win32.RegistryKey regKey = null;
                 
-                regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey
-                    (@"SOFTWARE\Autodesk\AutoCAD\" + CurrentVersion + "\\" +
-                        CurrentProduct, false);
-
                 try
-                {   //Check the regkey value and return value accordingly
-                    // A missing key throws, is caught, and returns true. A missing value converts
-                    // from null to 0 and returns false.
+                {
+                    regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey
+                        (@"SOFTWARE\Autodesk\AutoCAD\" + CurrentVersion + "\\" +
+                            CurrentProduct, false);
+
+                    //Check the regkey value and return value accordingly
+                    // A missing key (or product key) throws, is caught, and returns true. A missing
+                    // value converts from null to 0 and returns false.
                     bFirst = Convert.ToBoolean(Convert.ToBoolean(
                         Convert.ToInt32(regKey.GetValue("FirstRun"))));
                     
@@ -576,11 +577,14 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                     DocumentDestroyedEventHandler(vellaLin_DocumentDestroyed);
 
                 // Command events are attached only to the document active at load time. Documents
-                // opened later do not get them here.
-                Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.CommandWillStart +=
-                    new CommandEventHandler(vellaLin_CommandWillStart);
-                Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.CommandEnded +=
-                    new CommandEventHandler(vellaLin_CommandEnded);
+                // opened later do not get them here, nor does a load with no drawing open.
+                if (Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument != null)
+                {
+                    Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.CommandWillStart +=
+                        new CommandEventHandler(vellaLin_CommandWillStart);
+                    Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.CommandEnded +=
+                        new CommandEventHandler(vellaLin_CommandEnded);
+                }
                 Autodesk.AutoCAD.ApplicationServices.Application.SystemVariableChanged +=
                     new SystemVariableChangedEventHandler(vellaLin_SystemVariableChanged);
 
@@ -848,7 +852,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                 UI.Menus.ixvoNiaMenu.ActiveDocument = e.Document;
                 _CurrentModel = e.Document;
                 // Only BeginSave is attached on activation. It attaches SaveComplete when a save
-                // begins.
+                // begins. It is detached first: a model left for an untitled drawing keeps it.
+                _CurrentModel.Database.BeginSave -= new DatabaseIOEventHandler(cmsaP3dNwLink_BeginSave);
                 _CurrentModel.Database.BeginSave += new DatabaseIOEventHandler(cmsaP3dNwLink_BeginSave);
 
                 try

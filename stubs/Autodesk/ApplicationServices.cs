@@ -98,7 +98,19 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
     public class DocumentCollection
     {
-        public Document MdiActiveDocument { get; private set; }
+        Document _active;
+
+        /// <summary>The active drawing; setting it switches to an open drawing, as the host's window switch does.</summary>
+        public Document MdiActiveDocument
+        {
+            get { return _active; }
+            set
+            {
+                if (_active != null) DocumentToBeDeactivated?.Invoke(this, new DocumentCollectionEventArgs(_active));
+                _active = value;
+                DocumentActivated?.Invoke(this, new DocumentCollectionEventArgs(value));
+            }
+        }
         public event DocumentCollectionEventHandler DocumentActivated;
         public event DocumentCollectionEventHandler DocumentToBeDeactivated;
         /// <summary>Never raised: the stand-in closes no documents.</summary>
@@ -111,9 +123,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public Document Open(string fileName)
         {
             Document document = new Document(fileName);
-            if (MdiActiveDocument != null) DocumentToBeDeactivated?.Invoke(this, new DocumentCollectionEventArgs(MdiActiveDocument));
             MdiActiveDocument = document;
-            DocumentActivated?.Invoke(this, new DocumentCollectionEventArgs(document));
             return document;
         }
     }

@@ -205,7 +205,8 @@ namespace Autodesk.AutoCAD.Customization
         internal readonly List<T> Items = new List<T>();
         public int Count { get { return Items.Count; } }
         public T this[int index] { get { return Items[index]; } }
-        public void Add(T item) { if (!Items.Contains(item)) Items.Add(item); }
+        /// <summary>Adds the item, even one the collection holds already (as the host's collections do).</summary>
+        public void Add(T item) { Items.Add(item); }
         public bool Remove(T item) { return Items.Remove(item); }
         public IEnumerator<T> GetEnumerator() { return Items.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
+using Microsoft.Win32;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Customization;
 using Autodesk.AutoCAD.EditorInput;
@@ -12,6 +14,8 @@ using Autodesk.ProcessPower.PlantInstance;
 using Autodesk.Windows;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components;
+using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Functions;
+using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Commands;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Database;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration;
@@ -239,6 +243,106 @@ namespace BrasaTro.Tests.Addin001
             Assert.Equal(1, new ComponentRegistry(true).SyncModels());
 
             Assert.Equal(new[] { "1A3" }, Rows("SELECT Handle FROM SylaRixData"));
+        }
+
+        [Fact]
+        public void BuiltMenuHoldsEachPopMenuOnceAndUninstalls()
+        {
+            OpenModel();
+
+            CustomizationSection saved = new CustomizationSection(Application.LoadedPartialMenus.Single(f => f.EndsWith("ixvoNia_CMSMenu.cuix")));
+            Assert.Equal(new[] { "ixvoNia_LogoMenu", "ixvoNia_CMSMenu" }, saved.MenuGroup.PopMenus.Select(p => p.Name).ToArray());
+            Assert.Single(saved.MenuGroup.PopMenus.FindPopWithName("ixvoNia_LogoMenu").PopMenuItems);
+            string macroId = saved.MenuGroup.FindMacroGroup("ixvoNia_mm_AddinMacros").MenuMacros.First().ElementID;
+            Assert.Equal(macroId, ixvoNiaMenu.FindAddinMacro(macroId).ElementID);
+            Assert.Null(ixvoNiaMenu.FindAddinMacro("none"));
+
+            CustomizationSection section = (CustomizationSection)typeof(ixvoNiaMenu).GetField("cusCMSPlant", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Workspace workspace = new Workspace { Name = "Piping" };
+            workspace.WorkspaceToolbars.Add(new WorkspaceToolbar(workspace, section.MenuGroup.Toolbars.FindToolbarWithName("ixvoNia_Toolbar")));
+            section.Workspaces.Add(workspace);
+            ixvoNiaMenu.UninstallToolbar();
+            Assert.Null(section.MenuGroup.Toolbars.FindToolbarWithName("ixvoNia_Toolbar"));
+            Assert.Empty(workspace.WorkspaceToolbars);
+            Assert.True(ixvoNiaMenu.UninstallPopMenu());
+            Assert.Empty(section.MenuGroup.PopMenus);
+        }
+
+        [Fact]
+        public void FirstRunReadsTheProductKeyOfTheRunningVersion()
+        {
+            Version version = Autodesk.AutoCAD.ApplicationServices.Core.Application.Version;
+            string key = @"SOFTWARE\Autodesk\AutoCAD\R" + version.Major + "." + version.Minor;
+            Registry.CurrentUser.DeleteSubKeyTree(key, false);
+            try
+            {
+                Assert.True(MyPlugin.FirstRun);
+                using (RegistryKey product = Registry.CurrentUser.CreateSubKey(key)) product.SetValue("CurVer", "ACAD-T001");
+                MyPlugin.FirstRun = false;
+
+                Assert.False(MyPlugin.FirstRun);
+                Assert.NotNull(Registry.CurrentUser.OpenSubKey(key + @"\ACAD-T001").GetValue("FirstRun"));
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(key, false);
+            }
+        }
+
+        [Fact]
+        public void CopyToTempFolderReplacesAnEarlierCopy()
+        {
+            string source = Path.Combine(dir, Guid.NewGuid().ToString("N") + ".config");
+            File.WriteAllText(source, "first");
+            string copy = FileFunctions.CopyToTempFolder(source);
+            File.WriteAllText(source, "second");
+            try
+            {
+                Assert.Equal(copy, FileFunctions.CopyToTempFolder(source));
+                Assert.Equal("second", File.ReadAllText(copy));
+            }
+            finally
+            {
+                File.Delete(copy);
+            }
+        }
+
+        [Fact]
+        public void ModelActivatedAgainHasOneSaveHandler()
+        {
+            Document model = OpenModel();
+            Application.DocumentManager.Open("Drawing2.dwg");
+
+            Application.DocumentManager.MdiActiveDocument = model;
+
+            Delegate beginSave = (Delegate)typeof(Autodesk.AutoCAD.DatabaseServices.Database).GetField("BeginSave", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(model.Database);
+            Assert.Single(beginSave.GetInvocationList());
+        }
+
+        [Fact]
+        public void LoadWithoutDrawingAttachesIdleHandler()
+        {
+            Application.DocumentManager.MdiActiveDocument = null;
+            MyPlugin plugin = new MyPlugin();
+            try
+            {
+                ((IExtensionApplication)plugin).Initialize();
+
+                Delegate idle = (Delegate)typeof(Application).GetField("Idle", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                Assert.Contains(idle.GetInvocationList(), h => h.Target == plugin);
+            }
+            finally
+            {
+                // The second add-in instance leaves the host's events, so later tests see one.
+                foreach (object owner in new object[] { null, Application.DocumentManager })
+                    foreach (FieldInfo field in (owner == null ? typeof(Application) : owner.GetType()).GetFields(BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance))
+                    {
+                        Delegate handlers = field.GetValue(field.IsStatic ? null : owner) as Delegate;
+                        if (handlers == null) continue;
+                        foreach (Delegate h in handlers.GetInvocationList().Where(h => h.Target == plugin)) handlers = Delegate.Remove(handlers, h);
+                        field.SetValue(field.IsStatic ? null : owner, handlers);
+                    }
+            }
         }
     }
 }

@@ -308,7 +308,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Functions
 						{
 							Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("  This component is not authorized to save to this project." + Environment.NewLine
 																																	     + "  Please see TalsaVio for saving components to the project " + ProjectName + ".");
-							// Also returns with IsSaving still true.
+							// IsSaving is reset before returning, so later saves still run.
+							IsSaving = false;
 							return;
 						}
 						catch (System.Data.SQLite.SQLiteException oEx)

@@ -15,8 +15,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Functions
             // from different folders share one target.
             string sTargetFileName = System.Environment.GetEnvironmentVariable("TEMP") + @"\" + fiFile.Name;
 
-            // File.Copy without overwrite throws IOException if the target already exists.
-            System.IO.File.Copy(sFileName, System.Environment.GetEnvironmentVariable("TEMP") +  @"\" + fiFile.Name);
+            // An existing target (an earlier copy, or a file of the same name) is overwritten.
+            System.IO.File.Copy(sFileName, System.Environment.GetEnvironmentVariable("TEMP") +  @"\" + fiFile.Name, true);
 
             return sTargetFileName;
         }

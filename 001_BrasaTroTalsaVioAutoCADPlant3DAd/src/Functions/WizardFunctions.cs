@@ -99,6 +99,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Functions
                 }
                 catch (System.Data.SQLite.SQLiteException SQL)
                 {
+                    throw;
                 }
             }
             catch (ConfigurationCancelled UserClosed)

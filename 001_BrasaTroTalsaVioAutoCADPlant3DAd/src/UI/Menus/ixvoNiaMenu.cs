@@ -167,7 +167,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
                 MenuMacroCollection mmc = default;
                 try
                 {
-                    mmc = cusAddinCMSPlant.MenuGroup.FindMacroGroup("ixvoNia_mm_AddinMacros").MenuMacros;
+                    // The add-in macros are built into the partial menu's group by BuildMenu.
+                    mmc = cusCMSPlant.MenuGroup.FindMacroGroup("ixvoNia_mm_AddinMacros").MenuMacros;
                 }
                 catch
                 {
@@ -303,7 +304,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
                 {
                     pm = cusCMSPlant.getPopMenu("ixvoNia_PopMenus");
                 }
-                cusCMSPlant.MenuGroup.PopMenus.Add(pm);
+                // The constructor already adds a new menu to the group, and a fetched one is in it.
+                if (cusCMSPlant.MenuGroup.PopMenus.FindPopWithAlias("ixvoNia_PopMenus") is null)
+                {
+                    cusCMSPlant.MenuGroup.PopMenus.Add(pm);
+                }
                 if (HasP3dNwPopMenu == false)
                 {
                     sc2 = new StringCollection();
@@ -326,9 +331,13 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
                     // HasP3dNwPopMenu finds this reference by MenuReference "POP5". If the submenu
                     // alias changes, that check stops finding it and a rebuild adds the submenu
                     // again.
+                    // The constructor already appends the reference to pm.
                     pref2 = new PopMenuRef(pm2, pm, -1);
                     pref2.ElementID = "POP5";
-                    pm.PopMenuItems.Add(pref2);
+                    if (HasP3dNwPopMenu == false)
+                    {
+                        pm.PopMenuItems.Add(pref2);
+                    }
                 }
                 re = true;
             }
@@ -522,11 +531,13 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
             try
             {
                 ActiveDocument.Editor.WriteMessage("Uninstall Toolbar..." + System.Environment.NewLine);
-                tbP3dNw = cusCMSPlant.MenuGroup.Toolbars.FindToolbarWithName("ixvoNia_CMSMenu");
+                // BuildMenu creates the toolbar under this name.
+                tbP3dNw = cusCMSPlant.MenuGroup.Toolbars.FindToolbarWithName("ixvoNia_Toolbar");
                 try
                 {
                     WSRibbonRoot ribbonRoot = new WSRibbonRoot();
-                    WSRibbonRoot rootOrig = _wsCurrent.WorkspaceRibbonRoot;
+                    // No member sets _wsCurrent, so its ribbon root may be absent.
+                    WSRibbonRoot rootOrig = _wsCurrent?.WorkspaceRibbonRoot;
                     cusCMSPlant.RemoveWSToolbarFromAllWorkspaces(tbP3dNw, cusCMSPlant);
                 }
                 catch
@@ -555,7 +566,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
             {
                 re = false;
                 ActiveDocument.Editor.WriteMessage("Uninstall pop menu..." + System.Environment.NewLine);
-                cmsMenuPlant = cusCMSPlant.MenuGroup.PopMenus.FindPopWithAlias("ixvoNia_CMSMenu");
+                // The top menu (alias ixvoNia_PopMenus) holds the reference "POP5" to the submenu.
+                cmsMenuPlant = cusCMSPlant.MenuGroup.PopMenus.FindPopWithAlias("ixvoNia_PopMenus");
                 cusWSPMref = cusCMSPlant.MenuGroup.PopMenus.FindPopWithName("ixvoNia_CMSMenu");
                 if (cmsMenuPlant != null)
                 {
@@ -563,7 +575,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
                     for (i = 0; i <= cmsMenuPlant.PopMenuItems.Count - 1; i++)
                     {
                         pmib = cmsMenuPlant.PopMenuItems[i];
-                        if (pmib.ElementID == "CMSRef2")
+                        if (pmib.ElementID == "POP5")
                             break;
                     }
                     if (!(pmib is null))
@@ -591,7 +603,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
         {
             get
             {
-                return cusCMSPlant.MenuGroup.Toolbars.FindToolbarWithName("ixvoNia_CMSMenu") != null;
+                return cusCMSPlant.MenuGroup.Toolbars.FindToolbarWithName("ixvoNia_Toolbar") != null;
             }
         }
         internal static bool IsPopMenuLoaded

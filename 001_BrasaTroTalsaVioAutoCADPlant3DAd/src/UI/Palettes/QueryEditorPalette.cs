@@ -159,9 +159,12 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Palettes
                     // page added to the set.
                     base.Remove(palIndex);
                     _PaletteSets.RemoveAt(palIndex);
-                    // c is null when the entry is not a Windows Forms control, and Dispose would
-                    // then throw; the entry has already left both lists at that point.
-                    c.Dispose();
+                    // c is null when the entry is not a Windows Forms control (the SQL editor is a
+                    // WPF control); only a Windows Forms control is disposed here.
+                    if (c != null)
+                    {
+                        c.Dispose();
+                    }
                     if (_PaletteSets.Count == 0)
                     {
                         this.Visible = false;
