@@ -320,8 +320,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Functions
                 }
                 catch (System.Data.SQLite.SQLiteException oEx)
                 {
-                    // SQLite errors propagate to the caller, and IsSaving is not reset on this
-                    // path.
+                    // SQLite errors propagate to the caller; IsSaving is reset first, so later
+                    // saves still run.
+                    IsSaving = false;
                     throw oEx;
                 }
                 catch (LicenseException )
