@@ -260,11 +260,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Palettes
             }
             else
             {
-                _SQLEditor.TableDefinition = "select * from " + e.DatabaseObjectName;
+                _SQLEditor.TableDefinition = "select * from [" + e.DatabaseObjectName.Replace("]", "]]") + "]";
             }
-            // The object name is appended as given, so names needing quotes must arrive already
-            // quoted. Errors from this query are not caught here.
-            _SQLEditor.DatabaseObjectView = BrasaTro.TalsaVio.AutoCAD.Plant3D.Database.Connection.ExecuteQuery("select * from " + e.DatabaseObjectName);
+            // The object name is bracketed, so a name with spaces or reserved words still reads.
+            // Errors from this query are not caught here.
+            _SQLEditor.DatabaseObjectView = BrasaTro.TalsaVio.AutoCAD.Plant3D.Database.Connection.ExecuteQuery("select * from [" + e.DatabaseObjectName.Replace("]", "]]") + "]");
         }
 
         private void uc2_OnDatabaseConnectionRequested(object sender, SQLEditorEventArgs e)
