@@ -20,7 +20,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     try
                     {
                         // Split script on GO command
-                        string[] commandSet = sSqlScript.Replace("\nGO\r\n", "|").Split('|');
+                        string[] commandSet = System.Text.RegularExpressions.Regex.Split(sSqlScript, @"^[ \t]*GO[ \t]*\r?$", System.Text.RegularExpressions.RegexOptions.Multiline);
                         // For all entries in the commandSet extracted
 
                         int x = 0;
