@@ -2,7 +2,7 @@ using Brasatro.Talsavio.Licensing.AutoCAD.Plant3D.vellaLin;
 using Brasatro.Talsavio.Licensing.Licensevalidation;
 using Xunit;
 
-namespace BrasaTro.Tests.Licensing009
+namespace BrasaTro.Tests.LicenseValidation
 {
     // Shares LicenseLibrary's static licence with tests/Licensing.
     [Collection("LicenseLibrary")]
