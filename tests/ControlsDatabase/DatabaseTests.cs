@@ -4,7 +4,7 @@ using System.IO;
 using BrasaTro.TalsaVio.Controls.Database.Functions;
 using Xunit;
 
-namespace BrasaTro.Tests.Database005
+namespace BrasaTro.Tests.ControlsDatabase
 {
     public class DatabaseTests
     {

@@ -8,7 +8,7 @@ using BrasaTro.TalsaVio.Controls.Database.Core;
 using BrasaTro.TalsaVio.Controls.Database.UI;
 using Xunit;
 
-namespace BrasaTro.Tests.Database005
+namespace BrasaTro.Tests.ControlsDatabase
 {
     public class ConnectionStringDialogTests
     {
