@@ -5,7 +5,7 @@ using System.IO;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Database;
 using Xunit;
 
-namespace BrasaTro.Tests.Database006
+namespace BrasaTro.Tests.ProjectDatabase
 {
     [Collection("Plant3D.Database.Connection")]
     public class ConnectionTests : IDisposable
