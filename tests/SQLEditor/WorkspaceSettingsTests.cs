@@ -4,7 +4,7 @@ using BrasaTro.TalsaVio.Global.Controls.SQLEditor.Properties;
 using BrasaTro.TalsaVio.Global.Controls.SQLEditor.Recent;
 using Xunit;
 
-namespace BrasaTro.Tests.SqlEditor007
+namespace BrasaTro.Tests.SQLEditor
 {
     public class WorkspaceSettingsTests
     {
