@@ -9,14 +9,14 @@ using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows;
 using Microsoft.Win32;
 using Xunit;
 
-namespace BrasaTro.Tests.Installer008
+namespace BrasaTro.Tests.Installer
 {
     public class ConfigurationSetupInstallerTests : IDisposable
     {
         const string Section = "<configuration><configSections><sectionGroup name=\"Config\"><section name=\"PnP.Plant3D.Configuration.Settings\" type=\"System.Configuration.ClientSettingsSection, System, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b77a5c561934e089\" /></sectionGroup></configSections>"
             + "<Config><PnP.Plant3D.Configuration.Settings><setting name=\"DBConfigLocalString\" serializeAs=\"String\"><value></value></setting></PnP.Plant3D.Configuration.Settings></Config></configuration>";
         const string RegKey = @"HKEY_CURRENT_USER\Software\BrasaTro\PlantDesign.ECM";
-        readonly string dir = Path.Combine(Path.GetTempPath(), "Installer008-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+        readonly string dir = Path.Combine(Path.GetTempPath(), "Installer-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
         readonly string local, network;
 
         public ConfigurationSetupInstallerTests()
