@@ -1,7 +1,7 @@
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup;
 using Xunit;
 
-namespace BrasaTro.Tests.Windows003
+namespace BrasaTro.Tests.Windows
 {
     public class NavigationStepsTests
     {

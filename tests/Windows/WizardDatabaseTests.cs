@@ -5,7 +5,7 @@ using BrasaTro.TalsaVio.AutoCAD.Plant3D.Database;
 using Resources = BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Properties.Resources;
 using Xunit;
 
-namespace BrasaTro.Tests.Windows003
+namespace BrasaTro.Tests.Windows
 {
     [Collection("Plant3D.Database.Connection")]
     public class WizardDatabaseTests : IDisposable

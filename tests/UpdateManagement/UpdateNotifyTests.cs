@@ -4,7 +4,7 @@ using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Events;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.UpdateManagement;
 using Xunit;
 
-namespace BrasaTro.Tests.Update003
+namespace BrasaTro.Tests.UpdateManagement
 {
     public class UpdateNotifyTests : IDisposable
     {

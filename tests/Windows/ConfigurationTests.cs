@@ -7,7 +7,7 @@ using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration.Serializatio
 using Microsoft.Win32;
 using Xunit;
 
-namespace BrasaTro.Tests.Windows003
+namespace BrasaTro.Tests.Windows
 {
     public class ConfigurationTests : IDisposable
     {
