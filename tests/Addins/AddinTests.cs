@@ -21,7 +21,7 @@ using BrasaTro.TalsaVio.AutoCAD.Plant3D.Database;
 using BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration;
 using Xunit;
 
-namespace BrasaTro.Tests.Addin001
+namespace BrasaTro.Tests.Addins
 {
     /// <summary>
     /// The add-in in the host stand-in: each test opens a Plant project with one piping drawing
