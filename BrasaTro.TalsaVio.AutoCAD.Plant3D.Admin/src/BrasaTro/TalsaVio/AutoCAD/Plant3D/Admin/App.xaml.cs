@@ -35,11 +35,10 @@ public partial class App
             Console.WriteLine(ex.Message);
         }
         UpdateNotify.CheckForUpdate(false, InitializeLicense.HostAssembly);
-        var hasupdate = UpdateNotify.UpdateAvailable;
 
-        if(hasupdate) {
+        if(UpdateNotify.UpdateAvailable) {
             // The updater is started and not waited for; this tool goes on to open its own window.
-            var p = Process.Start(AppUpdateWindow.Filename);
+            Process.Start(AppUpdateWindow.Filename);
         }
         try {
             // With explicit shutdown the app ends only through the Shutdown calls below, so
@@ -92,7 +91,7 @@ public partial class App
                     manage.Topmost = false;
                     manage.ResizeMode = ResizeMode.CanMinimize;
                     // Blocks until the user closes the window.
-                    var x = manage.ShowDialog();
+                    manage.ShowDialog();
 
                     manage.Close();
                     manage = null;

@@ -22,8 +22,7 @@ internal class Resources
     internal static ResourceManager ResourceManager
     {
         get {
-            var flag = resourceMan == null;
-            if(flag) {
+            if(resourceMan == null) {
                 var resourceManager = new ResourceManager("BrasaTro.TalsaVio.AutoCAD.Plant3D.Admin.Properties.Resources", typeof(Resources).Assembly);
                 resourceMan = resourceManager;
             }
