@@ -71,7 +71,7 @@ namespace BrasaTro.TalsaVio.Controls
 		/// <summary>
 		/// The dependency visibility of the No Confirmation CheckBox
 		/// </summary>
-		public static readonly DependencyProperty ConfirmVisibilityProperty =
+		public static readonly DependencyProperty NoConfirmationVisibilityProperty =
 			DependencyProperty.Register(
 			"NoConfirmationVisibility",
 			typeof(Visibility),
@@ -81,7 +81,7 @@ namespace BrasaTro.TalsaVio.Controls
 		/// <summary>
 		/// The visibility of the No Confirmation CheckBox
 		/// </summary>
-		public Visibility NoConfirmationVisibility { get { return (Visibility)this.GetValue(ConfirmVisibilityProperty); } set { this.SetValue(ConfirmVisibilityProperty, value); } }
+		public Visibility NoConfirmationVisibility { get { return (Visibility)this.GetValue(NoConfirmationVisibilityProperty); } set { this.SetValue(NoConfirmationVisibilityProperty, value); } }
 
 		/// <summary>
 		/// The dependency value indicating if the question will not be asked again
@@ -128,7 +128,7 @@ namespace BrasaTro.TalsaVio.Controls
 		/// <summary>
 		/// The dependency tool tip for the DoNotShowAgain checkbox
 		/// </summary>
-		public static readonly DependencyProperty DoNotShowAgainToolTipTextProperty =
+		public static readonly DependencyProperty DoNotShowAgainToolTipProperty =
 			DependencyProperty.Register(
 			"DoNotShowAgainToolTip",
 			typeof(string),
@@ -137,7 +137,7 @@ namespace BrasaTro.TalsaVio.Controls
 		/// <summary>
 		/// The tool tip for the DoNotShowAgain checkbox
 		/// </summary>
-		public string DoNotShowAgainToolTip { get { return (string)this.GetValue(DoNotShowAgainToolTipTextProperty); } set { this.SetValue(DoNotShowAgainToolTipTextProperty, value); } }
+		public string DoNotShowAgainToolTip { get { return (string)this.GetValue(DoNotShowAgainToolTipProperty); } set { this.SetValue(DoNotShowAgainToolTipProperty, value); } }
 
 		/// <summary>
 		/// The dependency label for the DoNotShowAgain checkbox
@@ -156,7 +156,7 @@ namespace BrasaTro.TalsaVio.Controls
 		/// <summary>
 		/// The dependency tool tip for the NoConfirmaton checkbox
 		/// </summary>
-		public static readonly DependencyProperty NoConfirmationToolTipTextProperty =
+		public static readonly DependencyProperty NoConfirmationToolTipProperty =
 			DependencyProperty.Register(
 			"NoConfirmationToolTip",
 			typeof(string),
@@ -165,7 +165,7 @@ namespace BrasaTro.TalsaVio.Controls
 		/// <summary>
 		/// Tool tip for the NoConfirmation checkbox
 		/// </summary>
-		public string NoConfirmationToolTip { get { return (string)this.GetValue(NoConfirmationToolTipTextProperty); } set { this.SetValue(NoConfirmationToolTipTextProperty, value); } }
+		public string NoConfirmationToolTip { get { return (string)this.GetValue(NoConfirmationToolTipProperty); } set { this.SetValue(NoConfirmationToolTipProperty, value); } }
 
 		/// <summary>
 		/// The dependency label for the NoConfirmation checkbox
