@@ -264,8 +264,7 @@ namespace BrasaTro.TalsaVio.Controls
 				args.RoutedEvent = e.RoutedEvent;
 				args.Source = e.Source;
 				args.Handled = e.Handled;
-				// The Do not show again handlers set DoNotShowAgain instead of Confirm, so a
-				// handler shared by both boxes can tell them apart by which value it reads.
+				// The Do not show again handlers set DoNotShowAgain and leave Confirm false.
 				args.DoNotShowAgain = true;
 				
 				this.OnDoNotShowAgainChecked(this, args);
