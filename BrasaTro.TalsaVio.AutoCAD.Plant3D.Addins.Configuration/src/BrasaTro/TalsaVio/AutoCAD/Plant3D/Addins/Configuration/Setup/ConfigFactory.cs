@@ -82,16 +82,16 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Configuration.Setup
          {
             sw.WriteLine("Plant3DConfigurationSetup" + Environment.NewLine);
             // No separator comes before "BrasaTro", so BrasaTro_COMMON_LOCAL must end with a
-            // backslash. XPATH adds its own.
-            string BASE = Environment.GetEnvironmentVariable("BrasaTro_COMMON_LOCAL") + @"BrasaTro\PlantDesign.ECM\CL\Plant3D\2002\{0}";
-            string XPATH= Environment.GetEnvironmentVariable("BrasaTro_COMMON_NETWORK") + @"\BrasaTro\PlantDesign.ECM\Plant3D\2002\{0}";
-            string LOCALNAME="DBConfigCache.config";
-            string NETWORKNAME="CMSPlant3DConfigCache.config";
+            // backslash. networkPathFormat adds its own.
+            string localPathFormat = Environment.GetEnvironmentVariable("BrasaTro_COMMON_LOCAL") + @"BrasaTro\PlantDesign.ECM\CL\Plant3D\2002\{0}";
+            string networkPathFormat = Environment.GetEnvironmentVariable("BrasaTro_COMMON_NETWORK") + @"\BrasaTro\PlantDesign.ECM\Plant3D\2002\{0}";
+            string dbConfigFileName = "DBConfigCache.config";
+            string cmsConfigFileName = "CMSPlant3DConfigCache.config";
             // Formatting with an empty name gives the folder path, ending in a backslash.
-            string localPath = string.Format(BASE, string.Empty);
+            string localPath = string.Format(localPathFormat, string.Empty);
             string networkPath = "";
-            _exe = String.Format(XPATH, LOCALNAME);
-            networkPath = String.Format(XPATH, NETWORKNAME);
+            _exe = String.Format(networkPathFormat, dbConfigFileName);
+            networkPath = String.Format(networkPathFormat, cmsConfigFileName);
             try
             {
                // check if it exists on local
@@ -100,19 +100,19 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Configuration.Setup
                   DirectoryInfo di = Directory.CreateDirectory(localPath);
                }
                // and the network folder the copies go to
-               if (!Directory.Exists(String.Format(XPATH, string.Empty)))
+               if (!Directory.Exists(String.Format(networkPathFormat, string.Empty)))
                {
-                  Directory.CreateDirectory(String.Format(XPATH, string.Empty));
+                  Directory.CreateDirectory(String.Format(networkPathFormat, string.Empty));
                }
                // Files go from the local folder to the network folder, and only when absent, so
                // existing network copies are kept.
                if (!File.Exists(_exe))
                {
-                  File.Copy(String.Format(BASE, LOCALNAME), _exe);
+                  File.Copy(String.Format(localPathFormat, dbConfigFileName), _exe);
                }
                if (!File.Exists(networkPath))
                {
-                  File.Copy(String.Format(BASE, NETWORKNAME), networkPath);
+                  File.Copy(String.Format(localPathFormat, cmsConfigFileName), networkPath);
                }
                if (bIsNetwork)//set EXE to locatio of network
                {
@@ -122,8 +122,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Configuration.Setup
                }
                // Points WriteSetting at the local DBConfigCache.config, which is then set to name
                // the local CMSPlant3DConfigCache.config.
-               _exe = String.Format(BASE, LOCALNAME);
-               WriteSetting("PnP.Plant3D.Configuration.Settings", "DBConfigLocalString", String.Format(BASE, NETWORKNAME));
+               _exe = String.Format(localPathFormat, dbConfigFileName);
+               WriteSetting("PnP.Plant3D.Configuration.Settings", "DBConfigLocalString", String.Format(localPathFormat, cmsConfigFileName));
             }
             catch (Exception exc)
             {
@@ -143,14 +143,14 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Configuration.Setup
          using (StreamWriter sw = new StreamWriter(_log))
          {
             sw.WriteLine("Plant3DConfigurationSetup" + Environment.NewLine);
-            string BASE = Environment.GetEnvironmentVariable("BrasaTro_COMMON_LOCAL") + @"BrasaTro\PlantDesign.ECM\CL\Plant3D\2002\{0}";
-            string XPATH = Environment.GetEnvironmentVariable("BrasaTro_COMMON_NETWORK") + @"\BrasaTro\PlantDesign.ECM\Plant3D\2002\{0}";
-            string LOCALNAME = "DBConfigCache.config";
-            string NETWORKNAME = "CMSPlant3DConfigCache.config";
-            string localPath = string.Format(BASE, string.Empty);
-            string networkPath = string.Format(XPATH, string.Empty);
-            _exe = String.Format(XPATH, LOCALNAME);
-            networkPath = String.Format(XPATH, NETWORKNAME);
+            string localPathFormat = Environment.GetEnvironmentVariable("BrasaTro_COMMON_LOCAL") + @"BrasaTro\PlantDesign.ECM\CL\Plant3D\2002\{0}";
+            string networkPathFormat = Environment.GetEnvironmentVariable("BrasaTro_COMMON_NETWORK") + @"\BrasaTro\PlantDesign.ECM\Plant3D\2002\{0}";
+            string dbConfigFileName = "DBConfigCache.config";
+            string cmsConfigFileName = "CMSPlant3DConfigCache.config";
+            string localPath = string.Format(localPathFormat, string.Empty);
+            string networkPath = string.Format(networkPathFormat, string.Empty);
+            _exe = String.Format(networkPathFormat, dbConfigFileName);
+            networkPath = String.Format(networkPathFormat, cmsConfigFileName);
             if (File.Exists(_exe))
                File.Delete(_exe);
             if (File.Exists(networkPath))
@@ -158,7 +158,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Configuration.Setup
                File.Delete(networkPath);
             }
             // now delete the network folder; Directory.Delete throws if it still holds other files
-            networkPath = string.Format(XPATH, string.Empty);
+            networkPath = string.Format(networkPathFormat, string.Empty);
             if (Directory.Exists(networkPath))
             {
                Directory.Delete(networkPath);
