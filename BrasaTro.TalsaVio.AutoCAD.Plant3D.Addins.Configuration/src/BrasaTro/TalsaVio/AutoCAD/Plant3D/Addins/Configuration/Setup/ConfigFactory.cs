@@ -118,7 +118,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Configuration.Setup
                {
                   // Records the network copy of DBConfigCache.config; this must run before _exe is
                   // switched below.
-                  Utilities.WriteRegistryKey(Globals.BASE_PRODUCT_SETTINGS_ROOT, Globals.BASE_PRODUCT_SETTINGS_KEY_PLANT3D, _exe);
+                  Utilities.WriteRegistryValue(Globals.BASE_PRODUCT_SETTINGS_ROOT, Globals.BASE_PRODUCT_SETTINGS_KEY_PLANT3D, _exe);
                }
                // Points WriteSetting at the local DBConfigCache.config, which is then set to name
                // the local CMSPlant3DConfigCache.config.

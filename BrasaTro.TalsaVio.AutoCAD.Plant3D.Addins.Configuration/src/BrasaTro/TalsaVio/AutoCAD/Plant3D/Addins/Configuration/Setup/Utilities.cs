@@ -9,11 +9,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Configuration.Setup
       {
          return (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows NT\CurrentVersion", "ProductId", "");
       }
-      internal static void WriteRegistryKey(string root, string key, string value)
+      internal static void WriteRegistryValue(string keyPath, string valueName, string value)
       {
-         using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(root))
+         using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(keyPath))
          {
-            rk.SetValue(key, value);
+            rk.SetValue(valueName, value);
          }
       }
    }
