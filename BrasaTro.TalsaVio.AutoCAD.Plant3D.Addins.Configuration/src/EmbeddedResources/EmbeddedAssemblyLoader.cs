@@ -18,7 +18,7 @@ namespace EmbeddedResources
         /// Loaded assemblies, keyed by the name the runtime requested.
         /// </summary>
         static readonly Hashtable embeddedAssemblies = new Hashtable();
-        static readonly Hashtable exportedAssemblyNames = new Hashtable();
+        static readonly Hashtable assemblyResourceNames = new Hashtable();
         internal static void RegisterEmbeddedAssemblies()
         {
             string value = "ﾲﾖﾜﾍﾐﾌﾐﾙﾋ\uFFD1ﾻﾚﾏﾓﾐﾆﾒﾚﾑﾋ\uFFD1ﾨﾖﾑﾛﾐﾈﾌﾶﾑﾌﾋﾞﾓﾓﾚﾍￓ\uFFDFﾩﾚﾍﾌﾖﾐﾑￂￌ\uFFD1ￏ\uFFD1ￏ\uFFD1ￏￓ\uFFDFﾼﾊﾓﾋﾊﾍﾚￂﾑﾚﾊﾋﾍﾞﾓￓ\uFFDFﾯﾊﾝﾓﾖﾜﾴﾚﾆﾫﾐﾔﾚﾑￂﾜﾚￌￊﾙ\uFFC8\uFFC9ﾙﾜﾛﾞￇￍﾝﾞﾛￜￜﾒﾊﾕﾮﾫﾝﾗﾐﾽﾽﾘﾈￋﾮﾓￎﾉￔﾩﾭﾧﾈￂￂￜￜ";
@@ -60,7 +60,7 @@ namespace EmbeddedResources
                     }
                     else
                     {
-                        exportedAssemblyNames[entries[i]] = entries[i + 1];
+                        assemblyResourceNames[entries[i]] = entries[i + 1];
                     }
                 }
             }
@@ -73,15 +73,15 @@ namespace EmbeddedResources
                     Assembly assembly = null;
                     string requestedAssemblyName = e.Name;
                     string assemblyResourceName = string.Empty;
-                    foreach (string exportedAssemblyName in exportedAssemblyNames.Keys)
+                    foreach (string registeredAssemblyName in assemblyResourceNames.Keys)
                     {
                         // Prefix match, so a bare simple name matches a registered full name. The
                         // first match wins.
-                        if (exportedAssemblyName.StartsWith(requestedAssemblyName))
+                        if (registeredAssemblyName.StartsWith(requestedAssemblyName))
                         {
-                            assembly = embeddedAssemblies[exportedAssemblyName] as Assembly;
+                            assembly = embeddedAssemblies[registeredAssemblyName] as Assembly;
                             if (assembly != null) { return assembly; }
-                            assemblyResourceName = exportedAssemblyNames[exportedAssemblyName] as string;
+                            assemblyResourceName = assemblyResourceNames[registeredAssemblyName] as string;
                             break;
                         }
                     }
