@@ -82,7 +82,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows
             currentApplicationName = this.ApplicationName;
             if (ConfigDirectory != "" && Directory.Exists(ConfigDirectory) == false)
             {
-                DirectoryInfo dir = Directory.CreateDirectory(ConfigDirectory);
+                Directory.CreateDirectory(ConfigDirectory);
             }
             this.applicationSectionName = EmbeddedResources.StringTable.GetString(885);
             base.Initialize(this.ApplicationName, config);
@@ -159,28 +159,28 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows
                         // an in-memory skeleton. A malformed file is replaced by this skeleton on
                         // the next successful save.
                         XmlDeclaration declaration = this.settingsDocument.CreateXmlDeclaration(EmbeddedResources.StringTable.GetString(1013), EmbeddedResources.StringTable.GetString(1020), null);
-                        XmlNode rootNode = this.settingsDocument.AppendChild(declaration);
-                        XmlElement configurationNodeTemp = this.settingsDocument.CreateElement(EmbeddedResources.StringTable.GetString(1031));
-                        XmlNode configurationNode = this.settingsDocument.AppendChild(configurationNodeTemp);
-                        XmlElement configSectionsNodeTemp = this.settingsDocument.CreateElement(EmbeddedResources.StringTable.GetString(1058));
+                        this.settingsDocument.AppendChild(declaration);
+                        XmlElement configurationNode = this.settingsDocument.CreateElement(EmbeddedResources.StringTable.GetString(1031));
+                        this.settingsDocument.AppendChild(configurationNode);
+                        XmlElement configSectionsNode = this.settingsDocument.CreateElement(EmbeddedResources.StringTable.GetString(1058));
                         // Prepending keeps the section declarations as the root's first child,
                         // ahead of the settings element appended below. The configuration system
                         // requires that order.
-                        this.settingsDocument.DocumentElement.PrependChild(configSectionsNodeTemp);
-                        XmlElement sectionGroupNodeTemp = this.settingsDocument.CreateElement(EmbeddedResources.StringTable.GetString(1087));
-                        sectionGroupNodeTemp.SetAttribute(EmbeddedResources.StringTable.GetString(1112), EmbeddedResources.StringTable.GetString(1121));
-                        sectionGroupNodeTemp.SetAttribute(EmbeddedResources.StringTable.GetString(1146), EmbeddedResources.StringTable.GetString(1155));
-                        XmlNode sectionGroupNode = configSectionsNodeTemp.AppendChild(sectionGroupNodeTemp);
-                        XmlElement applicationSectionTemp = this.settingsDocument.CreateElement(EmbeddedResources.StringTable.GetString(1232));
-                        applicationSectionTemp.SetAttribute(EmbeddedResources.StringTable.GetString(1112), this.applicationSectionName);
-                        applicationSectionTemp.SetAttribute(EmbeddedResources.StringTable.GetString(1146), EmbeddedResources.StringTable.GetString(1247));
-                        XmlNode applicationSection = sectionGroupNodeTemp.AppendChild(applicationSectionTemp);
-                        XmlElement userSectionTemp = this.settingsDocument.CreateElement(EmbeddedResources.StringTable.GetString(1121));
-                        XmlNode userSection = this.settingsDocument.DocumentElement.AppendChild(userSectionTemp);
+                        this.settingsDocument.DocumentElement.PrependChild(configSectionsNode);
+                        XmlElement sectionGroupNode = this.settingsDocument.CreateElement(EmbeddedResources.StringTable.GetString(1087));
+                        sectionGroupNode.SetAttribute(EmbeddedResources.StringTable.GetString(1112), EmbeddedResources.StringTable.GetString(1121));
+                        sectionGroupNode.SetAttribute(EmbeddedResources.StringTable.GetString(1146), EmbeddedResources.StringTable.GetString(1155));
+                        configSectionsNode.AppendChild(sectionGroupNode);
+                        XmlElement applicationSection = this.settingsDocument.CreateElement(EmbeddedResources.StringTable.GetString(1232));
+                        applicationSection.SetAttribute(EmbeddedResources.StringTable.GetString(1112), this.applicationSectionName);
+                        applicationSection.SetAttribute(EmbeddedResources.StringTable.GetString(1146), EmbeddedResources.StringTable.GetString(1247));
+                        sectionGroupNode.AppendChild(applicationSection);
+                        XmlElement userSection = this.settingsDocument.CreateElement(EmbeddedResources.StringTable.GetString(1121));
+                        this.settingsDocument.DocumentElement.AppendChild(userSection);
                         // Uses the same name as the section declaration above, so the declared
                         // section and its element match.
-                        XmlElement applicationElementsTemp = this.settingsDocument.CreateElement(this.applicationSectionName);
-                        XmlNode applicationElements = userSectionTemp.AppendChild(applicationElementsTemp);
+                        XmlElement applicationElements = this.settingsDocument.CreateElement(this.applicationSectionName);
+                        userSection.AppendChild(applicationElements);
                     }
                 }
                 return this.settingsDocument;
@@ -267,15 +267,14 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows
             {
                 settingNode = this.SettingsXml.SelectSingleNode(string.Format(EmbeddedResources.StringTable.GetString(1622), this.applicationSectionName));
             }
-            XmlNode settingNode2 = settingNode;
             // The field is used directly because the SettingsXml accesses above have already
             // filled it.
-            XmlElement newElementTemp = this.settingsDocument.CreateElement(EmbeddedResources.StringTable.GetString(1673));
-            newElementTemp.SetAttribute(EmbeddedResources.StringTable.GetString(1112), propertyValue.Name);
+            XmlElement newElement = this.settingsDocument.CreateElement(EmbeddedResources.StringTable.GetString(1673));
+            newElement.SetAttribute(EmbeddedResources.StringTable.GetString(1112), propertyValue.Name);
             // The mode attribute records only two cases: the text mode kept as is, and every other
             // mode under a single alternative value.
-            newElementTemp.SetAttribute(EmbeddedResources.StringTable.GetString(1688), (propertyValue.Property.SerializeAs.ToString() == EmbeddedResources.StringTable.GetString(1332)) ? EmbeddedResources.StringTable.GetString(1332) : EmbeddedResources.StringTable.GetString(1711));
-            XmlNode newNode = settingNode2.AppendChild(newElementTemp);
+            newElement.SetAttribute(EmbeddedResources.StringTable.GetString(1688), (propertyValue.Property.SerializeAs.ToString() == EmbeddedResources.StringTable.GetString(1332)) ? EmbeddedResources.StringTable.GetString(1332) : EmbeddedResources.StringTable.GetString(1711));
+            settingNode.AppendChild(newElement);
             XmlElement newElementValue = this.settingsDocument.CreateElement(EmbeddedResources.StringTable.GetString(1718));
             if (propertyValue.Property.SerializeAs.ToString() == EmbeddedResources.StringTable.GetString(1332))
             {
@@ -285,7 +284,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows
             {
                 newElementValue.InnerXml = propertyValue.SerializedValue.ToString().Replace(EmbeddedResources.StringTable.GetString(1532), "");
             }
-            XmlNode newValue = newNode.AppendChild(newElementValue);
+            newElement.AppendChild(newElementValue);
         }
         public SettingsPropertyValue GetPreviousVersion(SettingsContext context, SettingsProperty property)
         {
