@@ -138,7 +138,7 @@ namespace EmbeddedResources
                                 string filePath = WriteToTempFile(assemblyBytes, assemblyResourceName, simpleName, StringTable.GetString(2269));
                                 if (symbolBytes != null)
                                 {
-                                    string symbolPath = WriteToTempFile(symbolBytes, assemblyResourceName, simpleName, StringTable.GetString(2278));
+                                    WriteToTempFile(symbolBytes, assemblyResourceName, simpleName, StringTable.GetString(2278));
                                 }
                                 assembly = Assembly.LoadFile(filePath);
                             }
@@ -159,7 +159,7 @@ namespace EmbeddedResources
             string filePath = Path.Combine(directoryName, fileName + extension);
             if (File.Exists(filePath) == false)
             {
-                DirectoryInfo directory = Directory.CreateDirectory(directoryName);
+                Directory.CreateDirectory(directoryName);
                 FileStream stream = new FileStream(filePath, FileMode.Create, FileAccess.Write);
                 stream.Write(data, 0, data.Length);
                 stream.Close();

@@ -97,7 +97,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Configuration.Setup
                // check if it exists on local
                if (!Directory.Exists(localPath))
                {
-                  DirectoryInfo di = Directory.CreateDirectory(localPath);
+                  Directory.CreateDirectory(localPath);
                }
                // and the network folder the copies go to
                if (!Directory.Exists(String.Format(networkPathFormat, string.Empty)))
