@@ -13,7 +13,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI
     using BrasaTro.TalsaVio.Controls.Database.Functions;
 
     /// <summary>
-    /// Interaction logic for wnConnectionString.xaml
+    /// Interaction logic for frmDBConString.xaml
     /// </summary>
     public partial class frmDBConString : Window, INotifyPropertyChanged
     {
