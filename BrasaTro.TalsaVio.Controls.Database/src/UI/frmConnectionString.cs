@@ -61,7 +61,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI
         private Button cmdTest;
         private Button cmdAdvanced;
         private Panel page3;
-        private PropertyGrid listBox1;
+        private PropertyGrid advancedPropertiesGrid;
         private Label label2;
         private Button cmdBack;
 
@@ -71,7 +71,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI
             this._dialog = parentDialog;
         }
 
-        private void frmDialog_Load(object sender, EventArgs e)
+        private void frmConnectionString_Load(object sender, EventArgs e)
         {
             pages.Add(page0);
             pages.Add(page1);
@@ -318,7 +318,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI
             if (this._activeEditor != null)
             {
                 // The grid edits the object the editor returns.
-                this.listBox1.SelectedObject = this._activeEditor.GetAdvancedPropertiesObject();
+                this.advancedPropertiesGrid.SelectedObject = this._activeEditor.GetAdvancedPropertiesObject();
                 ShowPage(3);
             }
         }
@@ -466,7 +466,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI
             this.cmdTest = new Button();
             this.cmdBack = new Button();
             this.page3 = new Panel();
-            this.listBox1 = new PropertyGrid();
+            this.advancedPropertiesGrid = new PropertyGrid();
             this.label2 = new Label();
             this.page0.SuspendLayout();
             this.page1.SuspendLayout();
@@ -661,7 +661,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI
             this.cmdBack.UseVisualStyleBackColor = true;
             this.cmdBack.Click += new EventHandler(this.cmdBack_Click);
 
-            this.page3.Controls.Add(this.listBox1);
+            this.page3.Controls.Add(this.advancedPropertiesGrid);
             this.page3.Controls.Add(this.label2);
             this.page3.Controls.Add(this.cmdBack);
             this.page3.Location = new Point(320, 16);
@@ -670,11 +670,11 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI
             this.page3.TabIndex = 13;
             this.page3.Visible = false;
 
-            this.listBox1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.listBox1.Location = new Point(8, 30);
-            this.listBox1.Name = "listBox1";
-            this.listBox1.Size = new Size(280, 266);
-            this.listBox1.TabIndex = 3;
+            this.advancedPropertiesGrid.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.advancedPropertiesGrid.Location = new Point(8, 30);
+            this.advancedPropertiesGrid.Name = "advancedPropertiesGrid";
+            this.advancedPropertiesGrid.Size = new Size(280, 266);
+            this.advancedPropertiesGrid.TabIndex = 3;
 
             this.label2.AutoSize = true;
             this.label2.Location = new Point(10, 9);
@@ -696,7 +696,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI
             this.Name = "frmConnectionString";
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "Connection String Editors";
-            this.Load += new EventHandler(this.frmDialog_Load);
+            this.Load += new EventHandler(this.frmConnectionString_Load);
             this.page0.ResumeLayout(false);
             this.page1.ResumeLayout(false);
             this.page1.PerformLayout();
