@@ -167,9 +167,9 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI
             this.EditorPanel.AutoSize = false;
             this.EditorPanel.Controls.Clear();
             this._activeEditor = editor;
-            this.EditorPanel.Controls.Add((Control)(object)editor);
+            this.EditorPanel.Controls.Add((Control)editor);
             this.EditorPanel.AutoSize = true;
-            ((Control)(object)editor).Focus();
+            ((Control)editor).Focus();
 
             this.txDataProvider.Text = this._activeProvider.Description;
             if (this._activeOleProvider != null)
@@ -286,7 +286,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI
                             if (!name.Contains("MSDASQL"))
                             {
                                 this.oleProvidersList.Items.Add(
-                                    new OleDbProvider(reader.GetString(0), reader.GetString(2))
+                                    new OleDbProvider(name, desc)
                                 );
                             }
                         }
