@@ -310,7 +310,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI
         private void tbPassword_LostFocus(object sender, RoutedEventArgs e)
         { LoginToDatabase(); }
 
-        private void brnBrowse_Click(object sender, RoutedEventArgs e)
+        private void btnBrowse_Click(object sender, RoutedEventArgs e)
         {
             OpenFileDialog ofdSQLLite = new OpenFileDialog();
             ofdSQLLite.AddExtension = true;
