@@ -166,7 +166,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI
                 if (cboDataSource.SelectedIndex == -1)
                 {
                     // If no driver matched, the first one is selected. Its SelectionChanged
-                    // handler then builds the obberia.
+                    // handler then sets up the connection string builder.
                     cboDataSource.SelectedIndex = 0;
                 }
             }
