@@ -31,8 +31,8 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI.Editors
         {
             // Holds the completed connection text, at most 1024 characters. It stays empty if
             // allocation fails or the user cancels, so callers receive an empty string.
-            StringBuilder str = new StringBuilder(1024);
-            String str1 = "";
+            StringBuilder outConnectionString = new StringBuilder(1024);
+            String inConnectionString = "";
 
             short outlen = 0;
             IntPtr env = IntPtr.Zero, hdbc = IntPtr.Zero;
@@ -44,7 +44,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI.Editors
                     // Prompt value 2 is the standard ODBC "always prompt" mode, so the dialog is
                     // shown over the owner window. A return of 0 (success) means a live connection
                     // was opened only to build the text, so it is closed here.
-                    if (SQLDriverConnect(hdbc, ownerForm.Handle, str1, (short)str1.Length, str, 1024, ref outlen, 2) == 0)
+                    if (SQLDriverConnect(hdbc, ownerForm.Handle, inConnectionString, (short)inConnectionString.Length, outConnectionString, 1024, ref outlen, 2) == 0)
                         SQLDisconnect(hdbc);
                     // Handles are freed in reverse order of allocation, connection before
                     // environment.
@@ -52,7 +52,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.UI.Editors
                 }
                 SQLFreeEnv(env);
             }
-            return str.ToString();
+            return outConnectionString.ToString();
         }
     }
 }
