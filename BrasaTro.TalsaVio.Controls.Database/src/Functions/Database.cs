@@ -42,12 +42,12 @@ namespace BrasaTro.TalsaVio.Controls.Database.Functions
             get
             {
                 SqlConnection conn = null;
-                bool flag = false;
+                bool opened = false;
                 conn = new SqlConnection(ConnectionString);
                 try
                 {
                     conn.Open();
-                    flag = true;
+                    opened = true;
                 }
                 catch (SqlException)
                 {
@@ -67,7 +67,7 @@ namespace BrasaTro.TalsaVio.Controls.Database.Functions
                     {
                     }
                 }
-                return flag;
+                return opened;
             }
         }
 
