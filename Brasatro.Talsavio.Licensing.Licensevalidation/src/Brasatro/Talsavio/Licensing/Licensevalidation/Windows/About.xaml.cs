@@ -51,7 +51,7 @@ namespace Brasatro.Talsavio.Licensing.Licensevalidation.Windows
             PropertyChanged(this, new PropertyChangedEventArgs(e.PropertyName));
         }
 
-        private void firstButton_Click(object sender, RoutedEventArgs e)
+        private void registerButton_Click(object sender, RoutedEventArgs e)
         {
             OnRegistrationClicked?.Invoke(this, System.EventArgs.Empty);
         }
