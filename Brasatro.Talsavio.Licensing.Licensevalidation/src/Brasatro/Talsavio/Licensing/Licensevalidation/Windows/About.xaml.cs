@@ -29,17 +29,17 @@ namespace Brasatro.Talsavio.Licensing.Licensevalidation.Windows
         /// This overload only stores the validation object and sets no DataContext, so XAML
         /// bindings have no source here.
         /// </summary>
-        public About(InternalLicenseValidation _InternalLicenseValidation)
+        public About(InternalLicenseValidation validation)
         {
-            this.InternalLicenseValidation = _InternalLicenseValidation;
+            this.InternalLicenseValidation = validation;
             InitializeComponent();
         }
-        public About(LicenseObjectViewModel _LicObjViewModel)
+        public About(LicenseObjectViewModel viewModel)
         {
             InitializeComponent();
             // Set after InitializeComponent, so every binding in the window resolves against the
             // view model from the moment it is shown.
-            DataContext = _LicObjViewModel;
+            DataContext = viewModel;
         }
 
         /// <summary>
