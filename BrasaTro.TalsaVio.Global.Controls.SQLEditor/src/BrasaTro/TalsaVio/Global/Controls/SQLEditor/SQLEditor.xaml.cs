@@ -185,7 +185,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
             {
                 // Titles serve as tab keys: when a tab with the same title is already open it is
                 // activated and no second tab is made.
-                int iIndex = GetSelectedTab(sTitle);
+                int iIndex = GetTabIndex(sTitle);
 
                 if (iIndex >= 0)
                 {
@@ -207,7 +207,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
                 control.sqlEditor.Document.Text = sEditorContents;
 
                 LayoutDocument tbData = new LayoutDocument();
-                tbData.Closing += new EventHandler<System.ComponentModel.CancelEventArgs>(ldInit_Closing);
+                tbData.Closing += new EventHandler<System.ComponentModel.CancelEventArgs>(Document_Closing);
                 tbData.Title = control.ViewName;
                 tbData.Content = control;
                 // New tabs go in at position 0, so the newest tab is always first and is the one
@@ -251,7 +251,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
         {
             try
             {
-                int iIndex = GetSelectedTab(sTitle);
+                int iIndex = GetTabIndex(sTitle);
 
                 if (iIndex >= 0)
                 {
@@ -270,7 +270,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
                 control.CanExecuteQueryRun += new QueryEditorCommandEventHandler(_QueryEditorControl_CanExecuteQueryRun);
                 
                 LayoutDocument tbData = new LayoutDocument();
-                tbData.Closing += new EventHandler<System.ComponentModel.CancelEventArgs>(ldInit_Closing);
+                tbData.Closing += new EventHandler<System.ComponentModel.CancelEventArgs>(Document_Closing);
                 tbData.Title = control.ViewName;
                 tbData.Content = control;
                 tbData.CanClose = true;
@@ -305,7 +305,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
         /// <summary>
         /// Returns the index of the first tab whose title matches exactly, or -1 when none does.
         /// </summary>
-        private int GetSelectedTab(string sTabHeader)
+        private int GetTabIndex(string sTabHeader)
         {
             int iReturn = -1;
             
@@ -334,7 +334,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
             {
                 // Each pass moves past a taken title; a free one stays, so after one pass per
                 // tab the number is free.
-                if (GetSelectedTab("Untitled" + iReturn.ToString()) >= 0)
+                if (GetTabIndex("Untitled" + iReturn.ToString()) >= 0)
                 {
                     iReturn++; 
                 }
@@ -819,7 +819,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
         #endregion UI Event Handlers - Query Editor Menu - Edit Menu
         #region UI Event Handlers - Query Editor Menu - Query Menu
         #region UI Event Handlers - Query Editor Menu - Query Menu - Add/Remove comments
-        public void AddRemoveComents()
+        public void AddRemoveComments()
         {
             this.ActiveEditorControl.AddRemoveComments();
         }
@@ -921,7 +921,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
         /// Shared by every tab; it inspects the tab being closed (the sender), selected or not:
         /// its title, file name and dirty flag.
         /// </summary>
-        private void ldInit_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        private void Document_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             LayoutContent item = (LayoutContent)sender;
             norlaVan itemControl = (norlaVan)item.Content;

@@ -92,7 +92,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor.Exporters
         /// Writes the grid into a new Excel workbook through Interop; an error, such as Excel
         /// missing or a failed save, is thrown on to the caller.
         /// </summary>
-        public static void ExportDataGrid(System.Windows.Controls.DataGrid _dgReport, string sFileName)
+        public static void ExportDataGridExcel(System.Windows.Controls.DataGrid _dgReport, string sFileName)
         {
             try
             {
