@@ -29,34 +29,34 @@ namespace StringResources
 		/// </summary>
 		internal static string Get(int offset)
 		{
-			int num = 0;
+			int length = 0;
 			if ((ProtectedStrings.Data[offset] & 128) == 0)
 			{
-				num = (int)ProtectedStrings.Data[offset];
+				length = (int)ProtectedStrings.Data[offset];
 				offset++;
 			}
 			else if ((ProtectedStrings.Data[offset] & 64) == 0)
 			{
-				num = ((int)(ProtectedStrings.Data[offset] & 127) << 8);
-				num |= (int)ProtectedStrings.Data[offset + 1];
+				length = ((int)(ProtectedStrings.Data[offset] & 127) << 8);
+				length |= (int)ProtectedStrings.Data[offset + 1];
 				offset += 2;
 			}
 			else
 			{
-				num = ((int)(ProtectedStrings.Data[offset] & 63) << 24);
-				num |= (int)ProtectedStrings.Data[offset + 1] << 16;
-				num |= (int)ProtectedStrings.Data[offset + 2] << 8;
-				num |= (int)ProtectedStrings.Data[offset + 3];
+				length = ((int)(ProtectedStrings.Data[offset] & 63) << 24);
+				length |= (int)ProtectedStrings.Data[offset + 1] << 16;
+				length |= (int)ProtectedStrings.Data[offset + 2] << 8;
+				length |= (int)ProtectedStrings.Data[offset + 3];
 				offset += 4;
 			}
 			// A zero length yields an empty string without touching the following bytes.
-			if (num < 1)
+			if (length < 1)
 			{
 				return string.Empty;
 			}
-			string @string = Encoding.Unicode.GetString(ProtectedStrings.Data, offset, num);
+			string text = Encoding.Unicode.GetString(ProtectedStrings.Data, offset, length);
 			// Interning lets repeated lookups of the same offset share one instance.
-			return string.Intern(@string);
+			return string.Intern(text);
 		}
 
 		internal static readonly byte[] Data;

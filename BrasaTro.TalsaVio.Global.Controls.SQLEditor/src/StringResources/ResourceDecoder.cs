@@ -36,24 +36,24 @@ namespace StringResources
 			try
 			{
 				string fullName = assembly.FullName;
-				int num = fullName.IndexOf("PublicKeyToken=");
-				if (num < 0)
+				int index = fullName.IndexOf("PublicKeyToken=");
+				if (index < 0)
 				{
-					num = fullName.IndexOf("publickeytoken=");
+					index = fullName.IndexOf("publickeytoken=");
 				}
-				if (num < 0)
+				if (index < 0)
 				{
 					return null;
 				}
-				// 15 is the length of "PublicKeyToken=", so num now points at the first hex digit.
-				num += 15;
-				if (fullName[num] == 'n' || fullName[num] == 'N')
+				// 15 is the length of "PublicKeyToken=", so index now points at the first hex digit.
+				index += 15;
+				if (fullName[index] == 'n' || fullName[index] == 'N')
 				{
 					return null;
 				}
 				// 16 hex digits give 8 bytes. For example "0011223344556677" parses to one long,
 				// and its bytes are then put back in written order.
-				string s = fullName.Substring(num, 16);
+				string s = fullName.Substring(index, 16);
 				long value = long.Parse(s, NumberStyles.HexNumber);
 				byte[] bytes = BitConverter.GetBytes(value);
 				// BitConverter yields little-endian bytes here, so reversing restores the order of

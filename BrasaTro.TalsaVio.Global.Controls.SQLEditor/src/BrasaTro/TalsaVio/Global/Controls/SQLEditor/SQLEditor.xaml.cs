@@ -363,14 +363,14 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
 
         private void RefreshData(String sTitle)
         {
-            var list = new SQLEditorEventArgs();
-            list.FilterObjects = ckFilter.IsChecked.Value;
-            list.ViewType = ViewType;
-            list.DatabaseObjectName = sTitle;
+            var args = new SQLEditorEventArgs();
+            args.FilterObjects = ckFilter.IsChecked.Value;
+            args.ViewType = ViewType;
+            args.DatabaseObjectName = sTitle;
 
             if (OnDatabaseDefinitionRequested != null)
             {
-                OnDatabaseDefinitionRequested(this, list);
+                OnDatabaseDefinitionRequested(this, args);
             }
         }
 
@@ -600,14 +600,14 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
         /// </summary>
         private void RequestDataBaseObjectsList(String sConnectionString)
         {
-            var list = new SQLEditorEventArgs();
-            list.ViewType = ViewType;
-            list.FilterObjects = ckFilter.IsChecked.Value;
-            list.ConnectionString = sConnectionString;
+            var args = new SQLEditorEventArgs();
+            args.ViewType = ViewType;
+            args.FilterObjects = ckFilter.IsChecked.Value;
+            args.ConnectionString = sConnectionString;
 
             if (OnDatabaseObjectListRequested != null)
             {
-                OnDatabaseObjectListRequested(this, list);
+                OnDatabaseObjectListRequested(this, args);
             }
 
             // Without any PropertyChanged subscriber the binding is refreshed directly, so the
@@ -842,13 +842,13 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
         {
             String strSQLStatement = String.IsNullOrEmpty(ActiveEditor.SelectedText) ? ActiveEditor.Text : ActiveEditor.SelectedText;
            
-            var SQLEditorEventArgs = new SQLEditorEventArgs();
-            SQLEditorEventArgs.SQLStatement = strSQLStatement;
-            SQLEditorEventArgs.ConnectionString = tbcResults.SelectedContent.ContentId;
+            var args = new SQLEditorEventArgs();
+            args.SQLStatement = strSQLStatement;
+            args.ConnectionString = tbcResults.SelectedContent.ContentId;
 
             if (OnSelectQueryRequested != null)
             {
-                OnSelectQueryRequested(this, SQLEditorEventArgs);
+                OnSelectQueryRequested(this, args);
             }
 
             lvQueryList.SelectionChanged -= new SelectionChangedEventHandler(lvQueryList_SelectionChanged);

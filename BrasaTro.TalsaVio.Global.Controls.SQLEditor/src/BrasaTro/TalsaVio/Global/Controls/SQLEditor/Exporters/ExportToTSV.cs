@@ -69,9 +69,9 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor.Exporters
                 }
 
                 //set Windows-1254 encoding for exported files
-                Encoding utf8 = System.Text.Encoding.GetEncoding(1254);
+                Encoding windows1254 = System.Text.Encoding.GetEncoding(1254);
                 // Characters with no Windows-1254 form are written as replacement bytes.
-                Byte[] encodedBytes = utf8.GetBytes(sDataLine);
+                Byte[] encodedBytes = windows1254.GetBytes(sDataLine);
 
                 // FileMode.Create truncates an existing file.
                 System.IO.FileStream _file = new System.IO.FileStream(sFileName, System.IO.FileMode.Create);

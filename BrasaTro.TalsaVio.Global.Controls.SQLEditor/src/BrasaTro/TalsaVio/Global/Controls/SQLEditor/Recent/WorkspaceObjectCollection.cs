@@ -67,9 +67,9 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor.Recent
 		/// </summary>
 		IEnumerator<WorkspaceObject> IEnumerable<WorkspaceObject>.GetEnumerator()
 		{
-			foreach (var oTransaction in List)
+			foreach (var oItem in List)
 			{
-				var oWorkspaceObject = oTransaction as WorkspaceObject;
+				var oWorkspaceObject = oItem as WorkspaceObject;
 				if (oWorkspaceObject != null)
 				{
 					yield return oWorkspaceObject;
