@@ -32,21 +32,21 @@ namespace StringResources
 			int length = 0;
 			if ((ProtectedStrings.Data[offset] & 128) == 0)
 			{
-				length = (int)ProtectedStrings.Data[offset];
+				length = ProtectedStrings.Data[offset];
 				offset++;
 			}
 			else if ((ProtectedStrings.Data[offset] & 64) == 0)
 			{
-				length = ((int)(ProtectedStrings.Data[offset] & 127) << 8);
-				length |= (int)ProtectedStrings.Data[offset + 1];
+				length = ((ProtectedStrings.Data[offset] & 127) << 8);
+				length |= ProtectedStrings.Data[offset + 1];
 				offset += 2;
 			}
 			else
 			{
-				length = ((int)(ProtectedStrings.Data[offset] & 63) << 24);
-				length |= (int)ProtectedStrings.Data[offset + 1] << 16;
-				length |= (int)ProtectedStrings.Data[offset + 2] << 8;
-				length |= (int)ProtectedStrings.Data[offset + 3];
+				length = ((ProtectedStrings.Data[offset] & 63) << 24);
+				length |= ProtectedStrings.Data[offset + 1] << 16;
+				length |= ProtectedStrings.Data[offset + 2] << 8;
+				length |= ProtectedStrings.Data[offset + 3];
 				offset += 4;
 			}
 			// A zero length yields an empty string without touching the following bytes.

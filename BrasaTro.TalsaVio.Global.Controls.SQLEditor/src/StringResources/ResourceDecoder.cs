@@ -58,7 +58,7 @@ namespace StringResources
 				byte[] bytes = BitConverter.GetBytes(value);
 				// BitConverter yields little-endian bytes here, so reversing restores the order of
 				// the hex text.
-				Array.Reverse((Array)bytes);
+				Array.Reverse(bytes);
 				return bytes;
 			}
 			catch

@@ -744,7 +744,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
 
                 if (!item.Equals(ldInit))
                 {
-                    bool bResult = tbcResults.Children.Remove(item);
+                    tbcResults.Children.Remove(item);
                 }
             }
         }

@@ -329,7 +329,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
             this.ActiveControl = sqlEditor;
             // Installs the built-in search bar in the text area as well as the separate
             // FindAndReplace window.
-            SearchPanel searchPanel = SearchPanel.Install(sqlEditor.TextArea);
+            SearchPanel.Install(sqlEditor.TextArea);
             
         }
 
@@ -487,7 +487,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
 
                 try
                 {
-                    bool f = this.sqlEditor.Focus();
+                    this.sqlEditor.Focus();
                 }
                 catch
                 {

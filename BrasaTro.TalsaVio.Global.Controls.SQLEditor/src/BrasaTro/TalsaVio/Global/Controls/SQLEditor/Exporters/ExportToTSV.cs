@@ -29,7 +29,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor.Exporters
                     // empty, the next name is taken as the first.
                     if (string.IsNullOrEmpty(sHeaderLine))
                     {
-                        sHeaderLine = (string)_dgReport.Columns[i].FieldName;
+                        sHeaderLine = _dgReport.Columns[i].FieldName;
                     }
                     else
                         sHeaderLine += string.Concat("\t", _dgReport.Columns[i].FieldName);
@@ -55,10 +55,10 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor.Exporters
                             {
                                 // Trailing spaces, asterisks and dots are cut from each value, so
                                 // "12.50 " becomes "12.50" and "abc." becomes "abc".
-                                rowLine = Convert.ToString(_drv.Row[j].ToString().TrimEnd(new char[] { ' ', '*', '.' }));
+                                rowLine = _drv.Row[j].ToString().TrimEnd(new char[] { ' ', '*', '.' });
                             }
                             else
-                                rowLine += Convert.ToString("\t" + _drv.Row[j].ToString().TrimEnd(new char[] { ' ', '*', '.' }));
+                                rowLine += "\t" + _drv.Row[j].ToString().TrimEnd(new char[] { ' ', '*', '.' });
                         }
                         catch
                         {

@@ -15,7 +15,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor.Recent
 		#endregion
 
 		public void Add(WorkspaceObject _NewObject) {
-			int index = List.Add(_NewObject);
+			List.Add(_NewObject);
 		}
 
 		public void Add(string _sConnectionString,string sName)
