@@ -928,7 +928,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
 
             // A tab counts as new when its title starts with "untitled" in any letter case, such
             // as "Untitled3".
-            bool bNewFile = item.Title.ToLower().StartsWith("untitled") ? true : false;
+            bool bNewFile = item.Title.ToLower().StartsWith("untitled");
 
             // A tab with no file name that is not new, such as one opened from the object list,
             // closes without any prompt.

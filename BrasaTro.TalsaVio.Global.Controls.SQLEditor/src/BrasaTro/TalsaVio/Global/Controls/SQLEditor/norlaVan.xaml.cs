@@ -125,7 +125,7 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
         {
             get
             {
-                return dgcResults.HasItems ? true : dgcView.HasItems;
+                return dgcResults.HasItems || dgcView.HasItems;
             }
         }
         public MenuItem ExecuteSQLMenuItem
@@ -184,12 +184,12 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
             Xceed.Wpf.DataGrid.DataGridControl controlGrid = dgcResults;
 
             // Returns early on a null or empty file name.
-            if (!String.IsNullOrEmpty(sFileName) == false)
+            if (String.IsNullOrEmpty(sFileName))
                 return;
 
             // Tab index 0 is the View tab, so any other tab, including Messages, exports the
             // Results grid.
-            if (tcData.SelectedIndex == 0)
+            if (tcData.SelectedIndex == (int)SelectedResultsTab.View)
                 controlGrid = dgcView;
 
             // The extension match ignores case ("x.TSV" is a TSV file); any other extension writes nothing.
