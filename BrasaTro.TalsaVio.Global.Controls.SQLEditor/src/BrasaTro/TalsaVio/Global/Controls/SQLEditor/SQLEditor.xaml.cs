@@ -872,8 +872,6 @@ namespace BrasaTro.TalsaVio.Global.Controls.SQLEditor
         private void lvQueryList_GotFocus(object sender, RoutedEventArgs e)
         {
             ActiveControl = lvQueryList;
-
-            ActiveControl = lvQueryList;
             ResetMenuItems(sender);
         }
 
