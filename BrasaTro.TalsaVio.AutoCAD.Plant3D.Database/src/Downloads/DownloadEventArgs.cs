@@ -1,12 +1,5 @@
 using System;
 
-namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
-{
-    public static partial class Connection
-	{
-	}
-}
-
 namespace Downloads
 {
     /// <summary>
