@@ -24,11 +24,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                         // For all entries in the commandSet extracted
 
                         int x = 0;
-                        string command = "";
+                        string batch = "";
                         for (x = 0; x < commandSet.Length; x++)
                         {
 
-                            command = commandSet[x];
+                            batch = commandSet[x];
                             try
                             { // Create an SqlCommand with out contained with USING to support VS2005
                                 var cmdFK = new SqlCommand("SELECT ROW_NUMBER() OVER(ORDER BY ORDINAL_POSITION)  AS unique_id, CASE COLUMN_DEFAULT  WHEN NULL THEN cast('nu''ll'  as nvarchar(15))  ELSE COLUMN_DEFAULT  END AS default_text FROM INFORMATION_SCHEMA.COLUMNS;  ", cfd653b8364bb00024b4f262ae4ef1091);
@@ -37,11 +37,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                                 // its rows, so cnt holds no row count.
                                 int cnt = cmdFK.ExecuteNonQuery();
 
-                                ce0af76c77d780699066d1ab5acdd1579.CommandText = command;
+                                ce0af76c77d780699066d1ab5acdd1579.CommandText = batch;
 
                                 // A batch starting with this exact text is not run; the shared
                                 // command object is disposed instead.
-                                if (command.StartsWith("INSERT CASCADE FOR FOREIGN KeyS"))
+                                if (batch.StartsWith("INSERT CASCADE FOR FOREIGN KeyS"))
                                 {
                                     ce0af76c77d780699066d1ab5acdd1579.Dispose();
                                 }
