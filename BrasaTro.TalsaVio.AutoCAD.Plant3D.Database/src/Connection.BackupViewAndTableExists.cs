@@ -29,7 +29,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             A.String Sql;
             try
             {
-                cfd653b8364bb00024b4f262ae4ef1091.Open();
+                connection.Open();
                 // The name is embedded in a string literal with each single quote doubled, so a
                 // quote inside the name stays part of the literal. A null name becomes empty. A
                 // SQLite file keeps view definitions in sqlite_master, and any other source is
@@ -38,13 +38,13 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     Sql = A.String.Concat("Select sql from sqlite_master where type = 'view' and name = '", (sViewName ?? A.String.Empty).Replace("'", "''"), "'");
                 else
                     Sql = A.String.Concat("Select sql from dbInfo where type = 'view' and name = '", (sViewName ?? A.String.Empty).Replace("'", "''"), "'");
-                ce0af76c77d780699066d1ab5acdd1579.CommandText = Sql;
+                command.CommandText = Sql;
                 // The shared adapter is pointed at the shared command on every call, because other
                 // methods may have reassigned either one.
-                cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
-                Console.WriteLine(ce0af76c77d780699066d1ab5acdd1579.CommandText);
+                dataAdapter.SelectCommand = command;
+                Console.WriteLine(command.CommandText);
                 Ds = new A.Data.DataSet("Views");
-                cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(Ds);
+                dataAdapter.Fill(Ds);
                 // Fill always adds one table, even when the query returns no rows. With no
                 // matching view, the method returns before the file is created.
                 if (Ds.Tables[0].Rows.Count == 0)
@@ -68,7 +68,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 // they don't replace the outcome above.
                 try
                 {
-                    cfd653b8364bb00024b4f262ae4ef1091.Close();
+                    connection.Close();
                 }
                 catch 
                 {
@@ -94,17 +94,17 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 try
                 {
-                    cfd653b8364bb00024b4f262ae4ef1091.Open();
+                    connection.Open();
                     // The match is on name alone, with no type filter, so a view or index with
                     // that name also counts as existing.
                     if (IsSQLite)
                         Sql = A.String.Concat("Select name from sqlite_master where Name = '", (sTableName ?? A.String.Empty).Replace("'", "''"), "'");
                     else
                         Sql = A.String.Concat("Select name from dbInfo where Name = '", (sTableName ?? A.String.Empty).Replace("'", "''"), "'");
-                    ce0af76c77d780699066d1ab5acdd1579.CommandText = Sql;
-                    cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
+                    command.CommandText = Sql;
+                    dataAdapter.SelectCommand = command;
                     Ds = new A.Data.DataSet("Tables");
-                    cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(Ds);
+                    dataAdapter.Fill(Ds);
                     // Any error leaves the result false.
                     if (Ds.Tables[0].Rows.Count > 0)
                         Ritorno = true;
@@ -122,7 +122,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 {
                     try
                     {
-                        cfd653b8364bb00024b4f262ae4ef1091.Close();
+                        connection.Close();
                     }
                     catch
                     {

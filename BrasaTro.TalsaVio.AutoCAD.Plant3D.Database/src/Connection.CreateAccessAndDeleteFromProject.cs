@@ -24,13 +24,13 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 {
                     try
                     {
-                        cfd653b8364bb00024b4f262ae4ef1091.Open();
-                        ce0af76c77d780699066d1ab5acdd1579.CommandText = "SELECT COUNT(UserName) FROM SylaRixData";
+                        connection.Open();
+                        command.CommandText = "SELECT COUNT(UserName) FROM SylaRixData";
                         try
                         {
                             // The cast assumes the provider returns COUNT as an int. Any other
                             // result type throws here and leaves the answer false.
-                            _b = (int)ce0af76c77d780699066d1ab5acdd1579.ExecuteScalar() != 0;
+                            _b = (int)command.ExecuteScalar() != 0;
                         }
                         catch
                         {
@@ -40,7 +40,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     {
                         try
                         {
-                            cfd653b8364bb00024b4f262ae4ef1091.Close();
+                            connection.Close();
                         }
                         catch
                         {
@@ -69,13 +69,13 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 try
                 {
-                    cfd653b8364bb00024b4f262ae4ef1091.Open();
+                    connection.Open();
                     // Both Handle and DrawingID must match, so one handle is removed only within
                     // its drawing.
-                    ce0af76c77d780699066d1ab5acdd1579.CommandText = "DELETE from SylaRixData WHERE Handle='"+SqlLiteral(sHandle)+"' and DrawingID ='"+SqlLiteral(sDrawingID)+"'";
+                    command.CommandText = "DELETE from SylaRixData WHERE Handle='"+SqlLiteral(sHandle)+"' and DrawingID ='"+SqlLiteral(sDrawingID)+"'";
                     try
                     {
-                        ce0af76c77d780699066d1ab5acdd1579.ExecuteNonQuery();
+                        command.ExecuteNonQuery();
                         // True means the statement ran, not that any row was deleted. Zero
                         // matching rows still returns true.
                         b = true;
@@ -91,7 +91,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     {
                         // Close runs even when Open or the query failed, and its own errors are
                         // ignored so the result is still returned.
-                        cfd653b8364bb00024b4f262ae4ef1091.Close();
+                        connection.Close();
                     }
                     catch
                     {
@@ -111,12 +111,12 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 try
                 {
-                    cfd653b8364bb00024b4f262ae4ef1091.Open();
+                    connection.Open();
                     // Removes every row that belongs to the model in a single statement.
-                    ce0af76c77d780699066d1ab5acdd1579.CommandText = "DELETE from SylaRixData WHERE ModelID_40D97C3E6675='"+SqlLiteral(sModelID)+"'";
+                    command.CommandText = "DELETE from SylaRixData WHERE ModelID_40D97C3E6675='"+SqlLiteral(sModelID)+"'";
                     try
                     {
-                        ce0af76c77d780699066d1ab5acdd1579.ExecuteNonQuery();
+                        command.ExecuteNonQuery();
                         b = true;
                     }
                     catch (Exception ex)
@@ -128,7 +128,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 {
                     try
                     {
-                        cfd653b8364bb00024b4f262ae4ef1091.Close();
+                        connection.Close();
                     }
                     catch
                     {

@@ -16,11 +16,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 try
                 {
-                    ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).Open();
-                    ((dynamic)ce0af76c77d780699066d1ab5acdd1579).CommandText = "DROP TABLE " + sTableName;
+                    ((dynamic)connection).Open();
+                    ((dynamic)command).CommandText = "DROP TABLE " + sTableName;
                     try
                     {
-                        ((dynamic)ce0af76c77d780699066d1ab5acdd1579).ExecuteNonQuery();
+                        ((dynamic)command).ExecuteNonQuery();
                         // True is set only after ExecuteNonQuery returns without throwing. A
                         // failed drop, or a failed Open, leaves the result false.
                         functionReturnValue = true;
@@ -36,7 +36,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     // it cannot replace the result.
                     try
                     {
-                        ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).Close();
+                        ((dynamic)connection).Close();
                     }
                     catch
                     {
@@ -56,11 +56,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 try
                 {
-                    ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).Open();
-                    ((dynamic)ce0af76c77d780699066d1ab5acdd1579).CommandText = "DROP VIEW " + sViewName;
+                    ((dynamic)connection).Open();
+                    ((dynamic)command).CommandText = "DROP VIEW " + sViewName;
                     try
                     {
-                        ((dynamic)ce0af76c77d780699066d1ab5acdd1579).ExecuteNonQuery();
+                        ((dynamic)command).ExecuteNonQuery();
                         functionReturnValue = true;
                     }
                     catch (Exception ex)
@@ -72,7 +72,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 {
                     try
                     {
-                        ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).Close();
+                        ((dynamic)connection).Close();
                     }
                     catch
                     {
@@ -92,11 +92,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 try
                 {
-                    ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).Open();
-                    ((dynamic)ce0af76c77d780699066d1ab5acdd1579).CommandText = "DROP TRIGGER [dbo].[" + sTriggerName + "]";
+                    ((dynamic)connection).Open();
+                    ((dynamic)command).CommandText = "DROP TRIGGER [dbo].[" + sTriggerName + "]";
                     try
                     {
-                        ((dynamic)ce0af76c77d780699066d1ab5acdd1579).ExecuteNonQuery();
+                        ((dynamic)command).ExecuteNonQuery();
                         functionReturnValue = true;
                     }
                     catch (Exception ex)
@@ -108,7 +108,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 {
                     try
                     {
-                        ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).Close();
+                        ((dynamic)connection).Close();
                     }
                     catch
                     {

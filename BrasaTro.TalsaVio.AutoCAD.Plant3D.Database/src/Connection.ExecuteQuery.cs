@@ -19,17 +19,17 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 
                 try
                 {
-                    cfd653b8364bb00024b4f262ae4ef1091.Open();
+                    connection.Open();
 
-                    ce0af76c77d780699066d1ab5acdd1579.CommandText = sSqlStatement;
-                    cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
-                    Console.WriteLine(ce0af76c77d780699066d1ab5acdd1579.CommandText);
+                    command.CommandText = sSqlStatement;
+                    dataAdapter.SelectCommand = command;
+                    Console.WriteLine(command.CommandText);
 
                     DataSet ds = new DataSet("dataset");
 
                     if (IsSQLite)
                     {
-                        System.Data.SQLite.SQLiteDataReader dr = ce0af76c77d780699066d1ab5acdd1579.ExecuteReader();
+                        System.Data.SQLite.SQLiteDataReader dr = command.ExecuteReader();
                         
                         // Create a new DataTable.
                         DataTable dt = new DataTable("table");
@@ -96,7 +96,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 
                     else
                     {
-                        cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(ds);
+                        dataAdapter.Fill(ds);
                         // On the server path an empty result returns null, while the SQLite path
                         // returns an empty view.
                         if (ds.Tables[0].Rows.Count > 0)
@@ -127,7 +127,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     // exception already being raised.
                     try
                     {
-                        cfd653b8364bb00024b4f262ae4ef1091.Close();
+                        connection.Close();
                     }
                     catch
                     {

@@ -35,33 +35,33 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 
                 if (Connection.IsSQLite)
                 {
-                    Connection.cfd653b8364bb00024b4f262ae4ef1091.Open();
+                    Connection.connection.Open();
 
-                    Connection.ce0af76c77d780699066d1ab5acdd1579.CommandText = sSqlStatement + @" ATTACH DATABASE '" + (sFileName ?? "").Replace("'", "''") + @"' AS pipedb;";
-                    Connection.cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = Connection.ce0af76c77d780699066d1ab5acdd1579;
+                    Connection.command.CommandText = sSqlStatement + @" ATTACH DATABASE '" + (sFileName ?? "").Replace("'", "''") + @"' AS pipedb;";
+                    Connection.dataAdapter.SelectCommand = Connection.command;
 
-                    Console.WriteLine(Connection.ce0af76c77d780699066d1ab5acdd1579.CommandText);
-                    Connection.ce0af76c77d780699066d1ab5acdd1579.ExecuteScalar();
+                    Console.WriteLine(Connection.command.CommandText);
+                    Connection.command.ExecuteScalar();
 
                     functionReturnValue = true;
                 }
                 else
                 {
-                    Connection.cfd653b8364bb00024b4f262ae4ef1091.Open();
+                    Connection.connection.Open();
 
                     if (Connection.ConnectionStringBuilder.IntegratedSecurity)
                     {
-                        Connection.ce0af76c77d780699066d1ab5acdd1579.CommandText = "" + Connection.ConnectionStringBuilder.DataSource + "" + Connection.ConnectionStringBuilder.InitialCatalog + "" + sSqlStatement + "" + sFileName;
+                        Connection.command.CommandText = "" + Connection.ConnectionStringBuilder.DataSource + "" + Connection.ConnectionStringBuilder.InitialCatalog + "" + sSqlStatement + "" + sFileName;
                     }
                     else
                     {
-                        Connection.ce0af76c77d780699066d1ab5acdd1579.CommandText = "" + Connection.ConnectionStringBuilder.DataSource + "" + Connection.ConnectionStringBuilder.InitialCatalog + "" + Connection.ConnectionStringBuilder.UserID + "" + Connection.ConnectionStringBuilder.Password + "" + sSqlStatement + "" + sFileName;
+                        Connection.command.CommandText = "" + Connection.ConnectionStringBuilder.DataSource + "" + Connection.ConnectionStringBuilder.InitialCatalog + "" + Connection.ConnectionStringBuilder.UserID + "" + Connection.ConnectionStringBuilder.Password + "" + sSqlStatement + "" + sFileName;
                     }
 
-                    Connection.cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = Connection.ce0af76c77d780699066d1ab5acdd1579;
+                    Connection.dataAdapter.SelectCommand = Connection.command;
 
                     Console.WriteLine(sSqlStatement);
-                    Connection.ce0af76c77d780699066d1ab5acdd1579.ExecuteScalar();
+                    Connection.command.ExecuteScalar();
 
                     functionReturnValue = true;
                 }
@@ -82,7 +82,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 try
                 {
-                    Connection.cfd653b8364bb00024b4f262ae4ef1091.Close();
+                    Connection.connection.Close();
                 }
                 catch
                 {

@@ -69,7 +69,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 				}
 				// The connection is opened here, before any command text is set, so that the close
 				// in the finally block always pairs with this call.
-				CreateStatementSites.OpenConnection.Target(CreateStatementSites.OpenConnection, cfd653b8364bb00024b4f262ae4ef1091);
+				CreateStatementSites.OpenConnection.Target(CreateStatementSites.OpenConnection, connection);
 
 				// File-based and server databases keep table definitions in different places, so
 				// the query prefix depends on the backend, while the closing suffix is shared.
@@ -83,7 +83,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 							CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.UseCompileTimeType, null)
 						}));
 					}
-					CreateStatementSites.SetSQLiteCommandText.Target(CreateStatementSites.SetSQLiteCommandText, ce0af76c77d780699066d1ab5acdd1579, EncodedStrings.Get(6967) + EscapeLiteral(sTableName) + EncodedStrings.Get(6008));
+					CreateStatementSites.SetSQLiteCommandText.Target(CreateStatementSites.SetSQLiteCommandText, command, EncodedStrings.Get(6967) + EscapeLiteral(sTableName) + EncodedStrings.Get(6008));
 				}
 				else
 				{
@@ -95,7 +95,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 							CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.UseCompileTimeType, null)
 						}));
 					}
-					CreateStatementSites.SetServerCommandText.Target(CreateStatementSites.SetServerCommandText, ce0af76c77d780699066d1ab5acdd1579, EncodedStrings.Get(7086) + EscapeLiteral(sTableName) + EncodedStrings.Get(6008));
+					CreateStatementSites.SetServerCommandText.Target(CreateStatementSites.SetServerCommandText, command, EncodedStrings.Get(7086) + EscapeLiteral(sTableName) + EncodedStrings.Get(6008));
 				}
 
 				// The adapter's select command is assigned again on every call rather than once,
@@ -108,7 +108,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 						CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, null)
 					}));
 				}
-				CreateStatementSites.SetSelectCommand.Target(CreateStatementSites.SetSelectCommand, cc4d5c79a3adf1946fb1472d89bb7c6a6, ce0af76c77d780699066d1ab5acdd1579);
+				CreateStatementSites.SetSelectCommand.Target(CreateStatementSites.SetSelectCommand, dataAdapter, command);
 
 				if (CreateStatementSites.WriteLine == null)
 				{
@@ -127,7 +127,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 						CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, null)
 					}));
 				}
-				object commandText = CreateStatementSites.GetCommandText.Target(CreateStatementSites.GetCommandText, ce0af76c77d780699066d1ab5acdd1579);
+				object commandText = CreateStatementSites.GetCommandText.Target(CreateStatementSites.GetCommandText, command);
 				CreateStatementSites.WriteLine.Target(CreateStatementSites.WriteLine, typeof(Console), commandText);
 
 				// A new DataSet is created on each call, so rows from an earlier lookup never leak
@@ -141,7 +141,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 						CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.UseCompileTimeType, null)
 					}));
 				}
-				CreateStatementSites.Fill.Target(CreateStatementSites.Fill, cc4d5c79a3adf1946fb1472d89bb7c6a6, ds);
+				CreateStatementSites.Fill.Target(CreateStatementSites.Fill, dataAdapter, ds);
 
 				// Only spaces are trimmed; tabs and newlines inside the stored text are kept. If
 				// several rows come back, the loop leaves the last row's first column as the
@@ -171,7 +171,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 							CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, null)
 						}));
 					}
-					CreateStatementSites.CloseConnection.Target(CreateStatementSites.CloseConnection, cfd653b8364bb00024b4f262ae4ef1091);
+					CreateStatementSites.CloseConnection.Target(CreateStatementSites.CloseConnection, connection);
 				}
 				catch
 				{
@@ -196,7 +196,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 						CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, null)
 					}));
 				}
-				SelectStatementSites.OpenConnection.Target(SelectStatementSites.OpenConnection, cfd653b8364bb00024b4f262ae4ef1091);
+				SelectStatementSites.OpenConnection.Target(SelectStatementSites.OpenConnection, connection);
 
 				if (SelectStatementSites.SetCommandText == null)
 				{
@@ -207,7 +207,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 					}));
 				}
 				// The name is escaped here, so a quote in it cannot end the literal early.
-				SelectStatementSites.SetCommandText.Target(SelectStatementSites.SetCommandText, ce0af76c77d780699066d1ab5acdd1579, EncodedStrings.Get(7244) + EscapeLiteral(sTableName));
+				SelectStatementSites.SetCommandText.Target(SelectStatementSites.SetCommandText, command, EncodedStrings.Get(7244) + EscapeLiteral(sTableName));
 
 				if (SelectStatementSites.SetSelectCommand == null)
 				{
@@ -217,7 +217,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 						CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, null)
 					}));
 				}
-				SelectStatementSites.SetSelectCommand.Target(SelectStatementSites.SetSelectCommand, cc4d5c79a3adf1946fb1472d89bb7c6a6, ce0af76c77d780699066d1ab5acdd1579);
+				SelectStatementSites.SetSelectCommand.Target(SelectStatementSites.SetSelectCommand, dataAdapter, command);
 
 				if (SelectStatementSites.WriteLine == null)
 				{
@@ -234,7 +234,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 						CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, null)
 					}));
 				}
-				object commandText = SelectStatementSites.GetCommandText.Target(SelectStatementSites.GetCommandText, ce0af76c77d780699066d1ab5acdd1579);
+				object commandText = SelectStatementSites.GetCommandText.Target(SelectStatementSites.GetCommandText, command);
 				SelectStatementSites.WriteLine.Target(SelectStatementSites.WriteLine, typeof(Console), commandText);
 
 				DataSet ds = new DataSet(EncodedStrings.Get(2968));
@@ -246,7 +246,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 						CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.UseCompileTimeType, null)
 					}));
 				}
-				SelectStatementSites.Fill.Target(SelectStatementSites.Fill, cc4d5c79a3adf1946fb1472d89bb7c6a6, ds);
+				SelectStatementSites.Fill.Target(SelectStatementSites.Fill, dataAdapter, ds);
 
 				char[] trimChars = new char[] { ' ' };
 				// If the query yields no rows, the result stays empty. With several rows, the last
@@ -273,7 +273,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 							CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, null)
 						}));
 					}
-					SelectStatementSites.CloseConnection.Target(SelectStatementSites.CloseConnection, cfd653b8364bb00024b4f262ae4ef1091);
+					SelectStatementSites.CloseConnection.Target(SelectStatementSites.CloseConnection, connection);
 				}
 				catch
 				{

@@ -16,21 +16,21 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 try
                 {
-                    cfd653b8364bb00024b4f262ae4ef1091.Open();
+                    connection.Open();
                     // The SQL text is sent unchanged, so any change to the statement must still
                     // bind @ModelNumber, which is set just below.
-                    ce0af76c77d780699066d1ab5acdd1579.CommandText = @"SELECT * FROm [ModelItemData] WHERE ModelNumber=@ModelNumber ORDER BY 1 DESC;";
+                    command.CommandText = @"SELECT * FROm [ModelItemData] WHERE ModelNumber=@ModelNumber ORDER BY 1 DESC;";
                     // The command object is shared, so parameters from an earlier use are cleared
                     // before this one is added.
-                    ce0af76c77d780699066d1ab5acdd1579.Parameters.Clear();
+                    command.Parameters.Clear();
                     // A null model ID is bound as DBNull, and "ModelNumber = NULL" matches no
                     // rows, so the result is an empty collection.
-                    ce0af76c77d780699066d1ab5acdd1579.Parameters.AddWithValue(@"@ModelNumber", (object)sModelID ?? System.DBNull.Value);
-                    cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
+                    command.Parameters.AddWithValue(@"@ModelNumber", (object)sModelID ?? System.DBNull.Value);
+                    dataAdapter.SelectCommand = command;
                     try
                     {
                         dataSet = new System.Data.DataSet("Handles");
-                        cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(dataSet);
+                        dataAdapter.Fill(dataSet);
                         char[] charsToTrim = { ' ' };
                         var tableEntities = dataSet.Tables[0];
                         foreach (System.Data.DataRow row in tableEntities.Rows)
@@ -55,7 +55,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     // the return value.
                     try
                     {
-                        cfd653b8364bb00024b4f262ae4ef1091.Close();
+                        connection.Close();
                     }
                     catch
                     {

@@ -21,17 +21,17 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 		    try
 		    {
 			    //Abrir Conexao com a base de dados
-			    cfd653b8364bb00024b4f262ae4ef1091.Open();
+			    connection.Open();
 
-			    ce0af76c77d780699066d1ab5acdd1579.CommandText = "SELECT " + sFieldName + " FROM " + sTableName + sFilter;
+			    command.CommandText = "SELECT " + sFieldName + " FROM " + sTableName + sFilter;
 
-			    cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
+			    dataAdapter.SelectCommand = command;
 
-                System.Console.WriteLine(ce0af76c77d780699066d1ab5acdd1579.CommandText);
+                System.Console.WriteLine(command.CommandText);
 
                 DataSet reader = new DataSet("seleceDataSet");
 
-                cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(reader);
+                dataAdapter.Fill(reader);
 
                 if (reader.Tables[0].Rows.Count == 0)
                     return null;
@@ -50,7 +50,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 			    //Fechar Conexao com a base de dados
 			    try
 			    {
-				    cfd653b8364bb00024b4f262ae4ef1091.Close();
+				    connection.Close();
 			    }
 			    catch
 			    {
@@ -73,17 +73,17 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 		    try
 		    {
 			    //Abrir Conexao com a base de dados
-			    cfd653b8364bb00024b4f262ae4ef1091.Open();
+			    connection.Open();
 
-                ce0af76c77d780699066d1ab5acdd1579.CommandText = "SELECT " + sFieldName + " FROM " + sTableName + sFilter;
+                command.CommandText = "SELECT " + sFieldName + " FROM " + sTableName + sFilter;
 
-			    cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
+			    dataAdapter.SelectCommand = command;
 
-                System.Console.WriteLine(ce0af76c77d780699066d1ab5acdd1579.CommandText);
+                System.Console.WriteLine(command.CommandText);
 
                 DataSet reader = new DataSet("seleceDataSet");
 
-                cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(reader);
+                dataAdapter.Fill(reader);
 
                 if (reader.Tables[0].Rows.Count == 0)
                     return null;
@@ -104,7 +104,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 			    //Fechar Conexao com a base de dados
 			    try
 			    {
-				    cfd653b8364bb00024b4f262ae4ef1091.Close();
+				    connection.Close();
 			    }
 			    catch
 			    {

@@ -34,7 +34,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     {
                         try
                         {
-                            ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).Open();
+                            ((dynamic)connection).Open();
                             result = true;
                         }
                         catch (SQLiteException sqLiteError)
@@ -50,8 +50,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                                 isError = sqError.Message.Contains("CmsDB");
                                 if (isError)
                                 {
-                                    isProjectConnection = ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).ConnectionString.Contains("CmsDB");
-                                    isError = isProjectConnection || ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).ConnectionString.Contains(".sdb");
+                                    isProjectConnection = ((dynamic)connection).ConnectionString.Contains("CmsDB");
+                                    isError = isProjectConnection || ((dynamic)connection).ConnectionString.Contains(".sdb");
                                 }
 
                                 if (isError)
@@ -59,7 +59,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                                     if (MessageBox.Show("TalsaVio AutoCAD Plant3D konnte das aktuelle Projekt nicht finden. ... Das kann passieren, da TalsaVio keine beweglichen Dateien unterstützt." + Environment.NewLine +
                                           "Bitte suchen Sie auf die Dateien", "Finden mit TalsaVio.dll", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                                     {
-                                        variables = ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).ConnectionString.Split(';');
+                                        variables = ((dynamic)connection).ConnectionString.Split(';');
 
                                         projectName = "";
                                         projectFile = "";
@@ -90,7 +90,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 
                                             if (!string.IsNullOrEmpty(sqliteRoot))
                                             {
-                                                ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).ConnectionString = ((string)((dynamic)cfd653b8364bb00024b4f262ae4ef1091).ConnectionString).Replace(projectName + projectFile, projectName + sqliteRoot);
+                                                ((dynamic)connection).ConnectionString = ((string)((dynamic)connection).ConnectionString).Replace(projectName + projectFile, projectName + sqliteRoot);
                                             }
                                             else
                                             {
@@ -122,7 +122,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                         // closed connection.
                         try
                         {
-                            ((dynamic)cfd653b8364bb00024b4f262ae4ef1091).Close();
+                            ((dynamic)connection).Close();
 
                             if (retryConnection)
                             {
@@ -161,12 +161,12 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
         {
             get
             {
-                return c27cdb643d6781adaa0fee70d996894d6;
+                return connectionStringBuilder;
             }
 
             set
             {
-                c27cdb643d6781adaa0fee70d996894d6 = value;
+                connectionStringBuilder = value;
             }
         }
     }

@@ -7,18 +7,18 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 {
     public static partial class Connection
     {
-        static dynamic cfd653b8364bb00024b4f262ae4ef1091;
-        static dynamic ce0af76c77d780699066d1ab5acdd1579;
-        static dynamic cc4d5c79a3adf1946fb1472d89bb7c6a6;
+        static dynamic connection;
+        static dynamic command;
+        static dynamic dataAdapter;
         
-        static dynamic c27cdb643d6781adaa0fee70d996894d6;
+        static dynamic connectionStringBuilder;
 
         private static String connectionString = "";
         public static String CurrentSqlStatement
         {
             // This throws if read before a connection string has been built, because the command
             // is created only in the setter.
-            get{return ce0af76c77d780699066d1ab5acdd1579.CommandText;}
+            get{return command.CommandText;}
         }
 
         static bool isInitializing;
@@ -114,9 +114,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                             System.Data.SQLite.SQLiteCommand sqliteCommand = new SQLiteCommand();
                             SQLiteDataAdapter sqliteDataAdapter = new SQLiteDataAdapter();
                             sqliteCommand.Connection = sqliteConnection;
-                            cfd653b8364bb00024b4f262ae4ef1091 = sqliteConnection;
-                            ce0af76c77d780699066d1ab5acdd1579 = sqliteCommand;
-                            cc4d5c79a3adf1946fb1472d89bb7c6a6 = sqliteDataAdapter;
+                            connection = sqliteConnection;
+                            command = sqliteCommand;
+                            dataAdapter = sqliteDataAdapter;
                         }
                         else
                         {
@@ -157,9 +157,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                             System.Data.SqlClient.SqlCommand sqlCommand = new SqlCommand();
                             SqlDataAdapter sqlDataAdapter = new SqlDataAdapter();
                             sqlCommand.Connection = connection2;
-                            cfd653b8364bb00024b4f262ae4ef1091 = connection2;
-                            ce0af76c77d780699066d1ab5acdd1579 = sqlCommand;
-                            cc4d5c79a3adf1946fb1472d89bb7c6a6 = sqlDataAdapter;
+                            connection = connection2;
+                            command = sqlCommand;
+                            dataAdapter = sqlDataAdapter;
                         }
                     }
                 }
@@ -168,7 +168,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     // A string that cannot be built leaves no connection, so later calls fail
                     // rather than run against the previous database.
                     Console.WriteLine(ex.Message);
-                    cfd653b8364bb00024b4f262ae4ef1091 = ce0af76c77d780699066d1ab5acdd1579 = cc4d5c79a3adf1946fb1472d89bb7c6a6 = null;
+                    connection = command = dataAdapter = null;
                 }
             }
         }

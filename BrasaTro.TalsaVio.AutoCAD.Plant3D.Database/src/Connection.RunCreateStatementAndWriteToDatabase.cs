@@ -16,7 +16,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 try
                 {
 
-                    cfd653b8364bb00024b4f262ae4ef1091.Open();
+                    connection.Open();
 
 
 
@@ -40,15 +40,15 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                                     continue;
 
                                 if (IsSQLite)
-                                    ce0af76c77d780699066d1ab5acdd1579.CommandText = strg.Replace("IDENTITY(1,1)", "");
+                                    command.CommandText = strg.Replace("IDENTITY(1,1)", "");
                                 else
-                                    ce0af76c77d780699066d1ab5acdd1579.CommandText = strg;
+                                    command.CommandText = strg;
 
-                                if (cfd653b8364bb00024b4f262ae4ef1091.State == ConnectionState.Closed)
+                                if (connection.State == ConnectionState.Closed)
                                 {
-                                    cfd653b8364bb00024b4f262ae4ef1091.Open();
+                                    connection.Open();
                                 }
-                                ce0af76c77d780699066d1ab5acdd1579.ExecuteNonQuery();
+                                command.ExecuteNonQuery();
                             }
                             catch (SqlException e)
                             {
@@ -70,7 +70,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     {
                         try
                         {
-                            cfd653b8364bb00024b4f262ae4ef1091.Close();
+                            connection.Close();
                         }
                         catch { }
                     }
@@ -110,13 +110,13 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 
 
 
-                    cfd653b8364bb00024b4f262ae4ef1091.Open();
+                    connection.Open();
 
 
-                    ce0af76c77d780699066d1ab5acdd1579.CommandText = "INSERT INTO [" + sTableName.Replace("]", "]]") + "] (" + Fields + ") VALUES (" + sValues;
+                    command.CommandText = "INSERT INTO [" + sTableName.Replace("]", "]]") + "] (" + Fields + ") VALUES (" + sValues;
                     try
                     {
-                        ce0af76c77d780699066d1ab5acdd1579.ExecuteNonQuery();
+                        command.ExecuteNonQuery();
                         success = true;
                     }
                     catch (SqlException ex)
@@ -132,7 +132,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     {
                         try
                         {
-                            cfd653b8364bb00024b4f262ae4ef1091.Close();
+                            connection.Close();
                         }
                         catch { }
                     }

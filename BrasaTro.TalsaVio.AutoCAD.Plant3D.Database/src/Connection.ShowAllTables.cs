@@ -21,18 +21,18 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 // The connection is shared by the class and is always closed in finally, so each
                 // call opens it anew.
-                cfd653b8364bb00024b4f262ae4ef1091.Open();
+                connection.Open();
                 // A file-based database and a server database need different queries.
                 if (IsSQLite)
-                    ce0af76c77d780699066d1ab5acdd1579.CommandText = "SELECT name FROM sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite_%' ORDER BY name";
+                    command.CommandText = "SELECT name FROM sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite_%' ORDER BY name";
                 else
-                    ce0af76c77d780699066d1ab5acdd1579.CommandText = "SELECT TABLE_NAME FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_TYPE = 'BASE TABLE' ORDER BY TABLE_NAME";
+                    command.CommandText = "SELECT TABLE_NAME FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_TYPE = 'BASE TABLE' ORDER BY TABLE_NAME";
                 // The adapter runs the shared command, so the CommandText set just above decides
                 // what Fill reads.
-                cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
-                Console.WriteLine(ce0af76c77d780699066d1ab5acdd1579.CommandText);
+                dataAdapter.SelectCommand = command;
+                Console.WriteLine(command.CommandText);
                 ds = new DataSet("tables");
-                cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(ds);
+                dataAdapter.Fill(ds);
                 trimChar = new char[1] { ' ' };
                 for (i = 0 ; i < ds.Tables[0].Rows.Count ; i++)
                 {
@@ -49,7 +49,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 // Close errors are swallowed so they cannot hide the list or an earlier error.
                 try
                 {
-                    cfd653b8364bb00024b4f262ae4ef1091.Close();
+                    connection.Close();
                 }
                 catch
                 {
@@ -70,15 +70,15 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             tables = new List<string>();
             try
             {
-                cfd653b8364bb00024b4f262ae4ef1091.Open();
+                connection.Open();
                 if (IsSQLite)
-                    ce0af76c77d780699066d1ab5acdd1579.CommandText = "SELECT name FROM sqlite_master WHERE type = 'view' ORDER BY name";
+                    command.CommandText = "SELECT name FROM sqlite_master WHERE type = 'view' ORDER BY name";
                 else
-                    ce0af76c77d780699066d1ab5acdd1579.CommandText = "SELECT TABLE_NAME FROM INFORMATION_SCHEMA.VIEWS ORDER BY TABLE_NAME";
-                cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
-                Console.WriteLine(ce0af76c77d780699066d1ab5acdd1579.CommandText);
+                    command.CommandText = "SELECT TABLE_NAME FROM INFORMATION_SCHEMA.VIEWS ORDER BY TABLE_NAME";
+                dataAdapter.SelectCommand = command;
+                Console.WriteLine(command.CommandText);
                 ds = new DataSet("views");
-                cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(ds);
+                dataAdapter.Fill(ds);
                 trimChar = new char[1] { ' ' };
                 for (i = 0 ; i < ds.Tables[0].Rows.Count ; i++)
                 {
@@ -93,7 +93,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 try
                 {
-                    cfd653b8364bb00024b4f262ae4ef1091.Close();
+                    connection.Close();
                 }
                 catch
                 {

@@ -23,24 +23,24 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             list = new List<string>();
 
             // verbinding maken
-            cfd653b8364bb00024b4f262ae4ef1091.Open();
+            connection.Open();
 
             if (IsSQLite)
             {
-               ce0af76c77d780699066d1ab5acdd1579.CommandText = "PRAGMA table_list";
+               command.CommandText = "PRAGMA table_list";
             }
             else
             {
                // sql selectie string
-               ce0af76c77d780699066d1ab5acdd1579.CommandText = "SELECT TABLE_NAME FROM SYS.Views";
+               command.CommandText = "SELECT TABLE_NAME FROM SYS.Views";
             }
 
             // The command and adapter are shared, so the command text must be set on every call
             // before Fill.
-            cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
-            Console.WriteLine(ce0af76c77d780699066d1ab5acdd1579.CommandText);
+            dataAdapter.SelectCommand = command;
+            Console.WriteLine(command.CommandText);
             dsView = new DataSet("dsView");
-            cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(dsView);
+            dataAdapter.Fill(dsView);
 
             // spaties verwijderen
             removeChars = new char[] { ' ' };
@@ -65,7 +65,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                // Close sits in its own try so a failing close cannot hide the result, and it runs
                // even when Open threw.
-               cfd653b8364bb00024b4f262ae4ef1091.Close();
+               connection.Close();
             }
             catch
             {
@@ -92,21 +92,21 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             // List object met view namen
             list = new List<string>();
 
-            cfd653b8364bb00024b4f262ae4ef1091.Open();
+            connection.Open();
 
             if (IsSQLite)
             {
                // Only the name column is read, and ORDER BY 1 sorts by name.
-               ce0af76c77d780699066d1ab5acdd1579.CommandText = "SELECT name, type FROM sqlite_master WHERE type in ('table','view') ORDER BY 1";
+               command.CommandText = "SELECT name, type FROM sqlite_master WHERE type in ('table','view') ORDER BY 1";
             }
             else
             {
-               ce0af76c77d780699066d1ab5acdd1579.CommandText = "SELECT TABLE_NAME FROM SYS.Objects ORDER BY TABLE_NAME";
+               command.CommandText = "SELECT TABLE_NAME FROM SYS.Objects ORDER BY TABLE_NAME";
             }
-            cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
-            Console.WriteLine(ce0af76c77d780699066d1ab5acdd1579.CommandText);
+            dataAdapter.SelectCommand = command;
+            Console.WriteLine(command.CommandText);
             dsView = new DataSet("dsView");
-            cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(dsView);
+            dataAdapter.Fill(dsView);
 
             // spaties verwijderen
             removeChars = new char[] { ' ' };
@@ -125,7 +125,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             // verbreking
             try
             {
-               cfd653b8364bb00024b4f262ae4ef1091.Close();
+               connection.Close();
             }
             catch
             {

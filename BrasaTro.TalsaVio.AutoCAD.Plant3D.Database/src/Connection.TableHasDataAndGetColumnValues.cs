@@ -41,11 +41,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 {
                     try
                     {
-                        cfd653b8364bb00024b4f262ae4ef1091.Open();
-                        ce0af76c77d780699066d1ab5acdd1579.CommandText = "select count(*) from " + sTableName;
-                        cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
+                        connection.Open();
+                        command.CommandText = "select count(*) from " + sTableName;
+                        dataAdapter.SelectCommand = command;
                         oDss = new DataSet("QueryResults");
-                        cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(oDss);
+                        dataAdapter.Fill(oDss);
                         if (oDss.Tables[0].Rows.Count == 0 || Convert.ToInt64(oDss.Tables[0].Rows[0][0]) == 0)
                         {
                             bRetval = false;
@@ -64,7 +64,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 {
                     try
                     {
-                        cfd653b8364bb00024b4f262ae4ef1091.Close();
+                        connection.Close();
                     }
                     catch
                     {
@@ -95,7 +95,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 try
                 {
-                    cfd653b8364bb00024b4f262ae4ef1091.Open();
+                    connection.Open();
                     try
                     {
                         string sSQL = "";
@@ -109,10 +109,10 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                             sSQL = "select " + sDistinct + sFieldName + " from " + sTableName + " where " + sFilter;
                         }
 
-                        ce0af76c77d780699066d1ab5acdd1579.CommandText = sSQL;
-                        cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
+                        command.CommandText = sSQL;
+                        dataAdapter.SelectCommand = command;
                         DataSet oDss = new DataSet("QueryResults");
-                        cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(oDss);
+                        dataAdapter.Fill(oDss);
                         char[] charsToTrim = { ' ' };
 
                         foreach (DataRow oRow in oDss.Tables[0].Rows)
@@ -129,7 +129,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 {
                     try
                     {
-                        cfd653b8364bb00024b4f262ae4ef1091.Close();
+                        connection.Close();
                     }
                     catch
                     {

@@ -16,7 +16,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 try
                 {
                     // Create connection to DB prior to execute of script
-                    cfd653b8364bb00024b4f262ae4ef1091.Open();
+                    connection.Open();
                     try
                     {
                         // Split script on GO command
@@ -31,23 +31,23 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                             batch = commandSet[x];
                             try
                             { // Create an SqlCommand with out contained with USING to support VS2005
-                                var cmdFK = new SqlCommand("SELECT ROW_NUMBER() OVER(ORDER BY ORDINAL_POSITION)  AS unique_id, CASE COLUMN_DEFAULT  WHEN NULL THEN cast('nu''ll'  as nvarchar(15))  ELSE COLUMN_DEFAULT  END AS default_text FROM INFORMATION_SCHEMA.COLUMNS;  ", cfd653b8364bb00024b4f262ae4ef1091);
+                                var cmdFK = new SqlCommand("SELECT ROW_NUMBER() OVER(ORDER BY ORDINAL_POSITION)  AS unique_id, CASE COLUMN_DEFAULT  WHEN NULL THEN cast('nu''ll'  as nvarchar(15))  ELSE COLUMN_DEFAULT  END AS default_text FROM INFORMATION_SCHEMA.COLUMNS;  ", connection);
                                 cmdFK.CommandTimeout = 6000;
                                 // This query runs before every batch, and ExecuteNonQuery discards
                                 // its rows, so cnt holds no row count.
                                 int cnt = cmdFK.ExecuteNonQuery();
 
-                                ce0af76c77d780699066d1ab5acdd1579.CommandText = batch;
+                                command.CommandText = batch;
 
                                 // A batch starting with this exact text is not run; the shared
                                 // command object is disposed instead.
                                 if (batch.StartsWith("INSERT CASCADE FOR FOREIGN KeyS"))
                                 {
-                                    ce0af76c77d780699066d1ab5acdd1579.Dispose();
+                                    command.Dispose();
                                 }
                                 else
                                 {
-                                    ce0af76c77d780699066d1ab5acdd1579.ExecuteNonQuery();
+                                    command.ExecuteNonQuery();
                                 }
                             }
                             catch (SqlException sqlError)
@@ -60,7 +60,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                             { //TEST Create command
                                 // This runs after every batch, even a failed one, and an exception
                                 // thrown here is not caught by the SqlException handler.
-                                var cmdExe = new SqlCommand("SELECT 10 AS DBColumnCommon", cfd653b8364bb00024b4f262ae4ef1091);
+                                var cmdExe = new SqlCommand("SELECT 10 AS DBColumnCommon", connection);
                                 cmdExe.CommandTimeout = 6000;
                                 cmdExe.ExecuteNonQuery();
 
@@ -79,7 +79,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     // returned.
                     try
                     {
-                        cfd653b8364bb00024b4f262ae4ef1091.Close();
+                        connection.Close();
                     }
                     catch
                     {

@@ -22,20 +22,20 @@ public static partial class Connection
 
         try
         {
-            cfd653b8364bb00024b4f262ae4ef1091.Open();
+            connection.Open();
 
             // Doubling single quotes keeps the name inside the SQL string literal, so "O'Brien"
             // becomes 'O''Brien'. A null name becomes an empty string instead of throwing.
             var sName = (sTableName ?? string.Empty).Replace("'", "''");
             if (IsSQLite)
-                ce0af76c77d780699066d1ab5acdd1579.CommandText =
+                command.CommandText =
                     "SELECT * FROM sqlite_master WHERE type = 'view' AND name = '" + sName + "'";
             else
-                ce0af76c77d780699066d1ab5acdd1579.CommandText =
+                command.CommandText =
                     "SELECT * FROM INFORMATION_SCHEMA.VIEWS WHERE TABLE_NAME = '" + sName + "'";
-            cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
+            dataAdapter.SelectCommand = command;
             dataSet = new DataSet("views");
-            cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(dataSet);
+            dataAdapter.Fill(dataSet);
             // If Fill produced no table, indexing throws, and the catch turns that into false.
             if (dataSet.Tables[0].Rows.Count > 0)
                 boolResult = true;
@@ -52,7 +52,7 @@ public static partial class Connection
             // earlier exception.
             try
             {
-                cfd653b8364bb00024b4f262ae4ef1091.Close();
+                connection.Close();
             }
             catch
             {
@@ -69,19 +69,19 @@ public static partial class Connection
 
         try
         {
-            cfd653b8364bb00024b4f262ae4ef1091.Open();
+            connection.Open();
 
             var sName = (sTriggerName ?? string.Empty).Replace("'", "''");
             if (IsSQLite)
-                ce0af76c77d780699066d1ab5acdd1579.CommandText =
+                command.CommandText =
                     "SELECT * FROM sqlite_master WHERE type = 'trigger' AND name = '" + sName + "'";
             else
-                ce0af76c77d780699066d1ab5acdd1579.CommandText =
+                command.CommandText =
                     "SELECT * FROM sys.objects WHERE type = 'TR' AND name = '" + sName + "'";
 
-            cc4d5c79a3adf1946fb1472d89bb7c6a6.SelectCommand = ce0af76c77d780699066d1ab5acdd1579;
+            dataAdapter.SelectCommand = command;
             dataSet = new DataSet("trigger");
-            cc4d5c79a3adf1946fb1472d89bb7c6a6.Fill(dataSet);
+            dataAdapter.Fill(dataSet);
             if (dataSet.Tables[0].Rows.Count > 0)
                 boolResult = true;
         }
@@ -93,7 +93,7 @@ public static partial class Connection
         {
             try
             {
-                cfd653b8364bb00024b4f262ae4ef1091.Close();
+                connection.Close();
             }
             catch
             {
