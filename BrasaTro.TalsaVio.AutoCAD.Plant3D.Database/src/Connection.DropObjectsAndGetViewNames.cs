@@ -16,11 +16,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 try
                 {
-                    ((dynamic)connection).Open();
-                    ((dynamic)command).CommandText = "DROP TABLE " + sTableName;
+                    connection.Open();
+                    command.CommandText = "DROP TABLE " + sTableName;
                     try
                     {
-                        ((dynamic)command).ExecuteNonQuery();
+                        command.ExecuteNonQuery();
                         // True is set only after ExecuteNonQuery returns without throwing. A
                         // failed drop, or a failed Open, leaves the result false.
                         functionReturnValue = true;
@@ -36,7 +36,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     // it cannot replace the result.
                     try
                     {
-                        ((dynamic)connection).Close();
+                        connection.Close();
                     }
                     catch
                     {
@@ -56,11 +56,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 try
                 {
-                    ((dynamic)connection).Open();
-                    ((dynamic)command).CommandText = "DROP VIEW " + sViewName;
+                    connection.Open();
+                    command.CommandText = "DROP VIEW " + sViewName;
                     try
                     {
-                        ((dynamic)command).ExecuteNonQuery();
+                        command.ExecuteNonQuery();
                         functionReturnValue = true;
                     }
                     catch (Exception ex)
@@ -72,7 +72,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 {
                     try
                     {
-                        ((dynamic)connection).Close();
+                        connection.Close();
                     }
                     catch
                     {
@@ -92,11 +92,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             {
                 try
                 {
-                    ((dynamic)connection).Open();
-                    ((dynamic)command).CommandText = "DROP TRIGGER [dbo].[" + sTriggerName + "]";
+                    connection.Open();
+                    command.CommandText = "DROP TRIGGER [dbo].[" + sTriggerName + "]";
                     try
                     {
-                        ((dynamic)command).ExecuteNonQuery();
+                        command.ExecuteNonQuery();
                         functionReturnValue = true;
                     }
                     catch (Exception ex)
@@ -108,7 +108,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 {
                     try
                     {
-                        ((dynamic)connection).Close();
+                        connection.Close();
                     }
                     catch
                     {

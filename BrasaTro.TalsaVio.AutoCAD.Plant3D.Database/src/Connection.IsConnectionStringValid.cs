@@ -34,7 +34,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     {
                         try
                         {
-                            ((dynamic)connection).Open();
+                            connection.Open();
                             result = true;
                         }
                         catch (SQLiteException sqLiteError)
@@ -50,8 +50,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                                 isError = sqError.Message.Contains("CmsDB");
                                 if (isError)
                                 {
-                                    isProjectConnection = ((dynamic)connection).ConnectionString.Contains("CmsDB");
-                                    isError = isProjectConnection || ((dynamic)connection).ConnectionString.Contains(".sdb");
+                                    isProjectConnection = connection.ConnectionString.Contains("CmsDB");
+                                    isError = isProjectConnection || connection.ConnectionString.Contains(".sdb");
                                 }
 
                                 if (isError)
@@ -59,7 +59,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                                     if (MessageBox.Show("TalsaVio AutoCAD Plant3D konnte das aktuelle Projekt nicht finden. ... Das kann passieren, da TalsaVio keine beweglichen Dateien unterstützt." + Environment.NewLine +
                                           "Bitte suchen Sie auf die Dateien", "Finden mit TalsaVio.dll", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                                     {
-                                        variables = ((dynamic)connection).ConnectionString.Split(';');
+                                        variables = connection.ConnectionString.Split(';');
 
                                         projectName = "";
                                         projectFile = "";
@@ -90,7 +90,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 
                                             if (!string.IsNullOrEmpty(sqliteRoot))
                                             {
-                                                ((dynamic)connection).ConnectionString = ((string)((dynamic)connection).ConnectionString).Replace(projectName + projectFile, projectName + sqliteRoot);
+                                                connection.ConnectionString = ((string)connection.ConnectionString).Replace(projectName + projectFile, projectName + sqliteRoot);
                                             }
                                             else
                                             {
@@ -122,7 +122,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                         // closed connection.
                         try
                         {
-                            ((dynamic)connection).Close();
+                            connection.Close();
 
                             if (retryConnection)
                             {
