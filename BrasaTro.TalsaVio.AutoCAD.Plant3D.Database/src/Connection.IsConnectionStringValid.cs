@@ -23,10 +23,10 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 SQLiteException SQ_Exeption = default, sqError = default;
                 bool isError = default;
                 dynamic isProjectConnection = default;
-                string[] variables = default;
-                string projectName = default, projectFile = default;
-                string[] modelItems = default;
-                string sqliteRoot = default;
+                string[] settings = default;
+                string dataSourceKey = default, projectFile = default;
+                string[] keyAndValue = default;
+                string chosenFile = default;
 
                 try
                 {
@@ -59,22 +59,22 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                                     if (MessageBox.Show("TalsaVio AutoCAD Plant3D konnte das aktuelle Projekt nicht finden. ... Das kann passieren, da TalsaVio keine beweglichen Dateien unterstützt." + Environment.NewLine +
                                           "Bitte suchen Sie auf die Dateien", "Finden mit TalsaVio.dll", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                                     {
-                                        variables = connection.ConnectionString.Split(';');
+                                        settings = connection.ConnectionString.Split(';');
 
-                                        projectName = "";
+                                        dataSourceKey = "";
                                         projectFile = "";
-                                        foreach (string mLIndex in variables)
+                                        foreach (string setting in settings)
                                         {
-                                            if (mLIndex.ToLower ().StartsWith("data source"))
+                                            if (setting.ToLower ().StartsWith("data source"))
                                             {
-                                                modelItems = mLIndex.Split('=');
+                                                keyAndValue = setting.Split('=');
                                                 {
                                                     // The prefix "Data Source=" sits in front of the
                                                     // chosen path, which replaces the old one and keeps
                                                     // the other settings. The old path becomes the
                                                     // starting point for browsing.
-                                                    projectName = modelItems[0] + "=";
-                                                    projectFile = modelItems[1];
+                                                    dataSourceKey = keyAndValue[0] + "=";
+                                                    projectFile = keyAndValue[1];
                                                 };
 
                                                 // Only the first data source entry is used.
@@ -86,11 +86,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                                         // retry happens and the result stays false.
                                         if (UsePlant3d)
                                         {
-                                            sqliteRoot = openFileDialogUI(projectFile, "Projekts", "CmsDB.sdb", "Database files (*.sdb)|*.sdb", 0);
+                                            chosenFile = openFileDialogUI(projectFile, "Projekts", "CmsDB.sdb", "Database files (*.sdb)|*.sdb", 0);
 
-                                            if (!string.IsNullOrEmpty(sqliteRoot))
+                                            if (!string.IsNullOrEmpty(chosenFile))
                                             {
-                                                connection.ConnectionString = ((string)connection.ConnectionString).Replace(projectName + projectFile, projectName + sqliteRoot);
+                                                connection.ConnectionString = ((string)connection.ConnectionString).Replace(dataSourceKey + projectFile, dataSourceKey + chosenFile);
                                             }
                                             else
                                             {
