@@ -29,16 +29,16 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 
                 System.Console.WriteLine(command.CommandText);
 
-                DataSet reader = new DataSet("seleceDataSet");
+                DataSet dataSet = new DataSet("seleceDataSet");
 
-                dataAdapter.Fill(reader);
+                dataAdapter.Fill(dataSet);
 
-                if (reader.Tables[0].Rows.Count == 0)
+                if (dataSet.Tables[0].Rows.Count == 0)
                     return null;
 
                 char[] trim = { (char)0x20 };
 
-                sValue = reader.Tables[0].Rows[0][0].ToString().TrimEnd(trim);
+                sValue = dataSet.Tables[0].Rows[0][0].ToString().TrimEnd(trim);
 		    }
 		    catch( Exception ex)
 		    {
@@ -81,16 +81,16 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 
                 System.Console.WriteLine(command.CommandText);
 
-                DataSet reader = new DataSet("seleceDataSet");
+                DataSet dataSet = new DataSet("seleceDataSet");
 
-                dataAdapter.Fill(reader);
+                dataAdapter.Fill(dataSet);
 
-                if (reader.Tables[0].Rows.Count == 0)
+                if (dataSet.Tables[0].Rows.Count == 0)
                     return null;
                 
                 char[] trim = {(char)0x20 };
 
-                sValue =  reader.Tables[0].Rows[0][0].ToString().TrimEnd(trim);
+                sValue =  dataSet.Tables[0].Rows[0][0].ToString().TrimEnd(trim);
 		    }
 		    catch( Exception ex)
 		    {

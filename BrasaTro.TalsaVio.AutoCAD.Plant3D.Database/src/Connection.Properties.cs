@@ -153,11 +153,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 
                             // The property is read, not the value, because the nested assignment
                             // above may already have replaced the connection string.
-                            SqlConnection connection2 = new SqlConnection(ConnectionString);
+                            SqlConnection sqlConnection = new SqlConnection(ConnectionString);
                             System.Data.SqlClient.SqlCommand sqlCommand = new SqlCommand();
                             SqlDataAdapter sqlDataAdapter = new SqlDataAdapter();
-                            sqlCommand.Connection = connection2;
-                            connection = connection2;
+                            sqlCommand.Connection = sqlConnection;
+                            connection = sqlConnection;
                             command = sqlCommand;
                             dataAdapter = sqlDataAdapter;
                         }
