@@ -36,7 +36,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 if (dataSet.Tables[0].Rows.Count == 0)
                     return null;
 
-                char[] trim = { (char)0x20 };
+                char[] trim = { ' ' };
 
                 sValue = dataSet.Tables[0].Rows[0][0].ToString().TrimEnd(trim);
 		    }
@@ -88,7 +88,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 if (dataSet.Tables[0].Rows.Count == 0)
                     return null;
                 
-                char[] trim = {(char)0x20 };
+                char[] trim = { ' ' };
 
                 sValue =  dataSet.Tables[0].Rows[0][0].ToString().TrimEnd(trim);
 		    }
