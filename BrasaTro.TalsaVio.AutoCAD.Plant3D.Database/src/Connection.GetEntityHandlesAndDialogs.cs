@@ -104,7 +104,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             }
             catch (Exception ex)
             {
-                System.Windows.Forms.DialogResult result = System.Windows.Forms.MessageBox.Show(ex.Message);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
 
@@ -135,7 +135,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
             }
             catch (Exception ex)
             {
-                System.Windows.Forms.DialogResult result = System.Windows.Forms.MessageBox.Show(ex.Message);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
 

@@ -119,9 +119,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                         command.ExecuteNonQuery();
                         success = true;
                     }
-                    catch (SqlException ex)
+                    catch (SqlException)
                     {
-                        bool exists = ex.Message.ToLower().Contains("duplicate key");
                     }
                     catch (Exception ex)
                     {

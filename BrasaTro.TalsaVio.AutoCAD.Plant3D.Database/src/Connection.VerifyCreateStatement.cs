@@ -34,8 +34,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                                 var cmdFK = new SqlCommand("SELECT ROW_NUMBER() OVER(ORDER BY ORDINAL_POSITION)  AS unique_id, CASE COLUMN_DEFAULT  WHEN NULL THEN cast('nu''ll'  as nvarchar(15))  ELSE COLUMN_DEFAULT  END AS default_text FROM INFORMATION_SCHEMA.COLUMNS;  ", connection);
                                 cmdFK.CommandTimeout = 6000;
                                 // This query runs before every batch, and ExecuteNonQuery discards
-                                // its rows, so cnt holds no row count.
-                                int cnt = cmdFK.ExecuteNonQuery();
+                                // its rows.
+                                cmdFK.ExecuteNonQuery();
 
                                 command.CommandText = batch;
 
