@@ -224,19 +224,19 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI
                             try
                             {
                                 // The argument order is the same for every macro: ID, ID plus
-                                // PP.V, ID again, ID plus PP.T, prompt type, the L16 icon path,
-                                // the I16 icon path, then a PP value. ManageProjects and
+                                // CommandEnd, ID again, ID plus HelpSuffix, prompt type, the 16
+                                // icon path, the 32 icon path, then a label id. ManageProjects and
                                 // Registration pass the bare ID in the fourth position.
                                 SetupProjectMacro =
                                 MacroList.CreateMenuMacro(
                                 gartaLiaSW.PlantSwitchNames.SetupProject,
-                                gartaLiaSW.PlantSwitchNames.SetupProject + PP.V,
+                                gartaLiaSW.PlantSwitchNames.SetupProject + MacroStrings.CommandEnd,
                                 gartaLiaSW.PlantSwitchNames.SetupProject,
-                                gartaLiaSW.PlantSwitchNames.SetupProject + PP.T,
+                                gartaLiaSW.PlantSwitchNames.SetupProject + MacroStrings.HelpSuffix,
                                 MacroType.CommandPrompt,
-                                MenuIconFolder + PP.DSL16,
-                                MenuIconFolder + PP.DSI16,
-                                PP.PSPO);
+                                MenuIconFolder + MacroStrings.SetupIcon16,
+                                MenuIconFolder + MacroStrings.SetupIcon32,
+                                MacroStrings.SetupLabelId);
                             }
                             catch (Autodesk.AutoCAD.Customization.DuplicateContainerException) { }
 
@@ -245,13 +245,13 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI
                                 SyncDatabaseMacro =
                                     MacroList.CreateMenuMacro(
                                         gartaLiaSW.PlantSwitchNames.SyncDatabase,
-                                        gartaLiaSW.PlantSwitchNames.SyncDatabase + PP.V,
+                                        gartaLiaSW.PlantSwitchNames.SyncDatabase + MacroStrings.CommandEnd,
                                         gartaLiaSW.PlantSwitchNames.SyncDatabase,
-                                        gartaLiaSW.PlantSwitchNames.SyncDatabase + PP.T,
+                                        gartaLiaSW.PlantSwitchNames.SyncDatabase + MacroStrings.HelpSuffix,
                                         MacroType.CommandPrompt,
-                                        MenuIconFolder + PP.SBL16,
-                                        MenuIconFolder + PP.SBI16,
-                                        PP.SOLE);
+                                        MenuIconFolder + MacroStrings.SyncDatabaseIcon16,
+                                        MenuIconFolder + MacroStrings.SyncDatabaseIcon32,
+                                        MacroStrings.SyncDatabaseLabelId);
                             }
                             catch (Autodesk.AutoCAD.Customization.DuplicateContainerException) { }
 
@@ -260,13 +260,13 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI
                                 SQLEditorMacro =
                                     MacroList.CreateMenuMacro(
                                         gartaLiaSW.PlantSwitchNames.SQLEditor,
-                                        gartaLiaSW.PlantSwitchNames.SQLEditor + PP.V,
+                                        gartaLiaSW.PlantSwitchNames.SQLEditor + MacroStrings.CommandEnd,
                                         gartaLiaSW.PlantSwitchNames.SQLEditor,
-                                        gartaLiaSW.PlantSwitchNames.SQLEditor + PP.T,
+                                        gartaLiaSW.PlantSwitchNames.SQLEditor + MacroStrings.HelpSuffix,
                                         MacroType.CommandPrompt,
-                                        MenuIconFolder + PP.AEL16,
-                                        MenuIconFolder + PP.AEI16,
-                                        PP.AEDH);
+                                        MenuIconFolder + MacroStrings.SQLEditorIcon16,
+                                        MenuIconFolder + MacroStrings.SQLEditorIcon32,
+                                        MacroStrings.SQLEditorLabelId);
                             }
                             catch (Autodesk.AutoCAD.Customization.DuplicateContainerException) { }
 
@@ -275,29 +275,29 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI
                                 ManageMacro =
                                     MacroList.CreateMenuMacro(
                                         gartaLiaSW.PlantSwitchNames.Manage,
-                                        gartaLiaSW.PlantSwitchNames.Manage + PP.V,
+                                        gartaLiaSW.PlantSwitchNames.Manage + MacroStrings.CommandEnd,
                                         gartaLiaSW.PlantSwitchNames.Manage,
-                                        gartaLiaSW.PlantSwitchNames.Manage + PP.T,
+                                        gartaLiaSW.PlantSwitchNames.Manage + MacroStrings.HelpSuffix,
                                         MacroType.CommandPrompt,
-                                        MenuIconFolder + PP.APL16,
-                                        MenuIconFolder + PP.API16,
-                                        PP.UWHT);
+                                        MenuIconFolder + MacroStrings.ApplicationIcon16,
+                                        MenuIconFolder + MacroStrings.ApplicationIcon32,
+                                        MacroStrings.ManageLabelId);
                             }
                             catch (Autodesk.AutoCAD.Customization.DuplicateContainerException) { }
 
                             try
                             {
-                                // The fourth argument here is the ID without the PP.T suffix.
+                                // The fourth argument here is the ID without the HelpSuffix.
                                 ManageProjectsMacro =
                                     MacroList.CreateMenuMacro(
                                         gartaLiaSW.PlantSwitchNames.ManageProjects,
-                                        gartaLiaSW.PlantSwitchNames.ManageProjects + PP.V,
+                                        gartaLiaSW.PlantSwitchNames.ManageProjects + MacroStrings.CommandEnd,
                                         gartaLiaSW.PlantSwitchNames.ManageProjects,
                                         gartaLiaSW.PlantSwitchNames.ManageProjects,
                                         MacroType.CommandPrompt,
-                                        MenuIconFolder + PP.MPL16,
-                                        MenuIconFolder + PP.MPI16,
-                                        PP.MPSS);
+                                        MenuIconFolder + MacroStrings.ManageProjectsIcon16,
+                                        MenuIconFolder + MacroStrings.ManageProjectsIcon32,
+                                        MacroStrings.ManageProjectsLabelId);
                             }
                             catch (Autodesk.AutoCAD.Customization.DuplicateContainerException) { }
 
@@ -306,13 +306,13 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI
                                 HelpMacro =
                                     MacroList.CreateMenuMacro(
                                         gartaLiaSW.PlantSwitchNames.Help,
-                                        gartaLiaSW.PlantSwitchNames.Help + PP.V,
+                                        gartaLiaSW.PlantSwitchNames.Help + MacroStrings.CommandEnd,
                                         gartaLiaSW.PlantSwitchNames.Help,
-                                        gartaLiaSW.PlantSwitchNames.Help + PP.T,
+                                        gartaLiaSW.PlantSwitchNames.Help + MacroStrings.HelpSuffix,
                                         MacroType.CommandPrompt,
-                                        MenuIconFolder + PP.HPL16,
-                                        MenuIconFolder + PP.HPI16,
-                                        PP.HDHA);
+                                        MenuIconFolder + MacroStrings.HelpIcon16,
+                                        MenuIconFolder + MacroStrings.HelpIcon32,
+                                        MacroStrings.HelpLabelId);
                             }
                             catch (Autodesk.AutoCAD.Customization.DuplicateContainerException) { }
 
@@ -321,30 +321,30 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI
                                 AboutMacro =
                                     MacroList.CreateMenuMacro(
                                         gartaLiaSW.PlantSwitchNames.About,
-                                        gartaLiaSW.PlantSwitchNames.About + PP.V,
+                                        gartaLiaSW.PlantSwitchNames.About + MacroStrings.CommandEnd,
                                         gartaLiaSW.PlantSwitchNames.About,
-                                        gartaLiaSW.PlantSwitchNames.About + PP.T,
+                                        gartaLiaSW.PlantSwitchNames.About + MacroStrings.HelpSuffix,
                                         MacroType.CommandPrompt,
-                                        MenuIconFolder + PP.ABL16,
-                                        MenuIconFolder + PP.ABI16,
-                                        PP.ADTS);
+                                        MenuIconFolder + MacroStrings.AboutIcon16,
+                                        MenuIconFolder + MacroStrings.AboutIcon32,
+                                        MacroStrings.AboutLabelId);
                             }
                             catch (Autodesk.AutoCAD.Customization.DuplicateContainerException) { }
 
                             try
                             {
-                                // Registration reuses PP.MPSS as its last argument, as do
-                                // ManageProjects and CheckForUpdates.
+                                // Registration passes ManageProjectsLabelId as its last argument,
+                                // as do ManageProjects and CheckForUpdates.
                                 RegistrationMacro =
                                     MacroList.CreateMenuMacro(
                                         gartaLiaSW.PlantSwitchNames.Registration,
-                                        gartaLiaSW.PlantSwitchNames.Registration + PP.V,
+                                        gartaLiaSW.PlantSwitchNames.Registration + MacroStrings.CommandEnd,
                                         gartaLiaSW.PlantSwitchNames.Registration,
                                         gartaLiaSW.PlantSwitchNames.Registration,
                                         MacroType.CommandPrompt,
-                                        MenuIconFolder + PP.REGL16,
-                                        MenuIconFolder + PP.REGI16,
-                                        PP.MPSS);
+                                        MenuIconFolder + MacroStrings.RegisterIcon16,
+                                        MenuIconFolder + MacroStrings.RegisterIcon32,
+                                        MacroStrings.ManageProjectsLabelId);
                             }
                             catch (Autodesk.AutoCAD.Customization.DuplicateContainerException) { }
 
@@ -353,13 +353,13 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI
                                 CheckForUpdatesMacro =
                                     MacroList.CreateMenuMacro(
                                         gartaLiaSW.PlantSwitchNames.CheckForUpdates,
-                                        gartaLiaSW.PlantSwitchNames.CheckForUpdates + PP.V,
+                                        gartaLiaSW.PlantSwitchNames.CheckForUpdates + MacroStrings.CommandEnd,
                                         gartaLiaSW.PlantSwitchNames.CheckForUpdates,
-                                        gartaLiaSW.PlantSwitchNames.CheckForUpdates + PP.T,
+                                        gartaLiaSW.PlantSwitchNames.CheckForUpdates + MacroStrings.HelpSuffix,
                                         MacroType.CommandPrompt,
-                                        MenuIconFolder + PP.CUL16,
-                                        MenuIconFolder + PP.CUI16,
-                                        PP.MPSS);
+                                        MenuIconFolder + MacroStrings.CheckUpdatesIcon16,
+                                        MenuIconFolder + MacroStrings.CheckUpdatesIcon32,
+                                        MacroStrings.ManageProjectsLabelId);
                             }
                             catch (Autodesk.AutoCAD.Customization.DuplicateContainerException) { }
                          }
@@ -384,26 +384,24 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI
                     // paths again instead of replacing them.
                     if (BitmapFiles == null) { BitmapFiles = new StringCollection(); }
 
-                    // The returned indexes are not used; the Add calls matter only for the paths
-                    // they record.
-                    int intBmp1 = BitmapFiles.Add(sFolder + PP.DSI16);
-                    int intBmp2 = BitmapFiles.Add(sFolder + PP.DSL16);
-                    int intBmp3 = BitmapFiles.Add(sFolder + PP.SBI16);
-                    int intBmp4 = BitmapFiles.Add(sFolder + PP.SBL16);
-                    int intBmp5 = BitmapFiles.Add(sFolder + PP.AEL16);
-                    int intBmp6 = BitmapFiles.Add(sFolder + PP.AEI16);
-                    int intBmp7 = BitmapFiles.Add(sFolder + PP.HPL16);
-                    int intBmp8 = BitmapFiles.Add(sFolder + PP.HPI16);
-                    int intBmp9 = BitmapFiles.Add(sFolder + PP.MPL16);
-                    int intBmp10 = BitmapFiles.Add(sFolder + PP.MPI16);
-                    int intBmp11 = BitmapFiles.Add(sFolder + PP.CUL16);
-                    int intBmp12 = BitmapFiles.Add(sFolder + PP.CUI16);
-                    int intBmp13 = BitmapFiles.Add(sFolder + PP.REGL16);
-                    int intBmp14 = BitmapFiles.Add(sFolder + PP.REGI16);
-                    int intBmp15 = BitmapFiles.Add(sFolder + PP.ABL16);
-                    int intBmp16 = BitmapFiles.Add(sFolder + PP.ABI16);
-                    int intBmp17 = BitmapFiles.Add(sFolder + PP.APL16);
-                    int intBmp18 = BitmapFiles.Add(sFolder + PP.API16);
+                    BitmapFiles.Add(sFolder + MacroStrings.SetupIcon32);
+                    BitmapFiles.Add(sFolder + MacroStrings.SetupIcon16);
+                    BitmapFiles.Add(sFolder + MacroStrings.SyncDatabaseIcon32);
+                    BitmapFiles.Add(sFolder + MacroStrings.SyncDatabaseIcon16);
+                    BitmapFiles.Add(sFolder + MacroStrings.SQLEditorIcon16);
+                    BitmapFiles.Add(sFolder + MacroStrings.SQLEditorIcon32);
+                    BitmapFiles.Add(sFolder + MacroStrings.HelpIcon16);
+                    BitmapFiles.Add(sFolder + MacroStrings.HelpIcon32);
+                    BitmapFiles.Add(sFolder + MacroStrings.ManageProjectsIcon16);
+                    BitmapFiles.Add(sFolder + MacroStrings.ManageProjectsIcon32);
+                    BitmapFiles.Add(sFolder + MacroStrings.CheckUpdatesIcon16);
+                    BitmapFiles.Add(sFolder + MacroStrings.CheckUpdatesIcon32);
+                    BitmapFiles.Add(sFolder + MacroStrings.RegisterIcon16);
+                    BitmapFiles.Add(sFolder + MacroStrings.RegisterIcon32);
+                    BitmapFiles.Add(sFolder + MacroStrings.AboutIcon16);
+                    BitmapFiles.Add(sFolder + MacroStrings.AboutIcon32);
+                    BitmapFiles.Add(sFolder + MacroStrings.ApplicationIcon16);
+                    BitmapFiles.Add(sFolder + MacroStrings.ApplicationIcon32);
 
                 }
                 catch { }
@@ -412,30 +410,27 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI
                 // after it, and the empty catch hides the failure from BuildMacros.
                 try
                 {
-                    // Each "I16" path receives the resource whose name carries 32 and each "L16"
-                    // path the one carrying 16, despite the shared suffix. The SQL editor and the
-                    // Application pair are the exceptions.
-                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_32_SETUP, sFolder + PP.DSI16);
-                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_16_SETUP, sFolder + PP.DSL16);
-                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_32_SYNCDB, sFolder + PP.SBI16);
-                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_16_SYNCDB, sFolder + PP.SBL16);
+                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_32_SETUP, sFolder + MacroStrings.SetupIcon32);
+                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_16_SETUP, sFolder + MacroStrings.SetupIcon16);
+                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_32_SYNCDB, sFolder + MacroStrings.SyncDatabaseIcon32);
+                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_16_SYNCDB, sFolder + MacroStrings.SyncDatabaseIcon16);
                     // The SQL editor uses one resource for both its small and large icon paths.
-                    ImageHandler.SaveImage(Properties.Resources.SQLEditor, sFolder + PP.AEL16);
-                    ImageHandler.SaveImage(Properties.Resources.SQLEditor, sFolder + PP.AEI16);
-                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_16_HELP, sFolder + PP.HPL16);
-                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_32_HELP, sFolder + PP.HPI16);
-                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_16_MANAGEPROJECTS, sFolder + PP.MPL16);
-                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_32_MANAGEPROJECTS, sFolder + PP.MPI16);
-                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_16_ABOUT, sFolder + PP.ABL16);
-                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_32_ABOUT, sFolder + PP.ABI16);
-                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_16_CKUPD, sFolder + PP.CUL16);
-                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_32_CKUPD, sFolder + PP.CUI16);
-                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3D_16_REG, sFolder + PP.REGL16);
-                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3D_32_REG, sFolder + PP.REGI16);
+                    ImageHandler.SaveImage(Properties.Resources.SQLEditor, sFolder + MacroStrings.SQLEditorIcon16);
+                    ImageHandler.SaveImage(Properties.Resources.SQLEditor, sFolder + MacroStrings.SQLEditorIcon32);
+                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_16_HELP, sFolder + MacroStrings.HelpIcon16);
+                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_32_HELP, sFolder + MacroStrings.HelpIcon32);
+                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_16_MANAGEPROJECTS, sFolder + MacroStrings.ManageProjectsIcon16);
+                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_32_MANAGEPROJECTS, sFolder + MacroStrings.ManageProjectsIcon32);
+                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_16_ABOUT, sFolder + MacroStrings.AboutIcon16);
+                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_32_ABOUT, sFolder + MacroStrings.AboutIcon32);
+                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_16_CKUPD, sFolder + MacroStrings.CheckUpdatesIcon16);
+                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3DNW_32_CKUPD, sFolder + MacroStrings.CheckUpdatesIcon32);
+                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3D_16_REG, sFolder + MacroStrings.RegisterIcon16);
+                    ImageHandler.SaveImage(Properties.Resources.CMSA_P3D_32_REG, sFolder + MacroStrings.RegisterIcon32);
                     // The Manage command's icons come from the Application16 and Application32
                     // resources rather than a command-specific pair.
-                    ImageHandler.SaveImage(Properties.Resources.Application16, sFolder + PP.APL16);
-                    ImageHandler.SaveImage(Properties.Resources.Application32, sFolder + PP.API16);
+                    ImageHandler.SaveImage(Properties.Resources.Application16, sFolder + MacroStrings.ApplicationIcon16);
+                    ImageHandler.SaveImage(Properties.Resources.Application32, sFolder + MacroStrings.ApplicationIcon32);
                 }
                 catch { }
 
