@@ -74,7 +74,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
         internal static string C_SMENUGROUP = "P3DNW_For_Autodesk_Plant_3D_2015";
 
         [CommandMethod("CMSA_PLANT", "CMSA_P3DNW_SETUP", "CMSA_P3DNW_SETUP", CommandFlags.Modal, null, "cmsAcP3dNw.chm", "CONFIGURE_PROJECT")]
-        public void MyCommand()
+        public void SetupProject()
         {
             try
             {
@@ -160,7 +160,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
         }
 
         [CommandMethod("CMSA_PLANT", "CMSA_P3DNW_SYNCDB", "CMSA_P3DNW_SYNCDB", CommandFlags.Modal, null, "cmsAcP3dNw.chm", "SYNCHRONIZE_PROJECT")]
-        public void CleanDatabase()
+        public void SyncDatabase()
         {
             string sMessage = null;
             try

@@ -210,7 +210,7 @@ namespace BrasaTro.Tests.Addins
             // The constructor only points the WPF help providers at their files, which cannot load here.
             MyCommands commands = (MyCommands)FormatterServices.GetUninitializedObject(typeof(MyCommands));
 
-            commands.CleanDatabase();
+            commands.SyncDatabase();
 
             Assert.Contains("This command needs a valid license", commandLine.ToString());
             Assert.Contains("Exiting Synchronize Database.", commandLine.ToString());
