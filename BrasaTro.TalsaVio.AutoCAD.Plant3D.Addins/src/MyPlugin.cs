@@ -379,7 +379,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                                 string MessageString = "\nProject access error: {0}" + System.Environment.NewLine + "{1}";
 
                                 Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.
-                                    WriteMessage(string.Format(MessageString, accessEx.SupportInfo, accessEx.ProjectException));
+                                    WriteMessage(string.Format(MessageString, accessEx.SupportInfo, accessEx.ProjectName));
                                 return false;
                             }
                             catch

@@ -77,20 +77,20 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Exceptions
         internal UnauthorizedProjectAccessException(string _ProjectName) : base("You do not have permission to open the indicated project. If you are able to provide a password, you may request that a Database Administrator add your name to the project.", new Exception("Project \"\" successfully configured."))
         {
             // Only this constructor stores the name. The parameterless one leaves it null.
-            ProjectException = _ProjectName;
+            ProjectName = _ProjectName;
         }
 
-        internal string ProjectException { get; set; }
+        internal string ProjectName { get; set; }
 
         /// <summary>
-        /// Builds its text from ProjectException. For example, "Plant1" gives: Project "Plant1"
+        /// Builds its text from ProjectName. For example, "Plant1" gives: Project "Plant1"
         /// successfully configured.
         /// </summary>
         internal string SupportInfo
         {
             get
             {
-                return "Project \"" + ProjectException + "\" successfully configured.";
+                return "Project \"" + ProjectName + "\" successfully configured.";
             }
         }
     }
