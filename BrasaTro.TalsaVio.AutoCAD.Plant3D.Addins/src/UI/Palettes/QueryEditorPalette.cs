@@ -104,12 +104,12 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Palettes
                 _SQLEditor = (SQLEditor)iPalette;
 
                 _SQLEditorHost = new ElementHost();
-                _SQLEditor.OnClosed += new SQLEditorEventHandler(uc2_OnClosed);
-                _SQLEditor.OnClosing += new SQLEditorEventHandler(uc2_OnClosing);
-                _SQLEditor.OnDatabaseConnectionRequested += new SQLEditorEventHandler(uc2_OnDatabaseConnectionRequested);
-                _SQLEditor.OnDatabaseDefinitionRequested += new SQLEditorEventHandler(uc2_OnDatabaseDefinitionRequested);
-                _SQLEditor.OnDatabaseObjectListRequested += new SQLEditorEventHandler(uc2_OnDatabaseObjectListRequested);
-                _SQLEditor.OnSelectQueryRequested += new SQLEditorEventHandler(uc2_OnSelectQueryRequested);
+                _SQLEditor.OnClosed += new SQLEditorEventHandler(_SQLEditor_OnClosed);
+                _SQLEditor.OnClosing += new SQLEditorEventHandler(_SQLEditor_OnClosing);
+                _SQLEditor.OnDatabaseConnectionRequested += new SQLEditorEventHandler(_SQLEditor_OnDatabaseConnectionRequested);
+                _SQLEditor.OnDatabaseDefinitionRequested += new SQLEditorEventHandler(_SQLEditor_OnDatabaseDefinitionRequested);
+                _SQLEditor.OnDatabaseObjectListRequested += new SQLEditorEventHandler(_SQLEditor_OnDatabaseObjectListRequested);
+                _SQLEditor.OnSelectQueryRequested += new SQLEditorEventHandler(_SQLEditor_OnSelectQueryRequested);
                 _SQLEditorHost.VisibleChanged += new EventHandler(_SQLEditorHost_VisibleChanged);
                 _SQLEditorHost.Child = _SQLEditor;
                 this.Add("SQL Editor", _SQLEditorHost);
@@ -197,7 +197,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Palettes
             } while (palIndex < _PaletteSets.Count);
         }
 
-        private void uc2_OnSelectQueryRequested(object sender, SQLEditorEventArgs e)
+        private void _SQLEditor_OnSelectQueryRequested(object sender, SQLEditorEventArgs e)
         {
             try
             {
@@ -224,7 +224,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Palettes
             }
         }
 
-        private void uc2_OnDatabaseObjectListRequested(object sender, SQLEditorEventArgs e)
+        private void _SQLEditor_OnDatabaseObjectListRequested(object sender, SQLEditorEventArgs e)
         {
             // The shared Connection is switched to the editor's connection string before listing,
             // so the later definition and query requests run against the same database.
@@ -250,7 +250,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Palettes
             }
         }
 
-        private void uc2_OnDatabaseDefinitionRequested(object sender, SQLEditorEventArgs e)
+        private void _SQLEditor_OnDatabaseDefinitionRequested(object sender, SQLEditorEventArgs e)
         {
             if (e.ViewType == ObjectViewType.Views)
             {
@@ -267,15 +267,15 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Palettes
             _SQLEditor.DatabaseObjectView = BrasaTro.TalsaVio.AutoCAD.Plant3D.Database.Connection.ExecuteQuery("select * from [" + e.DatabaseObjectName.Replace("]", "]]") + "]");
         }
 
-        private void uc2_OnDatabaseConnectionRequested(object sender, SQLEditorEventArgs e)
+        private void _SQLEditor_OnDatabaseConnectionRequested(object sender, SQLEditorEventArgs e)
         {
         }
 
-        private void uc2_OnClosing(object sender, SQLEditorEventArgs e)
+        private void _SQLEditor_OnClosing(object sender, SQLEditorEventArgs e)
         {
         }
 
-        private void uc2_OnClosed(object sender, SQLEditorEventArgs e)
+        private void _SQLEditor_OnClosed(object sender, SQLEditorEventArgs e)
         {
             try
             {
