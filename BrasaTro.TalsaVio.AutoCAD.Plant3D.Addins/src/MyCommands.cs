@@ -581,7 +581,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
             {
                 // MENUNAME holds the main customization file. The merge edits that file, not the
                 // add-in's own .cuix.
-                string sMainMenuFile = (string)Application.GetSystemVariable("MENUNAME").ToString();
+                string sMainMenuFile = Application.GetSystemVariable("MENUNAME").ToString();
 
                 Autodesk.AutoCAD.Customization.CustomizationSection oPCuifileToLoad = new CustomizationSection((string)Application.GetSystemVariable("MENUNAME"));
 

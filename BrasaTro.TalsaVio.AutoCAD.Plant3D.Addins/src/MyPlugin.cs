@@ -249,8 +249,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                     //Check the regkey value and return value accordingly
                     // A missing key (or product key) throws, is caught, and returns true. A missing
                     // value converts from null to 0 and returns false.
-                    bFirst = Convert.ToBoolean(Convert.ToBoolean(
-                        Convert.ToInt32(regKey.GetValue("FirstRun"))));
+                    bFirst = Convert.ToBoolean(
+                        Convert.ToInt32(regKey.GetValue("FirstRun")));
                     
                     regKey.Close();
                 }

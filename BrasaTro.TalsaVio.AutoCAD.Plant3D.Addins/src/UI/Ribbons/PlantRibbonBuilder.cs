@@ -258,8 +258,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Ribbons
                     ixvoNiaSync.ShowImage = true;
                     ixvoNiaSync.ShowText = true;
                     ixvoNiaSync.Orientation = Orientation.Horizontal;
-                    ixvoNiaSync.Image = (ImageSource)ImageHandler.LoadImage(Resources.CMSA_P3DNW_16_SYNCDB);
-                    ixvoNiaSync.LargeImage = (ImageSource)ImageHandler.LoadImage(Resources.CMSA_P3DNW_32_SYNCDB);
+                    ixvoNiaSync.Image = ImageHandler.LoadImage(Resources.CMSA_P3DNW_16_SYNCDB);
+                    ixvoNiaSync.LargeImage = ImageHandler.LoadImage(Resources.CMSA_P3DNW_32_SYNCDB);
                     ixvoNiaSync.HelpSource = new Uri(MyPlugin._fiAssembly.DirectoryName + "\\redist\\Help\\BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.chm");
                     ixvoNiaSync.HelpTopic = "ixvoNiaSync";
                     ixvoNiaSync.IsEnabled = true;
@@ -286,8 +286,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Ribbons
                     ixvoNiaSetup.ShowImage = true;
                     ixvoNiaSetup.ShowText = true;
                     ixvoNiaSetup.Orientation = Orientation.Horizontal;
-                    ixvoNiaSetup.Image = (ImageSource)ImageHandler.LoadImage(Resources.CMSA_P3DNW_16_SETUP);
-                    ixvoNiaSetup.LargeImage = (ImageSource)ImageHandler.LoadImage(Resources.CMSA_P3DNW_32_SETUP);
+                    ixvoNiaSetup.Image = ImageHandler.LoadImage(Resources.CMSA_P3DNW_16_SETUP);
+                    ixvoNiaSetup.LargeImage = ImageHandler.LoadImage(Resources.CMSA_P3DNW_32_SETUP);
                     ixvoNiaSetup.HelpSource = new Uri(MyPlugin._fiAssembly.DirectoryName + "\\redist\\Help\\BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.chm");
                     ixvoNiaSetup.HelpTopic = "ixvoNiaSetup";
                     ixvoNiaSetup.IsEnabled = true;
@@ -314,8 +314,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Ribbons
                     ixvoNiaSQLEditor.ShowImage = true;
                     ixvoNiaSQLEditor.ShowText = true;
                     ixvoNiaSQLEditor.Orientation = Orientation.Vertical;
-                    ixvoNiaSQLEditor.Image = (ImageSource)ImageHandler.LoadImage(Resources.SQLEditor);
-                    ixvoNiaSQLEditor.LargeImage = (ImageSource)ImageHandler.LoadImage(Resources.SQLEditor);
+                    ixvoNiaSQLEditor.Image = ImageHandler.LoadImage(Resources.SQLEditor);
+                    ixvoNiaSQLEditor.LargeImage = ImageHandler.LoadImage(Resources.SQLEditor);
                     ixvoNiaSQLEditor.HelpSource = new Uri(MyPlugin._fiAssembly.DirectoryName + "\\redist\\Help\\BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.chm");
                     ixvoNiaSQLEditor.HelpTopic = "ixvoNiaSQLEditor";
 
