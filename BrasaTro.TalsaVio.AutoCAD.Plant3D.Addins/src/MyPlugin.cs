@@ -686,8 +686,6 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
         private void vellaLin_OnUpdateAvailable(object sender, AutoUpdateEventArgs EventArgs)
         {
             string MessageString = "An update for {0} is available! Click here to install.";
-            
-            MessageString = "An update for {0} is available! Click here to install.";
 
             // The assembly name is formatted into the message. The second format argument is not
             // used by the string.

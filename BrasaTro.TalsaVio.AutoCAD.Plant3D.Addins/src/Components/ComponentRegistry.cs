@@ -357,7 +357,6 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
         internal void Initialize(bool bIsEvaluationVersion)
         {
             Project prjCurrentProject = null;
-            SQLiteException sqlError = null;
 
             try
             {
@@ -384,13 +383,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
             }
             catch (SQLiteException sqlException)
             {
-                sqlError = sqlException;
-
                 // SQLite errors are rethrown only in Plant 3D mode; otherwise they are dropped and
                 // Initialize returns normally.
                 if (Database.Connection.UsePlant3d == true)
                 {
-                    throw sqlError;
+                    throw sqlException;
                 }
             }
             catch (System.Exception ex)
@@ -790,12 +787,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
 
             Dictionary<string, KeyValuePair<string, string>> _dictProps;
 
-            Autodesk.ProcessPower.DataLinks.DLException myProjectLinkException = null;
-
             int iRowId;
-
-            Autodesk.AutoCAD.Runtime.Exception axException = null;
-            System.Exception genException = null;
 
             try
             {
@@ -815,8 +807,6 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
                     }
                     catch (Autodesk.ProcessPower.DataLinks.DLException dlmException)
                     {
-                        myProjectLinkException = dlmException;
-
                         try
                         {
                             iRowId = dlmProject.FindAcPpRowId(currentObject.Id);
@@ -826,16 +816,14 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
                         {
                             throw new Autodesk.ProcessPower.DataLinks.DLException();
                         }
-                        catch (Autodesk.AutoCAD.Runtime.Exception plantEception)
+                        catch (Autodesk.AutoCAD.Runtime.Exception plantException)
                         {
-                            axException = plantEception;
-                            DrawingEditor.WriteMessage(Resources.ArxExceptionError + axException.Message + Environment.NewLine);
+                            DrawingEditor.WriteMessage(Resources.ArxExceptionError + plantException.Message + Environment.NewLine);
                             return;
                         }
                         catch (System.Exception genericException)
                         {
-                            genException = genericException;
-                            DrawingEditor.WriteMessage(Resources.ArxExceptionError + genException.Message + Environment.NewLine);
+                            DrawingEditor.WriteMessage(Resources.ArxExceptionError + genericException.Message + Environment.NewLine);
                             return;
                         }
                         catch
@@ -843,7 +831,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
                             return;
                         }
 
-                        Console.WriteLine(myProjectLinkException.Message);
+                        Console.WriteLine(dlmException.Message);
                     }
 
                     pnpComponents = new Component();
@@ -900,16 +888,14 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
                 {
                     Console.WriteLine(dlmException.Message);
                 }
-                catch (Autodesk.AutoCAD.Runtime.Exception plantEception)
+                catch (Autodesk.AutoCAD.Runtime.Exception plantException)
                 {
-                    axException = plantEception;
-                    DrawingEditor.WriteMessage(Resources.ArxExceptionError + axException.Message + Environment.NewLine);
+                    DrawingEditor.WriteMessage(Resources.ArxExceptionError + plantException.Message + Environment.NewLine);
                     return;
                 }
                 catch (System.Exception genericException)
                 {
-                    genException = genericException;
-                    DrawingEditor.WriteMessage(Resources.ArxExceptionError + genException.Message + Environment.NewLine);
+                    DrawingEditor.WriteMessage(Resources.ArxExceptionError + genericException.Message + Environment.NewLine);
                     return;
                 }
 
@@ -932,9 +918,6 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
 
             int iComponents = 0;
             string sAckReconised = "";
-
-            Autodesk.AutoCAD.Runtime.Exception axException = null;
-            System.Exception genException = null;
 
 
             try
@@ -1026,13 +1009,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
             }
             catch (Autodesk.AutoCAD.Runtime.Exception plantException)
             {
-                axException = plantException;
-                DrawingEditor.WriteMessage(Resources.ArxException + axException.Message + Environment.NewLine);
+                DrawingEditor.WriteMessage(Resources.ArxException + plantException.Message + Environment.NewLine);
             }
             catch (System.Exception genericException)
             {
-                genException = genericException;
-                DrawingEditor.WriteMessage(Resources.ArxException + genException.Message + Environment.NewLine);
+                DrawingEditor.WriteMessage(Resources.ArxException + genericException.Message + Environment.NewLine);
             }
             catch
             {

@@ -249,8 +249,6 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Functions
         internal static void SaveData(bool bForceSave)
         {
             string sActivity = "";
-            Autodesk.AutoCAD.Runtime.Exception AutoCADexception = null;
-            System.Exception Exception = null;
 
             if (bForceSave || (SaveRequired && !IsSaving))
             {
@@ -333,19 +331,17 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Functions
                 }
                 catch (Autodesk.AutoCAD.Runtime.Exception AcEx)
                 {
-                    AutoCADexception = AcEx;
                     // No document may be active, so messages are written only when one exists.
                     if (Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument != null)
                     {
-                        Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("  "+ AutoCADexception.Message + Environment.NewLine);
+                        Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("  "+ AcEx.Message + Environment.NewLine);
                     }
                 }
                 catch (System.Exception ex)
                 {
-                    Exception = ex;
                     if (Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument != null)
                     {
-                        Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("  " + Exception.Message + Environment.NewLine);
+                        Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("  " + ex.Message + Environment.NewLine);
                     }
                 }
                 // Reached only on normal completion or after a caught licence, AutoCAD or general

@@ -40,11 +40,10 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI
                 // BitmapImage.
                 _ImageToload.Save(memoryStream, ImageFormat.Png);
                 memoryStream.Position = 0;
-                BitmapImage bitmapImage2 = new BitmapImage();
-                bitmapImage2.BeginInit();
-                bitmapImage2.StreamSource = memoryStream;
-                bitmapImage2.EndInit();
-                bitmapImage = bitmapImage2;
+                bitmapImage = new BitmapImage();
+                bitmapImage.BeginInit();
+                bitmapImage.StreamSource = memoryStream;
+                bitmapImage.EndInit();
             }
             catch
             {
