@@ -480,7 +480,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
             int iDrawingID = 0;
             int iEntitiesCleaned = 0;
             string sAckCleaned = "";
-            StringEnumerator seComonentGuids = null;
+            StringEnumerator seComponentHandles = null;
             string entHandle = "";
             long longHandle = 0;
             AcDb.Handle hDbHandle;
@@ -508,15 +508,15 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
                 iDrawingID = dlmProject.GetDrawingId(currentDatabase);
 
                 // The registry keys entity handles by drawing id, passed as text.
-                StringCollection csCompoentHandles = Connection.GetEntityHandles(iDrawingID.ToString());
+                StringCollection csComponentHandles = Connection.GetEntityHandles(iDrawingID.ToString());
  
                 iEntitiesCleaned = 0;
 
-                seComonentGuids = csCompoentHandles.GetEnumerator();
+                seComponentHandles = csComponentHandles.GetEnumerator();
 
-                while (seComonentGuids.MoveNext())
+                while (seComponentHandles.MoveNext())
                 {
-                    entHandle = seComonentGuids.Current;
+                    entHandle = seComponentHandles.Current;
                     // Handles are stored as hexadecimal text, e.g. "1A3" parses to 419. Text that
                     // is not hex throws FormatException, which the inner catches do not handle. It
                     // ends the scan through the outer catch, and the method returns 0.
@@ -783,7 +783,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
             AcDb.DBObject currentObject = null;
             PpObjectId currentPpObjectID;
             List<KeyValuePair<string, string>> _Properties = null;
-            Component pnpComponents = null;
+            Component pnpComponent = null;
 
             Dictionary<string, KeyValuePair<string, string>> _dictProps;
 
@@ -834,12 +834,12 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
                         Console.WriteLine(dlmException.Message);
                     }
 
-                    pnpComponents = new Component();
+                    pnpComponent = new Component();
 
                     FileInfo fiCurrentFile = new FileInfo(AcApp.DocumentManager.MdiActiveDocument.Name);
 
-                    pnpComponents.EntityHandle = currentObject.Handle.ToString();
-                    pnpComponents.ModelID = iDwgID.ToString();
+                    pnpComponent.EntityHandle = currentObject.Handle.ToString();
+                    pnpComponent.ModelID = iDwgID.ToString();
 
                     // ToDictionary throws on a duplicate key or a null property list. A registry
                     // key missing from the properties throws KeyNotFoundException. The general
@@ -848,10 +848,10 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
 
                     if (Connection.IsSQLite == true)
                     {
-                        pnpComponents.PnPGuid = _dictProps[Resources.RegistryPartGuid].Value;
-                        pnpComponents.PnPID = _dictProps[Resources.RegistryID].Value;
-                        pnpComponents.PnPClassName = _dictProps[Resources.RegistryControlDataClass].Value;
-                        pnpComponents.ExistsInRegistry = ExistsInRegistry(_dictProps[Resources.RegistryID].Value);
+                        pnpComponent.PnPGuid = _dictProps[Resources.RegistryPartGuid].Value;
+                        pnpComponent.PnPID = _dictProps[Resources.RegistryID].Value;
+                        pnpComponent.PnPClassName = _dictProps[Resources.RegistryControlDataClass].Value;
+                        pnpComponent.ExistsInRegistry = ExistsInRegistry(_dictProps[Resources.RegistryID].Value);
                     }
                     else
                     {
@@ -862,16 +862,16 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
                         {
                             if (_Properties[i].Key == Resources.RegistryControlDataClass)
                             {
-                                pnpComponents.PnPClassName = _Properties[i].Value;
+                                pnpComponent.PnPClassName = _Properties[i].Value;
                             }
                             else if (_Properties[i].Key == Resources.RegistryPartGuid)
                             {
-                                pnpComponents.PnPGuid = _Properties[i].Value;
+                                pnpComponent.PnPGuid = _Properties[i].Value;
                                 // In this branch the ID comes from the registry, so a part not yet
                                 // registered gets a null PnPID.
-                                pnpComponents.PnPID = GetPnPID(_Properties[i].Value);
-                                pnpComponents.PnPClassName = GetClassName(_Properties[i].Value);
-                                pnpComponents.ExistsInRegistry = ExistsInRegistry(_Properties[i].Value);
+                                pnpComponent.PnPID = GetPnPID(_Properties[i].Value);
+                                pnpComponent.PnPClassName = GetClassName(_Properties[i].Value);
+                                pnpComponent.ExistsInRegistry = ExistsInRegistry(_Properties[i].Value);
                             }
                         }
                     }
@@ -879,9 +879,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
 
                     // Components with a null PnPID are left out of the list, so WriteToDatabase
                     // never sees them.
-                    if (pnpComponents.PnPID != null)
+                    if (pnpComponent.PnPID != null)
                     {
-                        int iPos = this.List.Add(pnpComponents);
+                        int iPos = this.List.Add(pnpComponent);
                     }
                 }
                 catch (Autodesk.ProcessPower.DataLinks.DLException dlmException)
