@@ -459,22 +459,22 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
         {
             bool re = default;
             Autodesk.AutoCAD.Customization.Workspace ws = default;
-            WorkspaceToolbar cusWSTigadd = default;
-            Autodesk.AutoCAD.Customization.WorkspacePopMenu cusWSPMigadd = default;
-            Autodesk.AutoCAD.Customization.WorkspaceToolbar cusWSTigadd2 = default;
-            Autodesk.AutoCAD.Customization.WorkspacePopMenu cusWSPMigadd2 = default;
+            WorkspaceToolbar wsToolbar = default;
+            Autodesk.AutoCAD.Customization.WorkspacePopMenu wsPopMenu = default;
+            Autodesk.AutoCAD.Customization.WorkspaceToolbar newWsToolbar = default;
+            Autodesk.AutoCAD.Customization.WorkspacePopMenu newWsPopMenu = default;
             re = false;
             try
             {
                 ws = mainCS.getWorkspace(sWorkspaceName);
                 if (sWorkspaceName.Contains("Initial Setup") || sWorkspaceName.Contains("Plant 3D Initial Setup"))
                 {
-                    cusWSTigadd = ws.WorkspaceToolbars.FindWorkspaceToolbar("ixvoNia_Toolbar", cusCMSPlant.MenuGroup.Name);
-                    if (cusWSTigadd != null)
-                        ws.WorkspaceToolbars.Remove(cusWSTigadd);
-                    cusWSPMigadd = ws.WorkspacePopMenus.FindWorkspacePopMenu("ixvoNia_cmsPopMenus", cusCMSPlant.MenuGroup.Name);
-                    if (cusWSPMigadd != null)
-                        ws.WorkspacePopMenus.Remove(cusWSPMigadd);
+                    wsToolbar = ws.WorkspaceToolbars.FindWorkspaceToolbar("ixvoNia_Toolbar", cusCMSPlant.MenuGroup.Name);
+                    if (wsToolbar != null)
+                        ws.WorkspaceToolbars.Remove(wsToolbar);
+                    wsPopMenu = ws.WorkspacePopMenus.FindWorkspacePopMenu("ixvoNia_cmsPopMenus", cusCMSPlant.MenuGroup.Name);
+                    if (wsPopMenu != null)
+                        ws.WorkspacePopMenus.Remove(wsPopMenu);
                 }
                 else
                 {
@@ -487,10 +487,10 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
                         try
                         {
 
-                            cusWSTigadd2 = new WorkspaceToolbar(ws, ixvoNiaToolbars.cmsP3DToolbar);
-                            ws.WorkspaceToolbars.Add(cusWSTigadd2);
-                            cusWSPMigadd2 = new WorkspacePopMenu(ws, ixvoNiaPopMenus.ixvoNiaPopMenu);
-                            ws.WorkspacePopMenus.Add(cusWSPMigadd2);
+                            newWsToolbar = new WorkspaceToolbar(ws, ixvoNiaToolbars.cmsP3DToolbar);
+                            ws.WorkspaceToolbars.Add(newWsToolbar);
+                            newWsPopMenu = new WorkspacePopMenu(ws, ixvoNiaPopMenus.ixvoNiaPopMenu);
+                            ws.WorkspacePopMenus.Add(newWsPopMenu);
                         }
                         catch
                         {
