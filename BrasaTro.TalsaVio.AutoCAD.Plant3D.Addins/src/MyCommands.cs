@@ -583,11 +583,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                 // add-in's own .cuix.
                 string sMainMenuFile = Application.GetSystemVariable("MENUNAME").ToString();
 
-                Autodesk.AutoCAD.Customization.CustomizationSection oPCuifileToLoad = new CustomizationSection((string)Application.GetSystemVariable("MENUNAME"));
+                Autodesk.AutoCAD.Customization.CustomizationSection oMainCuiSection = new CustomizationSection((string)Application.GetSystemVariable("MENUNAME"));
 
-                PartialCuiFileCollection col = oPCuifileToLoad.PartialCuiFiles;
+                PartialCuiFileCollection col = oMainCuiSection.PartialCuiFiles;
 
-                foreach (Workspace workSpace in oPCuifileToLoad.Workspaces)
+                foreach (Workspace workSpace in oMainCuiSection.Workspaces)
                 {
                     // A tab is merged only into workspaces that have no reference to it yet, so
                     // running this again does not add duplicate tabs.
@@ -596,15 +596,15 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                         // The tab source is read from the add-in's .cuix file in the AppDomain
                         // base directory. Its alias must equal C_SRIBBONTABID.
                         RibbonTabSource addedTabSource = new CustomizationSection(C_SMENUPATH + C_SMENUNAME).MenuGroup.RibbonRoot.FindTabWithAlias(C_SRIBBONTABID);
-                        ICollection ret = oPCuifileToLoad.MergeOrAddTabToWorkspace(workSpace, addedTabSource);
+                        ICollection ret = oMainCuiSection.MergeOrAddTabToWorkspace(workSpace, addedTabSource);
 
 
                         // The main CUIX file is saved and the menus are reloaded only when the
                         // merge changed something. Saving comes before the reload so that the
                         // reload picks up the merged tab.
-                        if (oPCuifileToLoad.IsModified)
+                        if (oMainCuiSection.IsModified)
                         {
-                            bool bSaveResults = oPCuifileToLoad.Save();
+                            bool bSaveResults = oMainCuiSection.Save();
                             Autodesk.AutoCAD.ApplicationServices.Application.ReloadAllMenus();
 
                         }
