@@ -497,7 +497,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                 }
                 // The license notification is shown before the manage menu opens.
                 MyPlugin.DisplayLicenseNotification();
-                bool bResult= BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus.ixvoNiaMenu.ManageAddin();
+                BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus.ixvoNiaMenu.ManageAddin();
             }
             catch (Exception ex)
             {
@@ -596,7 +596,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                         // The tab source is read from the add-in's .cuix file in the AppDomain
                         // base directory. Its alias must equal C_SRIBBONTABID.
                         RibbonTabSource addedTabSource = new CustomizationSection(C_SMENUPATH + C_SMENUNAME).MenuGroup.RibbonRoot.FindTabWithAlias(C_SRIBBONTABID);
-                        ICollection ret = oMainCuiSection.MergeOrAddTabToWorkspace(workSpace, addedTabSource);
+                        oMainCuiSection.MergeOrAddTabToWorkspace(workSpace, addedTabSource);
 
 
                         // The main CUIX file is saved and the menus are reloaded only when the
@@ -604,7 +604,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                         // reload picks up the merged tab.
                         if (oMainCuiSection.IsModified)
                         {
-                            bool bSaveResults = oMainCuiSection.Save();
+                            oMainCuiSection.Save();
                             Autodesk.AutoCAD.ApplicationServices.Application.ReloadAllMenus();
 
                         }

@@ -886,7 +886,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                                 UI.Menus.ixvoNiaMenu.BuildMenu();
                         }
 
-                        Boolean bMenuRes = Autodesk.AutoCAD.ApplicationServices.Application.LoadPartialMenu
+                        Autodesk.AutoCAD.ApplicationServices.Application.LoadPartialMenu
                             (UI.Menus.ixvoNiaMenu.MenuFileDirectory + @"\" + UI.Menus.ixvoNiaMenu.MenuFile);
                     }
 
@@ -1249,14 +1249,14 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins
                         UI.Menus.ixvoNiaMenu.BuildMenu();
                     }
 
-                    Boolean bMenuRes = Autodesk.AutoCAD.ApplicationServices.Application.LoadPartialMenu
+                    Autodesk.AutoCAD.ApplicationServices.Application.LoadPartialMenu
                         (UI.Menus.ixvoNiaMenu.MenuFileDirectory + @"\" + UI.Menus.ixvoNiaMenu.MenuFile);
                 }
                 else
                 {
                     try
                     {
-                        Boolean bMenuRes = Autodesk.AutoCAD.ApplicationServices.Application.UnloadPartialMenu
+                        Autodesk.AutoCAD.ApplicationServices.Application.UnloadPartialMenu
                             (UI.Menus.ixvoNiaMenu.MenuFile);
                     }
                     catch

@@ -465,7 +465,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
                 }
                 catch (System.Exception ex)
                 {
-                    DialogResult drResult = MessageBox.Show(ex.Message);
+                    MessageBox.Show(ex.Message);
                     throw ex;
                 }
 
@@ -537,13 +537,13 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
                     {
                         Console.WriteLine(axEx.Message);
                         // The count rises whether or not the delete reports success.
-                        bool bModelEntityDeleted = Database.Connection.DeleteComponentFromProject(entHandle, iDrawingID.ToString());
+                        Database.Connection.DeleteComponentFromProject(entHandle, iDrawingID.ToString());
                         iEntitiesCleaned++;
                     }
                     catch (AutoCADObjectDoesNotExist akoEx)
                     {
                         Console.WriteLine(akoEx.Message);
-                        bool bModelEntityDeleted = Database.Connection.DeleteComponentFromProject(entHandle, iDrawingID.ToString());
+                        Database.Connection.DeleteComponentFromProject(entHandle, iDrawingID.ToString());
                         iEntitiesCleaned++;
                     }
                 }
@@ -586,7 +586,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
                     // null or empty.
                     if (string.IsNullOrEmpty(Database.Connection.GetValue("ofpaModels", "PnPID", " WHERE PnPGUID = '" + EscapeSqlValue(modelGuid) + "'")) == true)
                     {
-                        bool bModelDeleted = Database.Connection.DeleteModelFromProject(modelGuid);
+                        Database.Connection.DeleteModelFromProject(modelGuid);
                         iModelsCleaned++;
                     }
                 }
@@ -678,8 +678,6 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
             int iDrawingID = 0;
             AcEd.PromptSelectionResult psrObjects = null;
 
-            bool bListComplete = false;
-
             try
             {
                 currentDatabase = AcDb.HostApplicationServices.WorkingDatabase;
@@ -705,7 +703,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
 
                         // Stale registry rows for this drawing are removed before entities are
                         // collected. It runs inside the same document lock.
-                        int iEntitiesCleaned = CleanDatabase();
+                        CleanDatabase();
 
                         psrObjects = DrawingEditor.SelectAll();
 
@@ -728,7 +726,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
                 // Runs after the lock and transaction are disposed. The transaction is never
                 // committed, so the scan leaves the drawing unchanged. The result of this call
                 // does not affect the returned true.
-                bListComplete = WriteToDatabase(); // Commit database changes
+                WriteToDatabase(); // Commit database changes
 
                 return true;
             }
@@ -767,7 +765,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
         {
             try
             {
-                int iPos = _ExplodedParent.Add(e.DBObject);
+                _ExplodedParent.Add(e.DBObject);
             }
             catch
             {
@@ -881,7 +879,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Components
                     // never sees them.
                     if (pnpComponent.PnPID != null)
                     {
-                        int iPos = this.List.Add(pnpComponent);
+                        this.List.Add(pnpComponent);
                     }
                 }
                 catch (Autodesk.ProcessPower.DataLinks.DLException dlmException)

@@ -299,7 +299,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Functions
 							// otherwise the call does nothing further.
 							if (!_ComponentRegistry.SetupRequired)
 							{
-								bool bResult = _ComponentRegistry.SaveToProject(sActivity);
+								_ComponentRegistry.SaveToProject(sActivity);
 							}
 						}
 						catch (ProjectConfigurationNotAuthorized)
@@ -362,7 +362,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.Functions
         {
             // Needs the registry created by Initialize, SyncModels or SaveData; before that it is
             // null and this throws.
-            bool bResponse = _ComponentRegistry.ExplodeAssocArrayObjects();
+            _ComponentRegistry.ExplodeAssocArrayObjects();
         }
     }
 }

@@ -206,7 +206,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
         }
         internal static void UnloadMenu()
         {
-            bool mns = mainCS.RemovePartialMenu(MenuFileDirectory + @"\" + MenuFile, cusCMSPlant.MenuGroup.Name);
+            mainCS.RemovePartialMenu(MenuFileDirectory + @"\" + MenuFile, cusCMSPlant.MenuGroup.Name);
         }
         /// <summary>
         /// Builds only the parts that are missing, so running it again on an existing file adds
@@ -266,8 +266,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
                 ixvoNiaToolbars.BuildToolbars(tbP3dNw, tbAddinP3dNwCMSPlant);
                 // SAVE THE NEW CUI FILE
                 cusCMSPlant.Save();
-                // The return value of the unload is not used.
-                bool UnloadMenu = Application.UnloadPartialMenu(cusCMSPlant.CUIFileName);
+                Application.UnloadPartialMenu(cusCMSPlant.CUIFileName);
                 ActiveDocument.Editor.WriteMessage("Finish..." + System.Environment.NewLine);
                 re = true;
             }

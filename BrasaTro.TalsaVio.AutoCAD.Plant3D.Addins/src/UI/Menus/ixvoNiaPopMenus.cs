@@ -162,7 +162,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
             StringCollection scAliasList = null;
             taldarenMenuGroup = mgPopMenu;
             scAliasList = new StringCollection();
-            int iIndex = scAliasList.Add("^P");
+            scAliasList.Add("^P");
             //Create a new PopMenu and associate it with the menu group.
             try
             {
@@ -236,7 +236,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
                 SQLEditorMenuItem.ElementID = "ixvoNiaSQLQueryEditor";
                 // The single-argument constructor adds a separator. Because it sits in this try,
                 // it is skipped if the SQL Editor item throws.
-                PopMenuItem separatorItem = new PopMenuItem(pmParent);
+                new PopMenuItem(pmParent);
             }
             catch
             {
@@ -255,7 +255,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
                 ManageProjectsMenuItem.ElementID = "ixvoNiaManageProject";
                 // This separator comes after Manage Project and is likewise skipped if the item
                 // above throws.
-                var separatorItem = new PopMenuItem(pmParent);
+                new PopMenuItem(pmParent);
             }
             catch
             {
@@ -314,7 +314,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
                 SQLEditorMenuItem = new PopMenuItem(ixvoNiaMacros.SQLEditorMacro, "SQL Editor", pmParent, -1);
                 SQLEditorMenuItem.ElementID = "ixvoNiaSQLQueryEditor";
                 // Separator after SQL Editor, as in the overload above.
-                PopMenuItem separatorItem = new PopMenuItem(pmParent);
+                new PopMenuItem(pmParent);
             }
             catch
             {
@@ -331,7 +331,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Addins.UI.Menus
             {
                 ManageProjectsMenuItem = new PopMenuItem(ixvoNiaMacros.ManageProjectsMacro, "Manage Project", pmParent, -1);
                 ManageProjectsMenuItem.ElementID = "ixvoNiaManageProject";
-                var separatorItem = new PopMenuItem(pmParent);
+                new PopMenuItem(pmParent);
             }
             catch
             {
