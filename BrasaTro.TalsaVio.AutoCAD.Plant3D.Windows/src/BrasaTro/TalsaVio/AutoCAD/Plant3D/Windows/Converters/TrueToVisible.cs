@@ -10,7 +10,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Converters
     /// One-way converter from a yes/no value to visibility: true shows the element, and false
     /// collapses it.
     /// </summary>
-    public class TrueToVisibile : IValueConverter
+    public class TrueToVisible : IValueConverter
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
