@@ -17,7 +17,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.UserInformation
 
         public static string IntermediateQueryMessage { get { return "This script creates the intermediate table and view. Check \"Edit script\" to change it; the script is checked before it runs." + System.Environment.NewLine; } }
 
-        public static string NavisorksQueryMessage { get { return "This script creates the view the model review tool reads. Check \"Edit script\" to change it; the script is checked before it runs." + System.Environment.NewLine; } }
+        public static string NavisworksQueryMessage { get { return "This script creates the view the model review tool reads. Check \"Edit script\" to change it; the script is checked before it runs." + System.Environment.NewLine; } }
 
         public static string DataToolsMessage { get { return "The data tools file links the model review tool to the project database. Choose the version and where the file is written."; } }
 

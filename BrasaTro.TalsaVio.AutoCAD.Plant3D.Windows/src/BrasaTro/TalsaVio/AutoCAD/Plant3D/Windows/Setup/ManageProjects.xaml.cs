@@ -212,7 +212,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             }
         }
 
-        private bool EditingAllowed
+        private bool EditingDenied
         {
             get
             {
@@ -371,17 +371,17 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
 
         private void btDelProject_Click(object sender, RoutedEventArgs e)
         {
-            ProjectListObject _ProjectList = ((ProjectListObject)(lbProjectList.CurrentItem));
+            ProjectListObject _Project = ((ProjectListObject)(lbProjectList.CurrentItem));
             string _OriginalConnection = Connection.ConnectionString;
 
             // DefaultDesktopOnly shows the box on the default desktop rather than owned by this
             // window; Yes is the default button.
-            if (System.Windows.Forms.MessageBox.Show("Are you sure you want to delete " + _ProjectList.Name + Environment.NewLine +
+            if (System.Windows.Forms.MessageBox.Show("Are you sure you want to delete " + _Project.Name + Environment.NewLine +
                           "This action will delete all existing queries for this project ?", "Confirm", MessageBoxButtons.YesNo, MessageBoxIcon.Question,
                           MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.DefaultDesktopOnly) == System.Windows.Forms.DialogResult.No)
                 return;
 
-            Connection.ConnectionString = _ProjectList.ConnectionString;
+            Connection.ConnectionString = _Project.ConnectionString;
 
             // Connection is used through static members, so setting ConnectionString above
             // retargets every Connection call in the add-in to the project being deleted until the
@@ -399,7 +399,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                     }
                     // Each view is saved as "<project>(<view>).sql", e.g. "Plant1(vwPipes).sql".
                     // DropView runs whatever BackupView returns.
-                    bool viewCloned = Connection.BackupView(saveTo + @"\\" + _ProjectList.Name + "(" + _CustomView + ").sql", _CustomView);
+                    bool viewCloned = Connection.BackupView(saveTo + @"\\" + _Project.Name + "(" + _CustomView + ").sql", _CustomView);
                     bool _ok = Connection.DropView(_CustomView);
                 }
             }
@@ -653,14 +653,14 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             // sales page and nothing else changes.
             if (InitializeLicense.CheckIfFeatureIsValid(ApplicationFeatures.PE, false) == true)
             {
-                ProjectListObject _ProjectList = ((ProjectListObject)(lbProjectList.CurrentItem));
+                ProjectListObject _Project = ((ProjectListObject)(lbProjectList.CurrentItem));
                 // The static Connection is retargeted as well as the editor's own string, so
                 // Connection calls after the editor closes still use this project's database.
-                Connection.ConnectionString = _ProjectList.ConnectionString;
+                Connection.ConnectionString = _Project.ConnectionString;
                 P3DSqlEditor _EditorView = new P3DSqlEditor()
                 {
                     UseDarkTheme = false,
-                    ConnectionString = _ProjectList.ConnectionString,
+                    ConnectionString = _Project.ConnectionString,
                     Owner = this
                 };
                 _EditorView.ShowDialog();

@@ -26,7 +26,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             get { return this._scSelectedQueries; }
         }
 
-        private void btRemove_Click(object sender, RoutedEventArgs e)
+        private void btOK_Click(object sender, RoutedEventArgs e)
         {
             // A fresh collection is built on each OK, so earlier picks are replaced rather than
             // merged; on Cancel this stays empty.

@@ -95,7 +95,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             } 
         }
         
-        public bool EditCustomView
+        public bool CustomViewIsReadOnly
         {
             get
             {
@@ -107,7 +107,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
         /// True while the Edit box is unchecked. It is used as the editor's read-only state, so the
         /// script is editable only with the box checked.
         /// </summary>
-        public bool EditNavisworksView
+        public bool NavisworksViewIsReadOnly
         {
             get
             {
@@ -222,7 +222,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
         /// </summary>
         private bool _CopyDataTools()
         {
-            bool bCancel = false;
+            bool bFileWritten = false;
 
             try
             {
@@ -249,11 +249,11 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                             + tbNwDataToolsLocation.Text + Environment.NewLine;
                     rtbResultsMessage.GetBindingExpression(RichTextBox.TextProperty).UpdateTarget();
                     // The file just written gets its placeholders filled in below.
-                    bCancel = true;
+                    bFileWritten = true;
                 }
                 else 
                 {
-                    bCancel = false;
+                    bFileWritten = false;
                     ResultsMessage = ResultsMessage + Environment.NewLine
                         + "Datatool file already exists and OverWrite was cancelled." + Environment.NewLine;
                     rtbResultsMessage.GetBindingExpression(RichTextBox.TextProperty).UpdateTarget();
@@ -274,7 +274,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                 rtbResultsMessage.GetBindingExpression(RichTextBox.TextProperty).UpdateTarget();
             }
 
-            if (bCancel)
+            if (bFileWritten)
             {
                 // A script with no view name found leaves the <VIEW_NAME> placeholder in place.
                 System.Collections.Specialized.StringCollection oViewNames = Connection.GetViewNames(rtbCreateNavisworksView.Text);
@@ -291,7 +291,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             }
 
 
-            return bCancel;
+            return bFileWritten;
         }
 
         public void RefreshScripts()
@@ -307,7 +307,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
 
                 rtbCreateCustomView.GetBindingExpression(RichTextBox.IsReadOnlyProperty).UpdateTarget();
                 if (rtbCreateNavisworksView.GetBindingExpression(RichTextBox.IsReadOnlyProperty).DataItem == null)
-                    rtbCreateNavisworksView.IsReadOnly = EditNavisworksView;
+                    rtbCreateNavisworksView.IsReadOnly = NavisworksViewIsReadOnly;
                 else
                     rtbCreateNavisworksView.GetBindingExpression(RichTextBox.IsReadOnlyProperty).UpdateTarget();
             }
@@ -701,7 +701,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                     NavisworksViewHasError = false;
                     NavisworksErrors = "The syntax is correct!";
                 }
-                rtbCreateNavisworksViewNotes.Text = UserInformation.InformationStrings.NavisorksQueryMessage + NavisworksErrors;
+                rtbCreateNavisworksViewNotes.Text = UserInformation.InformationStrings.NavisworksQueryMessage + NavisworksErrors;
             }
         }
 
@@ -986,7 +986,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
         /// change. The steps share one try block, so a failure in an early step, such as saving the
         /// configuration, skips the table and view drops after it.
         /// </summary>
-        private void CloseWindow()
+        private void RollBackChanges()
         {
             try
             {
@@ -1060,7 +1060,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
         {
             // Finish on the last script page acts as Next to the results page. Anywhere else
             // NavDirection becomes Finish, which lets the Closing handler skip the rollback in
-            // CloseWindow.
+            // RollBackChanges.
             if (CurrentStep == SetupStep.CreateNavisworksView)
             {
                 wzSetup.CurrentPage = wpResults;
@@ -1943,7 +1943,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             catch { }
             // These replace the notes, including any syntax result VerifySyntax wrote there.
             rtbCreateCustomViewNotes.Text = UserInformation.InformationStrings.IntermediateQueryMessage;
-            rtbCreateNavisworksViewNotes.Text = UserInformation.InformationStrings.NavisorksQueryMessage;
+            rtbCreateNavisworksViewNotes.Text = UserInformation.InformationStrings.NavisworksQueryMessage;
             rtbDataToolsMessage.Text = UserInformation.InformationStrings.DataToolsMessage;
             rtbInitializationMessage.Text = UserInformation.InformationStrings.OptionsMessage;
             rtbSetupDatabaseMessage.Text = UserInformation.InformationStrings.SetupDatabaseMessage;
@@ -1970,7 +1970,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
         }
 
         /// <summary>
-        /// Every close that is not a Finish runs CloseWindow and undoes what the rollback flags
+        /// Every close that is not a Finish runs RollBackChanges and undoes what the rollback flags
         /// record. That includes Cancel and the title-bar close button.
         /// </summary>
         private void wzrdConfigureProject_Closing(object sender, System.ComponentModel.CancelEventArgs e)
@@ -1981,7 +1981,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             }
             else
             {
-                CloseWindow();
+                RollBackChanges();
             }
         }
 
