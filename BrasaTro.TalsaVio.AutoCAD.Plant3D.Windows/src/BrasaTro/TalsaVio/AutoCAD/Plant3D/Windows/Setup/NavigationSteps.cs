@@ -25,7 +25,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                         this.List.Add(SetupStep.Welcome);
                         // With the welcome screen shown, navigation starts at index 1; otherwise
                         // it starts at index 2.
-                        CurrentStepIndex = 1;
+                        CurrentStepIndex = (int)SetupStep.Welcome;
                         continue;
                     }
                 }
@@ -35,7 +35,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                     this.List.Add(SetupStep.Options);
                     if (Properties.Settings.Default.DoNotShowWelcomeScreen)
                     {
-                        CurrentStepIndex = 2;
+                        CurrentStepIndex = (int)SetupStep.Options;
                     }  
                 }
 
@@ -61,7 +61,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                     // enum value as index.
                     if (bIsEvaluation) {
                         this.List.Add(SetupStep.SelectProject);
-                        CurrentStepIndex = 3;
+                        CurrentStepIndex = (int)SetupStep.SelectProject;
                     }
                     else
                         this.List.Add(SetupStep.None);
@@ -94,13 +94,13 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
         {
             // Index 8 is taken as the Finish slot; the list must hold at least nine entries or
             // this throws.
-            get { return (SetupStep)this.List[8] == SetupStep.Finish; }
+            get { return (SetupStep)this.List[(int)SetupStep.Finish] == SetupStep.Finish; }
             set
             {
                 if (value)
-                    this.List[8] = SetupStep.Finish;
+                    this.List[(int)SetupStep.Finish] = SetupStep.Finish;
                 else
-                    this.List[8] = SetupStep.None;
+                    this.List[(int)SetupStep.Finish] = SetupStep.None;
             }
         }
 
@@ -189,8 +189,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                 try
                 {
                     // From index 1 it always moves to index 2, even when that slot is None.
-                    if (CurrentStepIndex == 1)
-                        CurrentStepIndex = 2;
+                    if (CurrentStepIndex == (int)SetupStep.Welcome)
+                        CurrentStepIndex = (int)SetupStep.Options;
                     else
                         while (this.List[++CurrentStepIndex].Equals(SetupStep.None)) { }
 
@@ -266,13 +266,13 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
             {
                 if(Finish)
                 {
-                    this.CurrentStepIndex = 8;
-                    return (SetupStep)this.List[8];
+                    this.CurrentStepIndex = (int)SetupStep.Finish;
+                    return (SetupStep)this.List[(int)SetupStep.Finish];
                 }
                 // Without Finish, index 9 is taken as the last slot, which requires at least ten
                 // entries.
-                this.CurrentStepIndex = 9;
-                return (SetupStep)this.List[9];
+                this.CurrentStepIndex = (int)SetupStep.Results;
+                return (SetupStep)this.List[(int)SetupStep.Results];
             }
         }
     }
