@@ -27,6 +27,9 @@ namespace ICSharpCode.AvalonEdit
         public TextArea TextArea { get; private set; }
 
         public IHighlightingDefinition SyntaxHighlighting { get; set; }
+
+        /// <summary>Set by the setup wizard's XAML; the TextBox draws no line numbers.</summary>
+        public bool ShowLineNumbers { get; set; }
     }
 }
 
