@@ -88,7 +88,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
 
                 if (string.IsNullOrEmpty(this.DataSource.FileName))
                 {
-                    string strFile = this.DataSource.SelectConfigFile(false);
+                    this.DataSource.SelectConfigFile(false);
                 }
 
               _styleTab.Setters.Add(new Setter(TabItem.VisibilityProperty, Visibility.Collapsed));
@@ -399,8 +399,8 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
                     }
                     // Each view is saved as "<project>(<view>).sql", e.g. "Plant1(vwPipes).sql".
                     // DropView runs whatever BackupView returns.
-                    bool viewCloned = Connection.BackupView(saveTo + @"\\" + _Project.Name + "(" + _CustomView + ").sql", _CustomView);
-                    bool _ok = Connection.DropView(_CustomView);
+                    Connection.BackupView(saveTo + @"\\" + _Project.Name + "(" + _CustomView + ").sql", _CustomView);
+                    Connection.DropView(_CustomView);
                 }
             }
 

@@ -320,11 +320,10 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
         /// </summary>
         private string _ShowSaveDialog(string sFileName, string sDialogTitle, string sDefaultExt, string sFilter, int iFilterIndex)
         {
-            string sFile = sFileName;
             SaveFileDialog sfd = new SaveFileDialog();
             sfd.AddExtension = true;
             sfd.DefaultExt = sDefaultExt;
-            sfd.FileName = sFile;
+            sfd.FileName = sFileName;
             sfd.Filter = sFilter + " files (*." + sFilter + ")|*." + sFilter;
             sfd.FilterIndex = iFilterIndex;
             if (!string.IsNullOrEmpty(sFileName))
@@ -344,11 +343,10 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup
         /// </summary>
         private string _ShowLoadDialog(string sFileName, string sDialogTitle, string sDefaultExt, string sFilter, int iFilterIndex)
         {
-            string sFile = sFileName;
             OpenFileDialog ofd = new OpenFileDialog();
             ofd.AddExtension = true;
             ofd.DefaultExt = sDefaultExt;
-            ofd.FileName = sFile;
+            ofd.FileName = sFileName;
             ofd.Filter = sFilter + " files (*." + sFilter + ")|*." + sFilter + "|" + "All files | *.*";
             ofd.FilterIndex = iFilterIndex;
             try{if (!string.IsNullOrEmpty(sFileName))

@@ -420,7 +420,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration
             }
             catch (Exception ex)
             {
-                System.Windows.Forms.DialogResult dr = System.Windows.Forms.MessageBox.Show(ex.Message + System.Environment.NewLine + this.ConfigurationFile + ".  Would you like to select another configuration file or exit the VIP Data Center application?");
+                System.Windows.Forms.MessageBox.Show(ex.Message + System.Environment.NewLine + this.ConfigurationFile + ".  Would you like to select another configuration file or exit the VIP Data Center application?");
             }
             return settingValue;
         }
@@ -464,7 +464,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration
             }
             catch (Exception ex)
             {
-                System.Windows.Forms.DialogResult dr = System.Windows.Forms.MessageBox.Show(ex.Message + System.Environment.NewLine + this.ConfigurationFile + ".  Would you like to select another configuration file or exit the VIP Data Center application?");
+                System.Windows.Forms.MessageBox.Show(ex.Message + System.Environment.NewLine + this.ConfigurationFile + ".  Would you like to select another configuration file or exit the VIP Data Center application?");
             }
         }
         #endregion
@@ -505,7 +505,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration
                     fa = System.IO.FileAccess.Read;
                 }
 
-                Projects o = (Projects)AutoCAD.Plant3D.Windows.Setup.Configuration.Serialization.XMLSerializer.Open(this.FileName, AutoCAD.Plant3D.Windows.Setup.Configuration.Serialization.XMLFormat.Document, this, fa);
+                Projects o = (Projects)Serialization.XMLSerializer.Open(this.FileName, Serialization.XMLFormat.Document, this, fa);
 
                 // The lists are replaced wholesale; the setters move any handlers the two-argument
                 // constructor attached to the new instances.
@@ -532,7 +532,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration
                 // the next save writes them to the new file.
                 if (System.IO.File.Exists(sFileName))
                 {
-                    oProjects = (Projects)AutoCAD.Plant3D.Windows.Setup.Configuration.Serialization.XMLSerializer.Open(sFileName, AutoCAD.Plant3D.Windows.Setup.Configuration.Serialization.XMLFormat.Document, this, fa);
+                    oProjects = (Projects)Serialization.XMLSerializer.Open(sFileName, Serialization.XMLFormat.Document, this, fa);
                 }
 
                 // FileName is assigned before the lists are replaced, and its PropertyChanged
@@ -549,7 +549,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Configuration
                 fa = System.IO.FileAccess.ReadWrite;
                 if (System.IO.File.Exists(sFileName))
                 {
-                    oProjects = (Projects)AutoCAD.Plant3D.Windows.Setup.Configuration.Serialization.XMLSerializer.Open(sFileName, AutoCAD.Plant3D.Windows.Setup.Configuration.Serialization.XMLFormat.Document, this, fa);
+                    oProjects = (Projects)Serialization.XMLSerializer.Open(sFileName, Serialization.XMLFormat.Document, this, fa);
                 }
                 else
                     return;  // A file that does not exist has nothing to import.

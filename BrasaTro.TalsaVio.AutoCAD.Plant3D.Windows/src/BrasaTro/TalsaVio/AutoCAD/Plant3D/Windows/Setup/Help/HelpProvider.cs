@@ -55,7 +55,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Help
             {
                 // Failures are shown rather than rethrown, with the help file path added so a
                 // wrong path is visible to the user.
-                MessageBoxResult result = MessageBox.Show(
+                MessageBox.Show(
                    ex.Message + System.Environment.NewLine +
                   HelpFile, "ReadHelpFile",
                    MessageBoxButton.OK, MessageBoxImage.Asterisk,
@@ -102,7 +102,7 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Windows.Setup.Help
             }
             catch (Exception ex)
             {
-                MessageBoxResult result = MessageBox.Show(
+                MessageBox.Show(
                      ex.Message + System.Environment.NewLine +
                      HelpFile, "ReadHelpFile",
                      MessageBoxButton.OK, MessageBoxImage.Asterisk,
