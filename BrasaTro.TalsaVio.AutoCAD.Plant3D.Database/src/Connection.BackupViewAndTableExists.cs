@@ -1,8 +1,5 @@
 using System;
 using System.Linq;
-using A = System;
-using B = System.Text;
-using C = System.ComponentModel;
 namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
 {
     /// <summary>
@@ -19,14 +16,14 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
         /// sFileName: A string value
         /// sViewName: A string value
         /// </summary>
-        public static bool BackupView(A.String sFileName, A.String sViewName)
+        public static bool BackupView(String sFileName, String sViewName)
         {
-            A.Data.DataSet
+            System.Data.DataSet
                 Ds;
-            A.Char [] Caratteri;
-            A.Boolean
+            Char [] Caratteri;
+            Boolean
                 Ritorno = false;
-            A.String Sql;
+            String Sql;
             try
             {
                 connection.Open();
@@ -35,15 +32,15 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 // SQLite file keeps view definitions in sqlite_master, and any other source is
                 // read from dbInfo.
                 if (IsSQLite)
-                    Sql = A.String.Concat("Select sql from sqlite_master where type = 'view' and name = '", (sViewName ?? A.String.Empty).Replace("'", "''"), "'");
+                    Sql = String.Concat("Select sql from sqlite_master where type = 'view' and name = '", (sViewName ?? String.Empty).Replace("'", "''"), "'");
                 else
-                    Sql = A.String.Concat("Select sql from dbInfo where type = 'view' and name = '", (sViewName ?? A.String.Empty).Replace("'", "''"), "'");
+                    Sql = String.Concat("Select sql from dbInfo where type = 'view' and name = '", (sViewName ?? String.Empty).Replace("'", "''"), "'");
                 command.CommandText = Sql;
                 // The shared adapter is pointed at the shared command on every call, because other
                 // methods may have reassigned either one.
                 dataAdapter.SelectCommand = command;
                 Console.WriteLine(command.CommandText);
-                Ds = new A.Data.DataSet("Views");
+                Ds = new System.Data.DataSet("Views");
                 dataAdapter.Fill(Ds);
                 // Fill always adds one table, even when the query returns no rows. With no
                 // matching view, the method returns before the file is created.
@@ -53,12 +50,12 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                 // is kept.
                 Caratteri = new[] { ' ' };
                 // An existing file is overwritten. Only the first row's first column is written.
-                A.IO.StreamWriter SW = new A.IO.StreamWriter(sFileName);
+                System.IO.StreamWriter SW = new System.IO.StreamWriter(sFileName);
                 SW.WriteLine(Ds.Tables[0].Rows[0][0].ToString().TrimEnd(Caratteri));
                 SW.Close();
                 Ritorno = true;
             }
-            catch (A.Exception Ex)
+            catch (Exception Ex)
             {
                 Console.WriteLine(Ex.Message);
             }
@@ -86,9 +83,9 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
         /// </summary>
         public static Boolean TableExists(System.String sTableName)
         {
-            A.Boolean Ritorno = false;
-            A.Data.DataSet Ds;
-            A.String Sql;
+            Boolean Ritorno = false;
+            System.Data.DataSet Ds;
+            String Sql;
 
             try
             {
@@ -98,25 +95,25 @@ namespace BrasaTro.TalsaVio.AutoCAD.Plant3D.Database
                     // The match is on name alone, with no type filter, so a view or index with
                     // that name also counts as existing.
                     if (IsSQLite)
-                        Sql = A.String.Concat("Select name from sqlite_master where Name = '", (sTableName ?? A.String.Empty).Replace("'", "''"), "'");
+                        Sql = String.Concat("Select name from sqlite_master where Name = '", (sTableName ?? String.Empty).Replace("'", "''"), "'");
                     else
-                        Sql = A.String.Concat("Select name from dbInfo where Name = '", (sTableName ?? A.String.Empty).Replace("'", "''"), "'");
+                        Sql = String.Concat("Select name from dbInfo where Name = '", (sTableName ?? String.Empty).Replace("'", "''"), "'");
                     command.CommandText = Sql;
                     dataAdapter.SelectCommand = command;
-                    Ds = new A.Data.DataSet("Tables");
+                    Ds = new System.Data.DataSet("Tables");
                     dataAdapter.Fill(Ds);
                     // Any error leaves the result false.
                     if (Ds.Tables[0].Rows.Count > 0)
                         Ritorno = true;
                 }
-                catch (A.Data.SQLite.SQLiteException ecc)
+                catch (System.Data.SQLite.SQLiteException ecc)
                 {
                     if (UsePlant3d)
                         throw ecc;
                 }
-                catch (A.Exception ecc)
+                catch (Exception ecc)
                 {
-                    A.Console.WriteLine(ecc.Message);
+                    Console.WriteLine(ecc.Message);
                 }
                 finally
                 {
